@@ -1,0 +1,25 @@
+using UnityEngine;
+
+public class FireFlame : BulletBase
+{
+    private void OnEnable()
+    {
+
+    }
+    
+    protected void Update()
+    {
+        base.Update();
+        if (turret == null || turret.targetEnemy == null)
+        {
+            BulletPool.share.RecycleBullet(this);
+            return;
+        }
+        
+        hitPoint = turret.targetEnemy.transform;
+        target = turret.targetEnemy;
+        
+        transform.position = turret.shootPoint.position;
+        transform.rotation = turret.shootPoint.rotation;
+    }
+}

@@ -1,0 +1,44 @@
+using UnityEngine;
+
+public class WaterGun : BulletBase
+{
+    private LineRenderer _lineRenderer;
+    
+    private void OnEnable()
+    {
+        base.OnEnable();
+        hitPoint = target.transform;
+
+        if (_lineRenderer == null)
+        {
+            _lineRenderer = GetComponent<LineRenderer>();
+        }
+        
+        // One end sits on the enemy, the other on the muzzle; damage is instant and the beam shows
+        // for 0.2 s.
+        Vector3 pos1 = target.hitPoint.position;
+        
+        _lineRenderer.SetPosition(0, pos1);
+        _lineRenderer.SetPosition(1, transform.position);
+        
+        MakeDamage();
+        
+        Invoke(nameof(Recycle), 0.2f);
+    }
+
+    void Recycle()
+    {
+        BulletPool.share.RecycleBullet(this);
+    }
+
+    protected void Update()
+    {
+        base.Update();
+        // After the target is lost the beam freezes until it is recycled.
+        if (target == null) return;
+        
+        Vector3 pos1 = target.hitPoint.position;
+        
+        _lineRenderer.SetPosition(0, pos1);
+    }
+}
