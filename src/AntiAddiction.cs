@@ -382,7 +382,7 @@ public class AntiAddiction : MonoBehaviour
 
     private void LoadData()
     {
-        _datas = SaveData.LoadAccountData<AntiAddictionDataDic>(dataKey);
+        _datas = SaveData.LoadAccountData<AntiAddictionDataDic>(dataKey, null);
         if (_datas == null)
         {
             _datas = new AntiAddictionDataDic();

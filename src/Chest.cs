@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using Common;
 using DG.Tweening;
 using Spine;
 using Spine.Unity;

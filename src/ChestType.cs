@@ -3,6 +3,53 @@ using System.Collections.Generic;
 using Sirenix.OdinInspector;
 using UnityEngine;
 
+/// <summary>
+/// The kind of chest. Values take 0, 1, 2... in declaration order and are stored as numbers, so
+/// new values go at the end.
+/// </summary>
+public enum ChestType
+{
+    /// <summary>
+    /// Free or video chest.
+    /// </summary>
+    Free,
+
+    /// <summary>
+    /// Classic chest, sold as the hero chest in the store.
+    /// </summary>
+    Classic,
+
+    /// <summary>
+    /// Premium chest bought with gems.
+    /// </summary>
+    King,
+
+    /// <summary>
+    /// Paid rune-tech chest.
+    /// </summary>
+    Tech,
+
+    /// <summary>
+    /// Free rune-tech chest.
+    /// </summary>
+    FreeTech,
+
+    /// <summary>
+    /// Ranked-mode reward chest, looked up by id rather than in ItemManager.Chests.
+    /// </summary>
+    PVE,
+
+    /// <summary>
+    /// Reward chest for winning a boss stage.
+    /// </summary>
+    CommonChest,
+
+    /// <summary>
+    /// Boss-stage reward chest on the last level of a chapter.
+    /// </summary>
+    PurpleChest,
+}
+
 [Serializable]
 public class ChestTurretContent
 {

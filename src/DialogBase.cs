@@ -20,7 +20,7 @@ public class DialogBase : PanelBase
     /// On every deactivation, tell the dialog manager and reset the scale so the next open starts
     /// from full size.
     /// </summary>
-    protected void OnDisable()
+    protected override void OnDisable()
     {
         base.OnDisable();
         if (DialogManager.Inst != null)

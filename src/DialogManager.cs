@@ -232,7 +232,7 @@ public class DialogManager : MonoBehaviour
 
     public void ShowToolDialog( ToolItemType t )
     {
-        if ( t == ToolItemType.Build )
+        if ( t == ToolItemType.Builder )
         {
             ShowTurretBuilderDialog();
         }

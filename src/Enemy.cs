@@ -102,7 +102,7 @@ public class Enemy : MonoBehaviour
         _dataSpeed  = Data.speed;
         // Tech reduction and difficulty scale the data hp; e.g. hp 100, reduction 0.2, diff 1.5
         // gives 120.
-        currentHp = Data.hp * (1 - TechManager.inst.GetPropertyValue(IsBoss ? TechPropertyType.BossHpReduce : TechPropertyType.EnemyHpReduce)) * diff;
+        currentHp = Data.hp * (1 - TechManager.inst.GetPropertyValue(IsBoss ? TechPropertyType.BossBlood : TechPropertyType.EnemyBlood)) * diff;
         if (GameManager.mode == GameMode.PVE)
         {
             // The PVE blood reduction is taken from the unscaled data hp, after the tech and

@@ -114,8 +114,8 @@ public class GuideManager : MonoBehaviour
         {
             switch (_guideData.type)
             {
-                case GuideType.PlaceTurret:
-                case GuideType.Merge:
+                case GuideType.Merge1:
+                case GuideType.Merge2:
                     // Each purchase during steps 1 to 4 counts as one step. From step 5 the guide
                     // switches to merging, and merges move it forward instead.
                     if (_guideData.Step < 5)
@@ -171,9 +171,9 @@ public class GuideManager : MonoBehaviour
             }
         }
 
-        // PlaceTurret steps 5 to 7 each move forward on a merge. Step 8 instead waits for a move
+        // Merge1 steps 5 to 7 each move forward on a merge. Step 8 instead waits for a move
         // into a slot.
-        if (_guideData.type == GuideType.PlaceTurret && _guideData.Step >= 5 && _guideData.Step <= 7)
+        if (_guideData.type == GuideType.Merge1 && _guideData.Step >= 5 && _guideData.Step <= 7)
         {
             NextStep();
         }
@@ -182,7 +182,7 @@ public class GuideManager : MonoBehaviour
     void OnTurretChangeLocation(bool isSlot)
     {
         if (_guideData == null || _guideData.Finished) return;
-        if (_guideData.type == GuideType.PlaceTurret || _guideData.type == GuideType.Merge2)
+        if (_guideData.type == GuideType.Merge1 || _guideData.type == GuideType.Merge2)
         {
             if (_guideData.Step >= 5 && _guideData.Step <= 8)
             {
@@ -278,7 +278,7 @@ public class GuideManager : MonoBehaviour
         Guiding = true;
         var mainCanvas = UIController.share.mainCanvas.transform;
         var dialogCanvas = UIController.share.dialogCanvas.transform;
-        if (_guideData.type == GuideType.PlaceTurret && _guideData.Step < 9)
+        if (_guideData.type == GuideType.Merge1 && _guideData.Step < 9)
         {
             Time.timeScale = 0;
             CreateMask(mainCanvas);

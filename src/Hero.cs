@@ -173,8 +173,6 @@ public class Hero : MonoBehaviour
                         case HeroSkillClipsType.Frozen:
                             StartCoroutine(FrozenEnemy(enemies[i], skillClip));
                             break;
-                        case HeroSkillClipsType.Bomb:
-                            break;
                     }
                 }
             }

@@ -38,7 +38,7 @@ public class HeroManager : MonoBehaviour
             }
 
             UserDataManager.HeroMp = value;
-            if (UserDataManager.HeroMp >= 100 && GameManager.mode == GameMode.Invasion)
+            if (UserDataManager.HeroMp >= 100 && GameManager.mode == GameMode.STAGE)
             {
                 SoundManager.PlayAudioClip("Hero_skill_ready");
                 HeroSkillActiveEvent();
@@ -63,11 +63,11 @@ public class HeroManager : MonoBehaviour
 
     private void OnEnemyDie(Enemy enemy)
     {
-        if (GameManager.mode == GameMode.Invasion)
+        if (GameManager.mode == GameMode.STAGE)
         {
             if (SelectedHero != HeroType.None)
             {
-                // Energy is gained only in Invasion mode with a hero selected. A boss kill gives
+                // Energy is gained only in stage mode with a hero selected. A boss kill gives
                 // 10 and a normal kill gives 1, with no upper cap applied here.
                 Mp += enemy.IsBoss ? 10 : 1;
             }
@@ -80,7 +80,7 @@ public class HeroManager : MonoBehaviour
     }
 
     /// <summary>
-    /// In Invasion mode only the selected hero's continued buff counts, and the first match is
+    /// In stage mode only the selected hero's continued buff counts, and the first match is
     /// returned directly. In PVE mode the buffs of all unlocked heroes add up. Other modes give 0.
     /// </summary>
     public float GetFixedPropertyAddition(TurretType turretType, TurretPropertyType propertyType)
@@ -97,7 +97,7 @@ public class HeroManager : MonoBehaviour
                     if (skillBuff.scope == TurretType.None || turretType == skillBuff.scope)
                     {
                         var val = propertyValue.value.GetValue(targetHero.Lv);
-                        if (GameManager.mode == GameMode.Invasion)
+                        if (GameManager.mode == GameMode.STAGE)
                         {
                             if (targetHero.type == SelectedHero)
                             {

@@ -340,7 +340,7 @@ public class PassiveSkill : HeroSkill
 
     /// <summary>
     /// Placeholder order must match the order values are pushed here: per skill entry, buff
-    /// percentages then duration (Start/Continued), then start shot count, end shot count, then
+    /// percentages then duration (CD/Continued), then start shot count, end shot count, then
     /// FinalDamageFactor values for shot-count skills. Reordering skills or buffs in the inspector
     /// shifts every {n} in the description.
     /// </summary>
@@ -350,7 +350,7 @@ public class PassiveSkill : HeroSkill
         var pList = new List<string>();
         foreach (var h in skills)
         {
-            if (h.startMethod == HeroBuffStartMethod.Start || h.startMethod == HeroBuffStartMethod.Continued)
+            if (h.startMethod == HeroBuffStartMethod.CD || h.startMethod == HeroBuffStartMethod.Continued)
             {
                 foreach (var c in h.buffs)
                 {

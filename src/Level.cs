@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Sirenix.OdinInspector;
-using TrackingSystem;
 using UnityEngine;
 
 /// <summary>

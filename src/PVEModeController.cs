@@ -471,7 +471,7 @@ public class PVEModeController : MonoBehaviour
 
         if (GetEmptyPlate() == null)
         {
-            foreach (var plate in GameManager.inst.platesContainer.plates)
+            foreach (TurretMergePlate plate in GameManager.inst.platesContainer.plates)
             {
                 if (plate.IsLocked)
                 {

@@ -17,9 +17,9 @@ public class PVETurretSelectDialog : DialogBase
     void Start()
     {
         base.Start();
-        // One container per TurretType from Big to Seeker inclusive, so this relies on those enum
+        // One container per TurretType from Type_1 to Type_4 inclusive, so this relies on those enum
         // values being contiguous.
-        for (var i = (int)TurretType.Big; i <= (int)TurretType.Seeker; i++)
+        for (var i = (int)TurretType.Type_1; i <= (int)TurretType.Type_4; i++)
         {
             var go = Instantiate(containerPrefab, content);
             go.transform.localPosition = Vector3.zero;

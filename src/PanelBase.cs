@@ -7,7 +7,7 @@ using UnityEngine;
 public class PanelBase : MonoBehaviour
 {
     private float _timeScale;
-    protected void OnEnable()
+    protected virtual void OnEnable()
     {
         // Drawn above its siblings.
         transform.SetAsLastSibling();
@@ -19,7 +19,7 @@ public class PanelBase : MonoBehaviour
         }
     }
 
-    protected void OnDisable()
+    protected virtual void OnDisable()
     {
         if (DialogManager.Inst != null)
         {

@@ -2,7 +2,6 @@ using Sirenix.OdinInspector;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using VelroZo;
 
 public class ShopPanel : PanelBase {
     public static ShopPanel inst;

@@ -2,7 +2,6 @@ using DG.Tweening;
 using Spine.Unity;
 using UnityEngine;
 using UnityEngine.UI;
-using VelroZo;
 
 public class StageRewardPanel : PanelBase {
     public Text nameText;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using VelroZo;
 
 public class StoreCardItem : MonoBehaviour {
     public int id;

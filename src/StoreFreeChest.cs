@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using VelroZo;
 
 public class StoreFreeChest : MonoBehaviour {
     public Button getButton;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using VelroZo;
 
 public class StoreFreeTechChest : MonoBehaviour {
     public Button getButton;

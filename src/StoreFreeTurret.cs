@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using VelroZo;
 
 public class StoreFreeTurret : MonoBehaviour {
     public Text cdText;

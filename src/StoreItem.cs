@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using DG.Tweening;
 using Sirenix.OdinInspector;
-using TrackingSystem;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,4 +1,3 @@
-using TrackingSystem;
 using UnityEngine;
 using UnityEngine.UI;
 

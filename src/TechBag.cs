@@ -51,7 +51,7 @@ public class TechBag : SerializedMonoBehaviour {
             var slot = obj.GetComponent<TechBagSlot>();
             slot.Init(group, setting);
             // The first energy slot is handed to the panel for outside use.
-            if (group == TechGroup.Energy && setting.index == 0) {
+            if (group == TechGroup.Group_4 && setting.index == 0) {
                 TechPanel.inst.firstBagSlot = slot;
             }
         }

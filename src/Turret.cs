@@ -55,7 +55,7 @@ public class Turret : MonoBehaviour
     {
         // In classic mode the star comes from the item data and a stored value is ignored; in
         // other modes it is whatever InitWithItem set.
-        get => GameManager.mode == GameMode.CLASSIC ? TurretData.Lv : _star;
+        get => GameManager.mode == GameMode.STAGE ? TurretData.Lv : _star;
         set => _star = value;
     }
 
@@ -72,7 +72,7 @@ public class Turret : MonoBehaviour
                 lvText.text = Lv.ToString();
             }
 
-            if (GameManager.mode == GameMode.CLASSIC)
+            if (GameManager.mode == GameMode.STAGE)
                 ParentPlate.SaveData.lv = _lv;
         }
     }
@@ -228,7 +228,7 @@ public class Turret : MonoBehaviour
 
         // Unscaled time is kept only while the classic-mode guide runs, so the guide's animations
         // go on when time is paused. Otherwise the animation follows game time.
-        animator.updateMode = GameManager.mode == GameMode.CLASSIC && GuideManager.inst.Guiding ?
+        animator.updateMode = GameManager.mode == GameMode.STAGE && GuideManager.inst.Guiding ?
             AnimatorUpdateMode.UnscaledTime :
             AnimatorUpdateMode.Normal;
 
@@ -425,7 +425,7 @@ public class Turret : MonoBehaviour
     {
         // In classic mode, recycling stays locked until the configured stage. Before then the
         // turret just snaps back.
-        if (GameManager.mode == GameMode.CLASSIC &&
+        if (GameManager.mode == GameMode.STAGE &&
             UserDataManager.CurrentStage < GameConfig.Instance.recyclePlateStage)
         {
             transform.localPosition = Vector3.zero;
@@ -444,7 +444,7 @@ public class Turret : MonoBehaviour
     public void SetPlate(TurretPlate plate, bool isExchange = false)
     {
         targetEnemy = null;
-        if (GameManager.mode == GameMode.CLASSIC && plate.IsSlot && GuideManager.inst.GuideType == 0 &&
+        if (GameManager.mode == GameMode.STAGE && plate.IsSlot && GuideManager.inst.GuideType == 0 &&
             GuideManager.inst.GuideStep < 8)
         {
             transform.localPosition = Vector3.zero;
@@ -452,7 +452,7 @@ public class Turret : MonoBehaviour
             return;
         }
 
-        if (ParentPlate == plate || (GameManager.mode == GameMode.CLASSIC && plate.IsSlot &&
+        if (ParentPlate == plate || (GameManager.mode == GameMode.STAGE && plate.IsSlot &&
                                      GuideManager.inst.GuideType == 0 && GuideManager.inst.GuideStep < 8))
         {
             transform.localPosition = Vector3.zero;

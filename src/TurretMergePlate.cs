@@ -14,7 +14,7 @@ public class TurretMergePlate : TurretPlate
     /// In classic mode, plates with an id at or above Location level + 7 are locked. At level 0,
     /// ids 7 and up are locked.
     /// </summary>
-    public override bool IsLocked => GameManager.mode == GameMode.CLASSIC && id >= ItemManager.Location.Lv + 7;
+    public override bool IsLocked => GameManager.mode == GameMode.STAGE && id >= ItemManager.Location.Lv + 7;
     public override bool IsSlot => false;
 
     private void Start()
@@ -22,7 +22,7 @@ public class TurretMergePlate : TurretPlate
         // The base Start is called explicitly, since this method hides it.
         base.Start();
         
-        if (GameManager.mode == GameMode.CLASSIC)
+        if (GameManager.mode == GameMode.STAGE)
         {
             GameManager.CreateTurretOnPlate(this, SaveData.type, SaveData.lv);
             var targetPos = Camera.main.WorldToScreenPoint(openText.transform.position);

@@ -24,9 +24,9 @@ public class TurretPanel : MonoBehaviour
 
     private void Start()
     {
-        // One card container is made for each type from Attach to Yellow inclusive, so these enum
+        // One card container is made for each type from Type_1 to Type_4 inclusive, so these enum
         // values must stay contiguous.
-        for (var i = (int) TurretType.Attach; i <= (int) TurretType.Yellow; i++)
+        for (var i = (int) TurretType.Type_1; i <= (int) TurretType.Type_4; i++)
         {
             var go = Instantiate(cardContainerPrefab, view.content);
             go.transform.localPosition = Vector3.zero;

@@ -17,7 +17,7 @@ public abstract class TurretPlate : MonoBehaviour
     public Turret Target
     {
         get => _turret;
-        // SaveData is only written in Normal mode, and it is assigned in Start, so setting Target
+        // SaveData is only written in stage mode, and it is assigned in Start, so setting Target
         // before Start in that mode would fail.
         set
         {
@@ -28,7 +28,7 @@ public abstract class TurretPlate : MonoBehaviour
             if (_turret)
             {
                 _turret.ParentPlate = this;
-                if (GameManager.mode == GameManager.Mode.Normal)
+                if (GameManager.mode == GameMode.STAGE)
                 {
                     SaveData.type = _turret.Type;
                     SaveData.lv = _turret.Lv;
@@ -36,7 +36,7 @@ public abstract class TurretPlate : MonoBehaviour
             }
             else
             {
-                if (GameManager.mode == GameManager.Mode.Normal)
+                if (GameManager.mode == GameMode.STAGE)
                 {
                     SaveData.type = TurretType.None;
                     SaveData.lv = 0;

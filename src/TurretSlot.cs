@@ -15,11 +15,11 @@ public class TurretSlot : TurretPlate
 
     public override bool IsLocked
     {
-        // Outside Normal mode slots are never locked, and writes to the lock are ignored.
-        get => GameManager.mode == GameManager.Mode.Normal ? Data.isLocked : false;
+        // Outside stage mode slots are never locked, and writes to the lock are ignored.
+        get => GameManager.mode == GameMode.STAGE ? Data.isLocked : false;
         set
         {
-            if (GameManager.mode == GameManager.Mode.Normal)
+            if (GameManager.mode == GameMode.STAGE)
             {
                 // Fires only on a locked-to-unlocked change, and before the flag is stored, so
                 // listeners still read IsLocked as true.
@@ -34,10 +34,10 @@ public class TurretSlot : TurretPlate
 
     public bool IsNew
     {
-        get => GameManager.mode == GameManager.Mode.Normal ? Data.isNew : false;
+        get => GameManager.mode == GameMode.STAGE ? Data.isNew : false;
         set
         {
-            if (GameManager.mode == GameManager.Mode.Normal)
+            if (GameManager.mode == GameMode.STAGE)
                 Data.isNew = value;
         }
     }
@@ -48,7 +48,7 @@ public class TurretSlot : TurretPlate
         // Must come after base.Start, which sets the id that GetSlotData looks up.
         Data = GetSlotData();
 
-        if (GameManager.mode == GameManager.Mode.Normal)
+        if (GameManager.mode == GameMode.STAGE)
         {
             GameManager.CreateTurretOnPlate(this, SaveData.type, SaveData.lv);
             // int.MaxValue means no stage unlocks this slot, so such a slot stays locked here.

@@ -1,0 +1,134 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Text;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Prints the phone's screen as text: the active UI (texts, buttons and whether they can be
+/// pressed, toggles, input fields, fills) and, in a map scene, the plates and the enemies.
+/// </summary>
+public static class ScreenText
+{
+    public static string PathOf(GameObject go)
+    {
+        var path = new StringBuilder();
+        for (Transform t = go.transform; t != null; t = t.parent)
+        {
+            path.Insert(0, "/" + t.name);
+        }
+        return path.ToString();
+    }
+
+    public static void Show(string name)
+    {
+        var roots = new List<GameObject>();
+        if (name != null)
+        {
+            GameObject go = Program.FindActive(name);
+            if (go == null)
+            {
+                return;
+            }
+            roots.Add(go);
+        }
+        else
+        {
+            foreach (GameObject go in PlayerLoop.AllObjects(false))
+            {
+                if (go.transform.parent == null)
+                {
+                    roots.Add(go);
+                }
+            }
+        }
+        foreach (GameObject root in roots)
+        {
+            Print(root.transform, 0);
+        }
+        if (name == null && GameManager.inst != null)
+        {
+            PrintBoard();
+        }
+    }
+
+    private static void Print(Transform t, int depth)
+    {
+        if (!t.gameObject.activeSelf)
+        {
+            return;
+        }
+        string line = Describe(t.gameObject);
+        if (line != null)
+        {
+            Console.WriteLine(new string(' ', depth * 2) + line);
+            depth++;
+        }
+        foreach (Transform child in t)
+        {
+            Print(child, depth);
+        }
+    }
+
+    private static string Describe(GameObject go)
+    {
+        var parts = new List<string>();
+        Button button = go.GetComponent<Button>();
+        if (button != null && button.enabled)
+        {
+            parts.Add(button.interactable ? "[button]" : "[button, can't press]");
+        }
+        Toggle toggle = go.GetComponent<Toggle>();
+        if (toggle != null)
+        {
+            parts.Add(toggle.isOn ? "[x]" : "[ ]");
+        }
+        InputField field = go.GetComponent<InputField>();
+        if (field != null)
+        {
+            parts.Add("[input] \"" + field.text + "\"");
+        }
+        Text text = go.GetComponent<Text>();
+        if (text != null && text.enabled && !string.IsNullOrEmpty(text.text))
+        {
+            parts.Add("\"" + text.text.Replace("\n", " / ") + "\"");
+        }
+        Image image = go.GetComponent<Image>();
+        if (image != null && image.fillAmount < 1f)
+        {
+            parts.Add("fill " + image.fillAmount.ToString("0.00", CultureInfo.InvariantCulture));
+        }
+        Slider slider = go.GetComponent<Slider>();
+        if (slider != null)
+        {
+            parts.Add("slider " + slider.value + "/" + slider.maxValue);
+        }
+        return parts.Count == 0 ? null : go.name + ": " + string.Join(" ", parts);
+    }
+
+    private static void PrintBoard()
+    {
+        GameManager gm = GameManager.inst;
+        foreach (TurretContainer container in new[] { gm.platesContainer, gm.slotsContainer })
+        {
+            if (container == null)
+            {
+                continue;
+            }
+            foreach (TurretPlate plate in container.plates)
+            {
+                Turret turret = plate.Target;
+                string what = plate.IsLocked ? "locked" : turret == null ? "empty" : turret.Type + " lv " + turret.Lv;
+                Console.WriteLine("plate " + plate.name + ": " + what);
+            }
+        }
+        foreach (Enemy enemy in gm.spawnedEnemies)
+        {
+            if (enemy != null)
+            {
+                Console.WriteLine("enemy " + enemy.name + ": hp " + enemy.currentHp.ToString("0", CultureInfo.InvariantCulture));
+            }
+        }
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for UnityEngine.ISerializationCallbackReceiver (Unity engine): hooks around (de)serialization.
+namespace UnityEngine
+{
+    public interface ISerializationCallbackReceiver
+    {
+        void OnBeforeSerialize();
+
+        void OnAfterDeserialize();
+    }
+}

@@ -1,0 +1,60 @@
+// Stand-in for UnityEngine.Resources (Unity engine): prefabs come from the game's prefab builders,
+// data assets from Resources/<path>.json beside the build output; missing art is a blank placeholder.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Newtonsoft.Json;
+
+namespace UnityEngine
+{
+    public static class Resources
+    {
+        private static readonly Dictionary<string, Object> Assets = new Dictionary<string, Object>();
+
+        public static Object Load(string path)
+        {
+            return Load(path, typeof(GameObject));
+        }
+
+        public static T Load<T>(string path) where T : Object
+        {
+            return (T)Load(path, typeof(T));
+        }
+
+        public static Object Load(string path, Type systemTypeInstance)
+        {
+            if (string.IsNullOrEmpty(path))
+            {
+                return null;
+            }
+            Type type = systemTypeInstance;
+            if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
+            {
+                GameObject prefab = Views.Prefab(path);
+                return prefab == null || type == typeof(GameObject) ? prefab : prefab.GetComponent(type);
+            }
+            string key = type.FullName + ":" + path;
+            if (Assets.TryGetValue(key, out Object asset))
+            {
+                return asset;
+            }
+            string file = System.IO.Path.Combine(AppContext.BaseDirectory, "Resources", path + ".json");
+            if (File.Exists(file))
+            {
+                asset = typeof(ScriptableObject).IsAssignableFrom(type) ? ScriptableObject.CreateInstance(type) : (Object)Activator.CreateInstance(type, true);
+                Assets[key] = asset;
+                JsonConvert.PopulateObject(File.ReadAllText(file), asset, Serialization.Json);
+            }
+            else if (!typeof(ScriptableObject).IsAssignableFrom(type) && type.GetConstructor(Type.EmptyTypes) != null)
+            {
+                asset = (Object)Activator.CreateInstance(type);
+                Assets[key] = asset;
+            }
+            if (asset != null)
+            {
+                asset.name = System.IO.Path.GetFileName(path);
+            }
+            return asset;
+        }
+    }
+}
