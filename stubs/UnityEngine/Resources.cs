@@ -33,17 +33,26 @@ namespace UnityEngine
                 GameObject prefab = Views.Prefab(path);
                 return prefab == null || type == typeof(GameObject) ? prefab : prefab.GetComponent(type);
             }
-            string key = type.FullName + ":" + path;
+            string file = System.IO.Path.Combine(AppContext.BaseDirectory, "Resources", path + ".json");
+            bool isFile = File.Exists(file);
+            // An asset file is one object, whatever type it is asked as (a GameItem list and a
+            // ConsumableItem dictionary name the same item), of the type its "$type" names.
+            string key = isFile ? path : type.FullName + ":" + path;
             if (Assets.TryGetValue(key, out Object asset))
             {
-                return asset;
+                return type.IsInstanceOfType(asset) ? asset : null;
             }
-            string file = System.IO.Path.Combine(AppContext.BaseDirectory, "Resources", path + ".json");
-            if (File.Exists(file))
+            if (isFile)
             {
+                string text = File.ReadAllText(file);
+                string declared = (string)Newtonsoft.Json.Linq.JObject.Parse(text)["$type"];
+                if (declared != null)
+                {
+                    type = Type.GetType(declared, true);
+                }
                 asset = typeof(ScriptableObject).IsAssignableFrom(type) ? ScriptableObject.CreateInstance(type) : (Object)Activator.CreateInstance(type, true);
                 Assets[key] = asset;
-                JsonConvert.PopulateObject(File.ReadAllText(file), asset, Serialization.Json);
+                JsonConvert.PopulateObject(text, asset, Serialization.Json);
             }
             else if (!typeof(ScriptableObject).IsAssignableFrom(type) && type.GetConstructor(Type.EmptyTypes) != null)
             {

@@ -1,0 +1,5 @@
+/// <summary>A homing biochemical bomb.</summary>
+public class BiochemicalBombBulletBuilder : BulletBuilder<BiochemicalBomb>
+{
+    protected override float Speed => 10f;
+}

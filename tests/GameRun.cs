@@ -1,0 +1,92 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+
+/// <summary>
+/// Runs the game as a player does: the built host (its own process, since the game keeps static
+/// state) in a fresh data folder, with the server stand-in on a free loopback port, fed typed
+/// commands. The data folder, and so the save, stays for the next start until disposed.
+/// </summary>
+public sealed class GameRun : IDisposable
+{
+    private static readonly string Root = FindRoot();
+    private readonly Process _server;
+    private readonly int _port;
+
+    public string DataFolder { get; } = Path.Combine(Path.GetTempPath(), "game-run-" + Guid.NewGuid().ToString("N"));
+
+    public GameRun()
+    {
+        Directory.CreateDirectory(DataFolder);
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        _port = ((IPEndPoint)listener.LocalEndpoint).Port;
+        listener.Stop();
+        _server = Start("stubs/GameServer/bin/Debug/net10.0/GameServer.dll", _port + " " + Path.Combine(DataFolder, "server"));
+        for (int i = 0; i < 100; i++)
+        {
+            try
+            {
+                using (new TcpClient("127.0.0.1", _port))
+                {
+                    return;
+                }
+            }
+            catch (SocketException)
+            {
+                Thread.Sleep(100);
+            }
+        }
+    }
+
+    private static string FindRoot()
+    {
+        string dir = AppContext.BaseDirectory;
+        while (!File.Exists(Path.Combine(dir, "host", "host.csproj")))
+        {
+            dir = Path.GetDirectoryName(dir);
+        }
+        return dir;
+    }
+
+    private Process Start(string dll, string args)
+    {
+        var info = new ProcessStartInfo("dotnet", Path.Combine(Root, dll) + " " + args)
+        {
+            RedirectStandardInput = true,
+            RedirectStandardOutput = true,
+            UseShellExecute = false,
+            WorkingDirectory = DataFolder
+        };
+        info.Environment["GAME_SERVER"] = "127.0.0.1:" + _port;
+        info.Environment["GAME_DATA"] = Path.Combine(DataFolder, "save");
+        info.Environment["GAME_SEED"] = "1";
+        return Process.Start(info);
+    }
+
+    /// <summary>Starts the game, types the commands, and returns all it printed when it ends.</summary>
+    public string Play(params string[] commands)
+    {
+        using (Process host = Start("host/bin/Debug/net10.0/host.dll", ""))
+        {
+            foreach (string command in commands)
+            {
+                host.StandardInput.WriteLine(command);
+            }
+            host.StandardInput.Close();
+            string output = host.StandardOutput.ReadToEnd();
+            host.WaitForExit();
+            return output;
+        }
+    }
+
+    public void Dispose()
+    {
+        _server.Kill();
+        _server.Dispose();
+        Directory.Delete(DataFolder, true);
+    }
+}
