@@ -83,6 +83,21 @@ public sealed class GameRun : IDisposable
         }
     }
 
+    /// <summary>Writes the save a start reads before any login: a new player's data, changed.</summary>
+    public void Seed(Action<UserData> change)
+    {
+        Directory.CreateDirectory(Path.Combine(DataFolder, "save"));
+        var data = new UserData();
+        change(data);
+        ES3.Save("UserData", data, Path.Combine(DataFolder, "save", "SaveFile.es3"));
+    }
+
+    /// <summary>The text of a save file (an ES3 file name such as "AccountData.es3").</summary>
+    public string Save(string file)
+    {
+        return File.ReadAllText(Path.Combine(DataFolder, "save", file));
+    }
+
     public void Dispose()
     {
         _server.Kill();
