@@ -12,7 +12,8 @@ using System.Threading;
 /// </summary>
 public sealed class GameRun : IDisposable
 {
-    private static readonly string Root = FindRoot();
+    private static readonly string Host = Find("host/bin/Debug/net10.0/host.dll", "bin/host/debug/host.dll");
+    private static readonly string Server = Find("stubs/GameServer/bin/Debug/net10.0/GameServer.dll", "bin/GameServer/debug/GameServer.dll");
     private readonly Process _server;
     private readonly int _port;
 
@@ -25,7 +26,7 @@ public sealed class GameRun : IDisposable
         listener.Start();
         _port = ((IPEndPoint)listener.LocalEndpoint).Port;
         listener.Stop();
-        _server = Start("stubs/GameServer/bin/Debug/net10.0/GameServer.dll", _port + " " + Path.Combine(DataFolder, "server"));
+        _server = Start(Server, _port + " " + Path.Combine(DataFolder, "server"));
         for (int i = 0; i < 100; i++)
         {
             try
@@ -42,19 +43,25 @@ public sealed class GameRun : IDisposable
         }
     }
 
-    private static string FindRoot()
+    /// <summary>A built program, in the repository's layout or in an artifacts folder's.</summary>
+    private static string Find(string inRepository, string inArtifacts)
     {
-        string dir = AppContext.BaseDirectory;
-        while (!File.Exists(Path.Combine(dir, "host", "host.csproj")))
+        for (string dir = AppContext.BaseDirectory; dir != null; dir = Path.GetDirectoryName(dir))
         {
-            dir = Path.GetDirectoryName(dir);
+            foreach (string path in new[] { Path.Combine(dir, inRepository), Path.Combine(dir, inArtifacts) })
+            {
+                if (File.Exists(path))
+                {
+                    return path;
+                }
+            }
         }
-        return dir;
+        throw new FileNotFoundException(inRepository);
     }
 
     private Process Start(string dll, string args)
     {
-        var info = new ProcessStartInfo("dotnet", Path.Combine(Root, dll) + " " + args)
+        var info = new ProcessStartInfo("dotnet", dll + " " + args)
         {
             RedirectStandardInput = true,
             RedirectStandardOutput = true,
@@ -70,7 +77,7 @@ public sealed class GameRun : IDisposable
     /// <summary>Starts the game, types the commands, and returns all it printed when it ends.</summary>
     public string Play(params string[] commands)
     {
-        using (Process host = Start("host/bin/Debug/net10.0/host.dll", ""))
+        using (Process host = Start(Host, ""))
         {
             foreach (string command in commands)
             {
