@@ -102,6 +102,12 @@ public static class Program
 
     private static void Tap(string name)
     {
+        if (GUI.Press(name))
+        {
+            Console.WriteLine("tapped " + name);
+            Frames(1);
+            return;
+        }
         GameObject go = FindActive(name);
         if (go == null)
         {
@@ -164,6 +170,12 @@ public static class Program
 
     private static void TypeText(string name, string text)
     {
+        if (GUI.Type(name, text))
+        {
+            Console.WriteLine("typed into " + name);
+            Frames(1);
+            return;
+        }
         GameObject go = FindActive(name);
         InputField field = go == null ? null : go.GetComponent<InputField>();
         if (field == null)

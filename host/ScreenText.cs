@@ -47,9 +47,45 @@ public static class ScreenText
         {
             Print(root.transform, 0);
         }
+        if (name == null)
+        {
+            PrintGui();
+        }
         if (name == null && GameManager.inst != null)
         {
             PrintBoard();
+        }
+    }
+
+    /// <summary>The immediate-mode GUI of the last frame: windows, labels, buttons, toggles, text fields.</summary>
+    private static void PrintGui()
+    {
+        List<GUI.Control> drawn = GUI.Drawn;
+        for (int i = 0; i < drawn.Count; i++)
+        {
+            GUI.Control c = drawn[i];
+            switch (c.kind)
+            {
+                case "window":
+                    Console.WriteLine("window \"" + c.name + "\"");
+                    break;
+                case "label":
+                    if (i + 1 < drawn.Count && drawn[i + 1].kind == "field" && drawn[i + 1].name == c.name)
+                    {
+                        break;
+                    }
+                    Console.WriteLine("  \"" + c.name + "\"");
+                    break;
+                case "button":
+                    Console.WriteLine("  " + c.name + ": [button]");
+                    break;
+                case "toggle":
+                    Console.WriteLine(c.name + ": " + (c.value == "on" ? "[x]" : "[ ]"));
+                    break;
+                case "field":
+                    Console.WriteLine("  " + c.name + ": [input] \"" + c.value + "\"");
+                    break;
+            }
         }
     }
 

@@ -29,6 +29,19 @@ public class GameTest : MonoBehaviour
     }
 
     /// <summary>
+    /// The toggle at toggleRect shows or hides the test window.
+    /// </summary>
+    void OnGUI()
+    {
+        GUI.skin = skin;
+        _showWindow = GUI.Toggle(toggleRect, _showWindow, "Test");
+        if (_showWindow)
+        {
+            windowRect = GUI.Window(0, windowRect, StageModeWindow, "Test");
+        }
+    }
+
+    /// <summary>
     /// IMGUI window body, redrawn every GUI event, so each field shows the live value and any edit
     /// writes straight back.
     /// </summary>

@@ -149,6 +149,7 @@ public class PVEModeController : MonoBehaviour
         Coins = PVEConfig.Instance.defaultCoins;
         LeftTime = PVEConfig.Instance.totalTime;
         _builderLv = PVEConfig.Instance.builderStartLv;
+        _playerLeague = UserDataManager.GameData.pveData.rank.playerLeague;
         // Picks one random stage group for the player's league; its stage list also defines the
         // last stage.
         _stageDatas = Utils.GetRandom(PVEConfig.Instance.stageConfigs.Find(x => x.league == _playerLeague).stageGroups).datas;

@@ -156,13 +156,14 @@ public class RewardManager : MonoBehaviour
     }
     
     /// <summary>
-    /// Claims rewards strictly in order by moving acquiredIdx forward.
+    /// Claims rewards strictly in order by moving acquiredIdx forward, and marks the tier claimed.
     /// </summary>
     public URewardItemData GetOnlineReward()
     {
         if (CanGetOnlineReward())
         {
             OnlineData.acquiredIdx++;
+            OnlineData.items[OnlineData.acquiredIdx].isGet = true;
             return OnlineData.items[OnlineData.acquiredIdx];
         }
         return null;

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public static class SaveData
 {
-    private static LoginAccount currentAccount;
+    private static LoginAccount currentAccount = GetAccount();
     /// <summary>
     /// This clears PlayerPrefs only. Easy Save files written by Save and SaveAccountData are not
     /// touched.
@@ -16,8 +16,8 @@ public static class SaveData
 
 
     /// <summary>
-    /// Every per-account call uses the current account's file once SetAccount has run. Before that,
-    /// the same call goes to the default Easy Save file.
+    /// Every per-account call uses the current account's file: from the start the last account
+    /// logged in, after SetAccount that one. With no login yet, the call goes to the default file.
     /// </summary>
     public static bool KeyExists(string key)
     {
@@ -74,8 +74,7 @@ public static class SaveData
     }
 
     /// <summary>
-    /// This only reads the stored record. It does not set currentAccount, so per-account routing
-    /// starts only after SetAccount.
+    /// This only reads the stored record; currentAccount starts from it.
     /// </summary>
     public static LoginAccount GetAccount()
     {

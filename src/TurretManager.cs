@@ -38,7 +38,7 @@ public class TurretManager : ScriptableObject
 
         foreach (TurretType t in Enum.GetValues(typeof(TurretType)))
         {
-            if (t != TurretType.None)
+            if (t != TurretType.None && t != TurretType.All)
             {
                 var item = ItemManager.selectedTurrets[t];
                 if (item != null && item.CanUpgrade) return true;

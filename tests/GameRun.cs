@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
@@ -18,6 +19,9 @@ public sealed class GameRun : IDisposable
     private readonly int _port;
 
     public string DataFolder { get; } = Path.Combine(Path.GetTempPath(), "game-run-" + Guid.NewGuid().ToString("N"));
+
+    /// <summary>More settings for the host, such as GAME_TEST.</summary>
+    public Dictionary<string, string> Settings { get; } = new Dictionary<string, string>();
 
     public GameRun()
     {
@@ -71,6 +75,10 @@ public sealed class GameRun : IDisposable
         info.Environment["GAME_SERVER"] = "127.0.0.1:" + _port;
         info.Environment["GAME_DATA"] = Path.Combine(DataFolder, "save");
         info.Environment["GAME_SEED"] = "1";
+        foreach (KeyValuePair<string, string> setting in Settings)
+        {
+            info.Environment[setting.Key] = setting.Value;
+        }
         return Process.Start(info);
     }
 

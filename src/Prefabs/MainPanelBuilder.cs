@@ -31,8 +31,12 @@ public static class MainPanelBuilder
         panel.levelTextParent = UIBuilder.Hidden(p, "levelTextParent", typeof(CanvasGroup)).GetComponent<CanvasGroup>();
         panel.levelText = ViewKit.Label(panel.levelTextParent.transform, "levelText");
         panel.bossComingTag = UIBuilder.Hidden(p, "bossComingTag", typeof(CanvasGroup)).GetComponent<CanvasGroup>();
-        panel.successTag = UIBuilder.Hidden(p, "successTag").transform;
-        panel.failedTag = UIBuilder.Hidden(p, "failedTag").transform;
+        ViewKit.Label(panel.bossComingTag.transform, "bossComingText", "BOSS来袭");
+        // The victory and defeat tags play once when shown, then hide themselves.
+        panel.successTag = DialogParts.Effect(p, "successTag").transform;
+        ViewKit.Label(panel.successTag, "successText", "胜利");
+        panel.failedTag = DialogParts.Effect(p, "failedTag").transform;
+        ViewKit.Label(panel.failedTag, "failedText", "失败");
         // The notice and the "back to stage" texts show and hide their parent bar.
         panel.noticeText = ViewKit.Label(UIBuilder.Hidden(p, "notice").transform, "noticeText");
         panel.backText = ViewKit.Label(UIBuilder.Hidden(p, "back").transform, "backText");
@@ -61,6 +65,7 @@ public static class MainPanelBuilder
 
         // Shown by MainPanel.Update or by the stage when they apply, so hidden at first.
         panel.fightBossBtn = UIBuilder.Hidden(p, "fightBossBtn", typeof(Button));
+        ViewKit.Label(panel.fightBossBtn.transform, "fightBossText", "挑战BOSS");
         panel.fightBossBtn.GetComponent<Button>().onClick.AddListener(panel.FightBoss);
 
         StageRewardButton stageReward = ViewKit.Fill(UIBuilder.Hidden(p, "stageRewardBtn", typeof(Button)).AddComponent<StageRewardButton>());

@@ -17,11 +17,26 @@ public static class RewardDialogs
 
         // The sign and x2 buttons are wired by SignInDialog.Start.
         SignInDialog signIn = ViewKit.Dialog<SignInDialog>(canvas, "signInDialog");
+        DialogParts.Group(signIn.transform, "doublePanel", signIn.btnText, signIn.videoTag.transform);
+        Transform days = ViewKit.Ui(signIn.transform, "days").transform;
+        for (int day = 1; day <= 7; day++)
+        {
+            DialogParts.Part<SignInItem>(days, "day" + day).dayIndex = day;
+        }
         ViewKit.Button(signIn.transform, signIn.CloseBtnClick);
         manager.signInDialog = signIn.gameObject;
 
         OnlineRewardDialog online = ViewKit.Dialog<OnlineRewardDialog>(canvas, "onlineRewardDialog");
-        online.tags = new Image[0];
+        // One reward slot per tier of the reward config, in tier order (a slot reads its sibling index).
+        Transform tiers = ViewKit.Ui(online.transform, "tiers").transform;
+        int count = RewardConfig.Instance.onlineRewards.Count;
+        online.tags = new Image[count];
+        for (int i = 0; i < count; i++)
+        {
+            OnlineRewardItem tier = DialogParts.Part<OnlineRewardItem>(tiers, "tier" + i);
+            ViewKit.Button(tier.transform, tier.Click);
+            online.tags[i] = ViewKit.Add<Image>(online.transform, "tag" + i);
+        }
         ViewKit.Button(online.transform, online.GetBtnClick);
         ViewKit.Button(online.transform, online.CloseBtnClick);
         manager.onlineRewardDialog = online.gameObject;

@@ -29,19 +29,182 @@ public static class StagePanelsBuilder
         }
         panel.storeTransforms = stores.ToArray();
         panel.techStore = stores[(int)StoreType.Tech].gameObject;
+        Stores(panel, stores);
         ViewKit.Button(panel.transform, panel.ReturnBtnClick);
         return ViewKit.Fill(panel).gameObject;
     }
 
+    /// <summary>
+    /// The shop's offers, by part: free gems and gem packs; the free, classic and king chests;
+    /// the rune chests; the free turrets; the turret cards; the unit and rune fragment packs.
+    /// </summary>
+    private static void Stores(ShopPanel panel, List<RectTransform> stores)
+    {
+        Transform gems = stores[(int)StoreType.FreeGem];
+        panel.freeGemItem = Pack(gems, "freeGemItem", StoreItemType.Gem, "store_gems_1");
+        GemPack(gems, "gemPack1", 60, 6);
+        GemPack(gems, "gemPack2", 680, 68);
+
+        Transform chests = stores[(int)StoreType.Chest];
+        StoreFreeChest free = DialogParts.Part<StoreFreeChest>(chests, "freeChest");
+        // The chest hides the video tag's parent when no free claim is left.
+        DialogParts.Group(free.transform, "freePanel", free.videoTag.transform);
+        free.getButton.onClick.AddListener(free.GetButtonClick);
+        panel.freeChest = free;
+        StoreChest classic = DialogParts.Part<StoreChest>(chests, "classicChest");
+        classic.type = ChestType.Classic;
+        classic.getButton.onClick.AddListener(classic.GetButtonClick);
+        StoreKingChest king = DialogParts.Part<StoreKingChest>(chests, "kingChest");
+        DialogParts.Group(king.transform, "cdPanel", king.cdText);
+        DialogParts.Group(king.transform, "pricePanel", king.priceText);
+
+        Transform tech = stores[(int)StoreType.Tech];
+        DialogParts.Group(tech, "lockedPanel", DialogParts.Part<StoreTech>(tech, "storeTech").lockedText);
+        DialogParts.Part<StoreFreeTechChest>(tech, "freeTechChest");
+        DialogParts.Part<StoreClassicTechChest>(tech, "classicTechChest");
+
+        Transform turrets = stores[(int)StoreType.FreeTurret];
+        DialogParts.Part<StoreFreeTurret>(turrets, "freeTurret");
+        Transform cards = stores[(int)StoreType.Card];
+        DialogParts.Part<StoreTurretCard>(cards, "turretCard");
+        for (int i = 0; i < 3; i++)
+        {
+            DialogParts.Part<StoreFreeTurretItem>(turrets, "freeTurretItem" + i).id = i;
+            DialogParts.Part<StoreCardItem>(cards, "cardItem" + i).id = i;
+        }
+
+        Transform units = stores[(int)StoreType.Unit];
+        Pack(units, "unitPack1", StoreItemType.Unit, "store_units_1");
+        Pack(units, "unitPack2", StoreItemType.Unit, "store_units_2");
+        Pack(units, "fragmentPack1", StoreItemType.TechFragment, "store_fragments_1");
+    }
+
+    /// <summary>A currency pack bound to the shop manager's offer with that id.</summary>
+    private static StoreItem Pack(Transform parent, string name, StoreItemType type, string id)
+    {
+        StoreItem item = DialogParts.Part<StoreItem>(parent, name);
+        item.type = type;
+        item.itemId = id;
+        item.getButton.onClick.AddListener(item.GetButtonClick);
+        return item;
+    }
+
+    /// <summary>A gem pack sold for money (num gems for price yuan).</summary>
+    private static void GemPack(Transform parent, string name, int num, int price)
+    {
+        StoreGemItem item = DialogParts.Part<StoreGemItem>(parent, name);
+        item.num = num;
+        item.price = price;
+        ViewKit.Button(item.transform, item.Click);
+    }
+
+    /// <summary>
+    /// The rune panel: the overview of the current page (its slots, two a group, named
+    /// "techSlot1_0" for group 1 index 0, and the summed bonuses), the bag of one group (its slots,
+    /// and its runes to drag onto them), the page list and the upgrade dialog.
+    /// </summary>
     public static GameObject Tech(Transform canvas)
     {
         TechPanel panel = UIBuilder.Hidden(canvas, "techPanel").AddComponent<TechPanel>();
         Transform p = panel.transform;
-        panel.bagPanel = UIBuilder.Hidden(p, "bagPanel").AddComponent<TechBagPanel>();
-        panel.selectPageDialog = UIBuilder.Hidden(p, "selectPageDialog");
-        panel.upgradeDialog = ViewKit.Dialog<TechUpgradeDialog>(p, "upgradeDialog");
+
+        TechOverviewPanel overview = DialogParts.Part<TechOverviewPanel>(p, "overviewPanel");
+        DialogParts.Template<TechPropertyOverviewBar>(overview.propertyBar, ViewKit.Templates(overview.transform));
+        ViewKit.Button(overview.transform, overview.RenameBtnClick);
+        ViewKit.Button(overview.transform, overview.SelectPageBtnClick);
+        ViewKit.Button(overview.transform, overview.OneKeyRemoveClick);
+        ViewKit.Button(overview.transform, overview.GoTechShop);
+        panel.overviewPanel = overview.gameObject;
+        foreach (TechGroup group in Enum.GetValues(typeof(TechGroup)))
+        {
+            for (int i = 0; i < 2; i++)
+            {
+                TechSlot slot = DialogParts.Part<TechSlot>(overview.transform, "techSlot" + ((int)group + 1) + "_" + i);
+                slot.group = group;
+                slot.index = i;
+                // The "unlocks at stage N" label belongs to the lock, shown for a locked slot only.
+                slot.unlockStageText.transform.SetParent(slot.lockedTag.transform, false);
+                slot.lockedTag.SetActive(false);
+                DialogParts.ButtonOn(slot.gameObject, slot.Click);
+                panel.firstSlot = panel.firstSlot ?? slot;
+            }
+        }
+
+        panel.bagPanel = TechBag(UIBuilder.Hidden(p, "bagPanel").AddComponent<TechBagPanel>());
+
+        TechPageDialog pages = ViewKit.Dialog<TechPageDialog>(p, "selectPageDialog");
+        pages.contentParent = pages.scrollView.content;
+        TechPageBar bar = DialogParts.Template<TechPageBar>(pages.barPrefab, ViewKit.Templates(pages.transform));
+        ViewKit.Button(bar.transform, bar.RenameBtnClick);
+        ViewKit.Button(pages.transform, pages.CloseClick);
+        panel.selectPageDialog = pages.gameObject;
+
+        TechUpgradeDialog upgrade = ViewKit.Dialog<TechUpgradeDialog>(p, "upgradeDialog");
+        DialogParts.Group(upgrade.transform, "costPanel", upgrade.upgradeCostText);
+        upgrade.upgradeBtn.onClick.AddListener(upgrade.UpgradeClick);
+        upgrade.upgradeMaxBtn.onClick.AddListener(upgrade.UpgradeMaxClick);
+        upgrade.resetBtn.onClick.AddListener(upgrade.ResetClick);
+        ViewKit.Button(upgrade.transform, upgrade.AddClick);
+        ViewKit.Button(upgrade.transform, upgrade.SubClick);
+        ViewKit.Button(upgrade.transform, upgrade.MaxClick);
+        ViewKit.Button(upgrade.transform, upgrade.CloseClick);
+        panel.upgradeDialog = upgrade;
+
         ViewKit.Button(p, panel.ReturnBtnClick);
         return ViewKit.Fill(panel).gameObject;
+    }
+
+    /// <summary>
+    /// The bag panel: a toggle per group ("groupToggle1" ...) and per level ("lvToggle1" ...), and
+    /// the bag template, with its slot template per group ("bagSlot1" ...) and its rune template
+    /// ("techPrefab"), whose copies are dragged onto the slots.
+    /// </summary>
+    private static TechBagPanel TechBag(TechBagPanel bag)
+    {
+        Transform b = bag.transform;
+        bag.techGroupToggleGroup = ViewKit.Add<ToggleGroup>(b, "techGroupToggleGroup");
+        bag.lvToggleGroup = ViewKit.Add<ToggleGroup>(b, "lvToggleGroup");
+        foreach (TechGroup group in Enum.GetValues(typeof(TechGroup)))
+        {
+            Toggle toggle = ViewKit.Add<Toggle>(bag.techGroupToggleGroup.transform, "groupToggle" + ((int)group + 1));
+            toggle.group = bag.techGroupToggleGroup;
+            TechGroupToggle groupToggle = toggle.gameObject.AddComponent<TechGroupToggle>();
+            groupToggle.techGroup = group;
+            groupToggle.onGroupToggleEvent = new TechGroupToggle.TechGroupToggleEvent();
+            groupToggle.onGroupToggleEvent.AddListener(bag.OnGroupToggleValueChanged);
+            bag.groupToggles[group] = toggle;
+        }
+        for (int lv = 1; lv <= 5; lv++)
+        {
+            Toggle toggle = ViewKit.Add<Toggle>(bag.lvToggleGroup.transform, "lvToggle" + lv);
+            toggle.group = bag.lvToggleGroup;
+            TechLvToggle lvToggle = toggle.gameObject.AddComponent<TechLvToggle>();
+            lvToggle.lv = lv;
+            lvToggle.onLvToggleEvent = new TechLvToggle.TechLvToggleEvent();
+            lvToggle.onLvToggleEvent.AddListener(bag.OnTechLvValueChanged);
+        }
+
+        Transform templates = ViewKit.Templates(b);
+        TechBag techBag = DialogParts.Template<TechBag>(ViewKit.Ui(templates, "techBagPrefab"), templates);
+        bag.techBagPrefab = techBag.gameObject;
+        Transform bagTemplates = ViewKit.Templates(techBag.transform);
+        Technology tech = DialogParts.Template<Technology>(techBag.techPrefab, bagTemplates);
+        DialogParts.ButtonOn(tech.gameObject, tech.OnClick);
+        techBag.highlight.SetActive(false);
+        foreach (TechGroup group in Enum.GetValues(typeof(TechGroup)))
+        {
+            TechBagSlot slot = DialogParts.Template<TechBagSlot>(ViewKit.Ui(bagTemplates, "bagSlot" + ((int)group + 1)), bagTemplates);
+            DialogParts.Group(slot.transform, "lockedPanel", slot.unlockStageText);
+            // The rune's name and bonus show only while the slot holds one.
+            foreach (Text label in new[] { slot.techNameText, slot.propertyNameText, slot.propertyValueText })
+            {
+                label.transform.SetParent(slot.labels.transform, false);
+            }
+            DialogParts.ButtonOn(slot.gameObject, slot.Click);
+            techBag.slotPrefabs[group] = slot.gameObject;
+        }
+        ViewKit.Button(techBag.transform, techBag.GoTechShop);
+        return ViewKit.Fill(bag);
     }
 
     /// <summary>One pivot per chapter of the StageManager asset, "chapter1" and so on (map names hold spaces).</summary>
@@ -88,14 +251,39 @@ public static class StagePanelsBuilder
         panel.videoTag = ViewKit.Ui(start.transform, "videoTag");
 
         panel.leagueUpgradeAnim = UIBuilder.Hidden(p, "leagueUpgradeAnim");
-        panel.selectTurretDialog = UIBuilder.Hidden(p, "selectTurretDialog");
+        panel.selectTurretDialog = SelectTurretDialog(p, templates);
         panel.ruleDialog = UIBuilder.Hidden(p, "ruleDialog");
-        panel.rewardOverviewDialog = UIBuilder.Hidden(p, "rewardOverviewDialog");
+        panel.rewardOverviewDialog = RewardOverviewDialog(p, templates);
         ViewKit.Button(p, panel.ReturnClick);
         ViewKit.Button(p, panel.RuleBtnClick);
         ViewKit.Button(p, panel.RewardOverviewBtnClick);
         ViewKit.Button(p, panel.RenameClick);
         return ViewKit.Fill(panel).gameObject;
+    }
+
+    /// <summary>The PVE turret choice: a container per turret type, a card per turret of that type.</summary>
+    private static GameObject SelectTurretDialog(Transform parent, Transform templates)
+    {
+        PVETurretSelectDialog dialog = ViewKit.Dialog<PVETurretSelectDialog>(parent, "selectTurretDialog");
+        PVECardContainer container = DialogParts.Template<PVECardContainer>(dialog.containerPrefab, templates);
+        PVETurretCard card = DialogParts.Template<PVETurretCard>(container.cardPrefab, templates);
+        card.bgSprites = new Sprite[4];
+        card.button.onClick.AddListener(card.Click);
+        DialogParts.ButtonOn(dialog.startBtn, dialog.StartGameClick);
+        ViewKit.Button(dialog.transform, dialog.CloseClick);
+        return dialog.gameObject;
+    }
+
+    /// <summary>The rank rewards of each league, a row per rank band; the arrows are wired by the dialog.</summary>
+    private static GameObject RewardOverviewDialog(Transform parent, Transform templates)
+    {
+        PVERewardOverviewDialog dialog = ViewKit.Dialog<PVERewardOverviewDialog>(parent, "rewardOverviewDialog");
+        PVERewardCell cell = DialogParts.Template<PVERewardCell>(dialog.cellPrefab, templates);
+        cell.bgSprites = new Sprite[3];
+        cell.rankSprites = new Sprite[3];
+        DialogParts.ItemDisplay(cell.rewardPrefab, templates);
+        ViewKit.Button(dialog.transform, dialog.CloseBtnClick);
+        return dialog.gameObject;
     }
 
     /// <summary>A leaderboard row; the top three ranks index three sprites.</summary>

@@ -27,6 +27,9 @@ public abstract class TurretBuilder : PrefabBuilder
     /// <summary>Whether each shot also deals its damage at once (the bullet only follows the target).</summary>
     protected virtual bool ContinuousAttack => false;
 
+    /// <summary>The status a hit puts on an enemy (burning, poison or slow) and the death effect it gives.</summary>
+    protected virtual BulletBuffType Buff => BulletBuffType.None;
+
     public override GameObject Build()
     {
         var root = new GameObject("Turret", typeof(BoxCollider), typeof(Turret)) { layer = Layer };
@@ -37,6 +40,7 @@ public abstract class TurretBuilder : PrefabBuilder
         var turret = root.GetComponent<Turret>();
         turret.bulletType = Bullet;
         turret.continuousAttack = ContinuousAttack;
+        turret.buffType = Buff;
         turret.rotateOffset = Vector3.zero;
         turret.body = ViewKit.Child(root.transform, "body", new Vector3(0f, 0.3f, 0f)).transform;
         turret.animator = turret.body.gameObject.AddComponent<Animator>();

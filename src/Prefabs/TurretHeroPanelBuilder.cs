@@ -38,8 +38,17 @@ public static class TurretHeroPanelBuilder
         TurretPanel panel = ViewKit.Add<TurretPanel>(parent, "turretPanel");
         panel.view = ViewKit.Fill(ViewKit.Add<ScrollRect>(panel.transform, "view"));
         ViewKit.Fill(panel);
+        ToolCard(panel.builder, ToolItemType.Builder);
+        ToolCard(panel.location, ToolItemType.Location);
         CardContainer(DialogParts.Template<TurretCardContainer>(panel.cardContainerPrefab, templates), templates);
         return panel;
+    }
+
+    /// <summary>The builder or location card above the turret rows; a tap opens its upgrade dialog.</summary>
+    private static void ToolCard(Transform slot, ToolItemType type)
+    {
+        ToolCard card = DialogParts.ToolCard(ViewKit.Fill(slot.gameObject.AddComponent<ToolCard>()), type);
+        DialogParts.ButtonOn(slot.gameObject, card.Click);
     }
 
     /// <summary>One turret type's row: a card slot for each rarity, and its fire-support button.</summary>

@@ -43,6 +43,11 @@ public abstract class MapBuilder : SceneBuilder
         {
             pool.bullets[t] = Resources.Load<GameObject>("Bullets/" + t);
         }
+        foreach (BulletBuffType t in new[] { BulletBuffType.Burn, BulletBuffType.Poison, BulletBuffType.Slow })
+        {
+            pool.bulletBuffs[t] = Resources.Load<GameObject>("Effect/" + t);
+            pool.deadEffects[t] = pool.bulletBuffs[t];
+        }
     }
 
     /// <summary>Twelve merge plates, four a row; with the Location tool at level 1 the last row is locked.</summary>

@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// The first scene: SplashScene makes the persistent game data (from the "Data/Game Data"
-/// prefab) and opens Login.
+/// prefab) and opens Login. Test mode (the developer window, and no ads) is on only with the
+/// setting GAME_TEST=1.
 /// </summary>
 public class SplashBuilder : SceneBuilder
 {
@@ -12,6 +13,6 @@ public class SplashBuilder : SceneBuilder
     {
         SplashScene splash = new GameObject("SplashScene").AddComponent<SplashScene>();
         splash.login = true;
-        splash.test = false;
+        splash.test = PlayerLoop.Setting("GAME_TEST", "0") == "1";
     }
 }

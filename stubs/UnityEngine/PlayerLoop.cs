@@ -58,6 +58,9 @@ namespace UnityEngine
             StepCoroutines(false);
             Tick?.Invoke();
             Broadcast("LateUpdate", null, true);
+            GUI.BeginPass();
+            Broadcast("OnGUI", null, true);
+            GUI.EndPass();
             StepCoroutines(true);
             RunDestroys();
             if (_pendingAsync != null && _pendingAsync.allowSceneActivation)
@@ -351,15 +354,16 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Children first, so that nested panels restore what they saved in the reverse order of opening.</summary>
         private static void DestroyTree(GameObject go)
         {
-            foreach (Component c in go.components.ToArray())
-            {
-                Retire(c);
-            }
             foreach (Transform child in go.transformRef.children.ToArray())
             {
                 DestroyTree(child.gameObjectRef);
+            }
+            foreach (Component c in go.components.ToArray())
+            {
+                Retire(c);
             }
             go.destroyed = true;
         }

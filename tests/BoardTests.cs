@@ -1,0 +1,269 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Xunit;
+
+/// <summary>
+/// Jobs 19-29, the board: buy, drag, merge and recycle turrets, the four boosts, offline income,
+/// the builder upgrade and more merge plates.
+/// </summary>
+public class BoardTests
+{
+    /// <summary>A new player's way onto the map, then the given commands.</summary>
+    private static string[] OnTheMap(params string[] commands)
+    {
+        string[] login = { "wait 2", "tap RegisterClick", "wait 2", "tap ReceiveClick", "wait 1", "tap LoginClick", "wait 3",
+            "type nameField Zhang San", "type idField 110101199001010011", "tap verifyDialog/ConfirmClick", "wait 3",
+            "tap tipDialog/ConfirmClick", "wait 8" };
+        return login.Concat(commands).ToArray();
+    }
+
+    /// <summary>A player at the stage (and its best), with all battle slots open and seen, and the coins.</summary>
+    private static void AtStage(UserData data, int stage, int coins)
+    {
+        data.gameData.stage.currentStage = stage;
+        data.gameData.stage.bestStage = stage;
+        for (int i = 0; i < 5; i++)
+        {
+            data.gameData.stage.slotDatas.Add(new UTurretSlotData { id = i, isLocked = false, isNew = false });
+        }
+        data.inventory.consumable.coin = new UInventoryDataBase { id = "id_coin", amount = coins };
+        data.inventory.consumable.unit = new UInventoryDataBase { id = "id_unit", amount = 500 };
+    }
+
+    /// <summary>Level 1 turrets of the given types on the first merge plates.</summary>
+    private static void OnPlates(UserData data, params TurretType[] types)
+    {
+        for (int i = 0; i < types.Length; i++)
+        {
+            data.gameData.stage.plateSaves.Add(new UTurretPlateData { id = i, lv = 1, type = types[i] });
+        }
+    }
+
+    /// <summary>The board as the last "show" printed it.</summary>
+    private static string Board(string screen)
+    {
+        return screen.Substring(screen.LastIndexOf("plate Plate0", StringComparison.Ordinal));
+    }
+
+    [Fact]
+    public void BuyingPutsATurretOnTheFirstPlateForItsPrice()
+    {
+        using (var run = new GameRun())
+        {
+            string screen = run.Play(OnTheMap("tap buyBtn", "show"));
+
+            Assert.Contains("coinsAmountText: \"45\"", screen);
+            Assert.Contains("plate Plate0: Type_", screen);
+        }
+    }
+
+    [Fact]
+    public void DraggingPlacesMovesAndSwapsTurrets()
+    {
+        using (var run = new GameRun())
+        {
+            run.Seed(data =>
+            {
+                AtStage(data, 21, 1000);
+                OnPlates(data, TurretType.Type_1, TurretType.Type_2, TurretType.Type_1);
+            });
+
+            string screen = run.Play(OnTheMap("drag Plate0/Turret(Clone) Plate5", "drag Plate1/Turret(Clone) Plate5", "drag Plate2/Turret(Clone) Slot0", "show"));
+
+            string board = Board(screen);
+            Assert.Contains("plate Plate0: empty", board);
+            Assert.Contains("plate Plate1: Type_1 lv 1", board);
+            Assert.Contains("plate Plate5: Type_2 lv 1", board);
+            Assert.Contains("plate Slot0: Type_1 lv 1", board);
+        }
+    }
+
+    [Fact]
+    public void TwoEqualTurretsMergeIntoTheNextLevel()
+    {
+        using (var run = new GameRun())
+        {
+            run.Seed(data =>
+            {
+                AtStage(data, 21, 1000);
+                OnPlates(data, TurretType.Type_1, TurretType.Type_2, TurretType.Type_1);
+            });
+
+            string screen = run.Play(OnTheMap("drag Plate0/Turret(Clone) Plate2", "show"));
+
+            string board = Board(screen);
+            Assert.Contains("plate Plate0: empty", board);
+            Assert.Contains("plate Plate2: Type_1 lv 2", board);
+        }
+    }
+
+    [Fact]
+    public void TheFreeCoinsAndHigherTurretOffersGrantAfterTheirVideos()
+    {
+        using (var run = new GameRun())
+        {
+            run.Seed(data =>
+            {
+                AtStage(data, 26, 5);
+                data.inventory.tool.location = new UToolData { id = "id_location", lv = 5 };
+            });
+            var commands = new List<string> { "tap buyBtn", "show freeCoinsDialog", "tap freeCoinsDialog/VideoBtnClick", "wait 1", "show" };
+            // From the 11th buy on, each has an even chance of the higher-turret offer instead.
+            commands.AddRange(Enumerable.Repeat("tap buyBtn", 12));
+            commands.AddRange(new[] { "tap higherTurretDialog/VideoBtnClick", "wait 2", "show" });
+
+            string screen = run.Play(OnTheMap(commands.ToArray()));
+
+            Assert.Contains("countText: \"x768\"", screen);
+            Assert.Contains("coinsAmountText: \"773\"", screen);
+            Assert.Contains(" lv 6", Board(screen));
+        }
+    }
+
+    [Fact]
+    public void ATurretDroppedOnTheRecyclePlateIsSoldForCoins()
+    {
+        using (var run = new GameRun())
+        {
+            run.Seed(data =>
+            {
+                AtStage(data, 21, 100);
+                OnPlates(data, TurretType.Type_1);
+            });
+
+            string screen = run.Play(OnTheMap("drag Plate0/Turret(Clone) recyclePlate", "wait 1", "show"));
+
+            // 70 % of the price, 13.
+            Assert.Contains("coinsAmountText: \"109\"", screen);
+            Assert.Contains("plate Plate0: empty", Board(screen));
+        }
+    }
+
+    [Fact]
+    public void AutoMergeMergesEqualTurretsOnItsOwn()
+    {
+        using (var run = new GameRun())
+        {
+            run.Seed(data =>
+            {
+                AtStage(data, 21, 1000);
+                OnPlates(data, TurretType.Type_1, TurretType.Type_2, TurretType.Type_1);
+            });
+
+            string screen = run.Play(OnTheMap("tap autoMergeBtn", "wait 3", "show"));
+
+            string board = Board(screen);
+            Assert.Contains("plate Plate0: Type_1 lv 2", board);
+            Assert.Contains("plate Plate2: empty", board);
+            Assert.Contains("cdText: \"01:5", screen);
+        }
+    }
+
+    [Fact]
+    public void AutoBuyFillsTheBoardOnItsOwn()
+    {
+        using (var run = new GameRun())
+        {
+            run.Seed(data => AtStage(data, 21, 1000));
+
+            string screen = run.Play(OnTheMap("tap autoBuyBtn", "wait 3", "show"));
+
+            Assert.Contains("plate Plate7: Type_", Board(screen));
+            Assert.Contains("coinsAmountText: \"896\"", screen);
+        }
+    }
+
+    [Fact]
+    public void DoubleDamageStartsFreeTheFirstTime()
+    {
+        using (var run = new GameRun())
+        {
+            run.Seed(data => AtStage(data, 21, 1000));
+
+            string screen = run.Play(OnTheMap("tap doubleDamageBtn", "tap doubleDamageDialog/videoButton", "wait 1", "show"));
+
+            Assert.DoesNotContain("[ad] ShowVideo", screen);
+            Assert.Contains("durationText: \"00:09:5", screen);
+            Assert.Contains("cdText: \"09:5", screen);
+        }
+    }
+
+    [Fact]
+    public void DoubleIncomeStartsAfterTheVideo()
+    {
+        using (var run = new GameRun())
+        {
+            run.Seed(data => AtStage(data, 21, 1000));
+
+            string screen = run.Play(OnTheMap("tap doubleEarningBtn", "tap doubleIncomeDialog/videoButton", "wait 1", "show"));
+
+            Assert.Contains("[ad] ShowVideo", screen);
+            Assert.Contains("durationText: \"00:09:5", screen);
+            Assert.Contains("cdText: \"09:5", screen);
+        }
+    }
+
+    [Fact]
+    public void OfflineIncomeIsOfferedOnReturnAndTrebledByTheVideo()
+    {
+        using (var run = new GameRun())
+        {
+            run.Seed(data =>
+            {
+                AtStage(data, 21, 100);
+                data.gameData.time["OfflineStart"] = DateTime.Now.AddHours(-1);
+            });
+
+            string screen = run.Play(OnTheMap("show offlineDialog", "tap offlineDialog/VideoBtnClick", "wait 1", "show"));
+
+            // An hour away pays at least the stage's earning, 128; the video pays three times that.
+            Assert.Contains("coinText: \"128\"", screen);
+            Assert.Contains("coinsAmountText: \"484\"", screen);
+        }
+    }
+
+    [Fact]
+    public void UpgradingTheBuilderRaisesPlacedAndNewTurrets()
+    {
+        using (var run = new GameRun())
+        {
+            run.Seed(data =>
+            {
+                AtStage(data, 21, 1000);
+                data.inventory.tool.builder = new UToolData { id = "id_builder", amount = 2 };
+                OnPlates(data, TurretType.Type_1);
+            });
+
+            string screen = run.Play(OnTheMap("tap turretBtn", "wait 1", "tap builder", "wait 1", "tap turretBuilderDialog/upgradeButton",
+                "wait 2", "tap turretBuilderDialog/CloseBtnClick", "wait 1", "tap turretPanel/ReturnBtnClick", "wait 1", "tap buyBtn", "show"));
+
+            string board = Board(screen);
+            Assert.Contains("builderLvText: \"Lv.2\"", screen);
+            Assert.Contains("plate Plate0: Type_1 lv 2", board);
+            Assert.Matches("plate Plate1: Type_. lv 2", board);
+        }
+    }
+
+    [Fact]
+    public void TheLocationUpgradeAndAVideoEachOpenAMergePlate()
+    {
+        using (var run = new GameRun())
+        {
+            run.Seed(data =>
+            {
+                AtStage(data, 21, 1000);
+                data.inventory.tool.location = new UToolData { id = "id_location", amount = 2 };
+            });
+
+            string screen = run.Play(OnTheMap("tap turretBtn", "wait 1", "tap location", "wait 1", "tap turretLocationDialog/upgradeButton", "wait 2",
+                "tap turretLocationDialog/CloseBtnClick", "wait 1", "tap turretPanel/ReturnBtnClick", "wait 1",
+                "tap Plate9", "tap unlockLocationDialog/VideoClick", "wait 2", "show"));
+
+            string board = Board(screen);
+            Assert.Contains("plate Plate8: empty", board);
+            Assert.Contains("plate Plate9: empty", board);
+            Assert.Contains("plate Plate10: locked", board);
+        }
+    }
+}

@@ -1,0 +1,240 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+/// <summary>
+/// Jobs 54-61, the PVE (ranked) mode: the rank screen and its payout, an extra attempt by ad, the
+/// turret choice, a round in "Map Pvp", the buff pick, the game-over screen, the rank rewards by
+/// league and the daily settlement with league promotion.
+/// </summary>
+public class PveTests
+{
+    /// <summary>A new player's way onto the map, the new-turret notice closed, then the given commands.</summary>
+    private static string[] OnTheMap(params string[] commands)
+    {
+        string[] login = { "wait 2", "tap RegisterClick", "wait 2", "tap ReceiveClick", "wait 1", "tap LoginClick", "wait 3",
+            "type nameField Zhang San", "type idField 110101199001010011", "tap verifyDialog/ConfirmClick", "wait 3",
+            "tap tipDialog/ConfirmClick", "wait 8", "tap confirmButton", "wait 1" };
+        return login.Concat(commands).ToArray();
+    }
+
+    /// <summary>From the map into a round, past the countdown to the first buff pick.</summary>
+    private static readonly string[] IntoARound =
+    {
+        "tap pveButton", "wait 2", "tap pveRankPanel/startBtn", "wait 1", "tap selectTurretDialog/startBtn", "wait 20"
+    };
+
+    /// <summary>
+    /// A player past the PVE stage (32), signed in today, and today's board already made (one rival),
+    /// so no settlement runs unless the test seeds yesterday.
+    /// </summary>
+    private static void PveOpen(UserData data)
+    {
+        data.gameData.stage.currentStage = 5;
+        data.gameData.stage.bestStage = 33;
+        data.gameData.reward.signInData.signedCnt = 2;
+        data.gameData.reward.signInData.day = DateTime.Today;
+        data.gameData.pveData.leftTimes = 2;
+        data.gameData.pveData.rank.leaderboardUpdateTime = DateTime.Today;
+        data.gameData.pveData.rank.rankDatas = new List<UPveRankData> { new UPveRankData { name = "rival", score = 10 } };
+    }
+
+    private static JToken Pve(GameRun run)
+    {
+        return JObject.Parse(run.Save("100001.es3"))["UserData"]["gameData"]["pveData"];
+    }
+
+    [Fact]
+    public void TheRankScreenPaysThePendingSettlementAndClearsIt()
+    {
+        using (var run = new GameRun())
+        {
+            run.Seed(data =>
+            {
+                PveOpen(data);
+                data.gameData.pveData.settles.Add(new UPveSettle { league = PVELeague.Bronze, index = 1 });
+            });
+            string screen = run.Play(OnTheMap("tap pveButton", "wait 2", "show pveRankPanel", "show getItemDialog", "quit"));
+
+            Assert.Contains("rankText: \"青铜\"", screen);
+            Assert.Contains("gameTimesText: \"2\"", screen);
+            Assert.Contains("countText: \"X100\"", screen.Substring(screen.IndexOf("> show getItemDialog", StringComparison.Ordinal)));
+            Assert.Empty(Pve(run)["settles"]);
+        }
+    }
+
+    [Fact]
+    public void WithNoAttemptLeftTheAdGivesOne()
+    {
+        using (var run = new GameRun())
+        {
+            run.Seed(data =>
+            {
+                PveOpen(data);
+                data.gameData.pveData.leftTimes = 0;
+            });
+            string screen = run.Play(OnTheMap("tap pveButton", "wait 2", "show pveRankPanel/startBtn", "tap pveRankPanel/startBtn", "wait 5",
+                "show pveRankPanel"));
+
+            Assert.Contains("startText: \"免 费\"", screen);
+            Assert.Contains("[ad] ShowVideo", screen);
+            string after = screen.Substring(screen.LastIndexOf("> show pveRankPanel", StringComparison.Ordinal));
+            Assert.Contains("startText: \"开 始\"", after);
+            Assert.Contains("gameTimesText: \"1\"", after);
+        }
+    }
+
+    [Fact]
+    public void ChoosingTurretsAndStartingSpendsAnAttemptAndLoadsTheRound()
+    {
+        using (var run = new GameRun())
+        {
+            run.Seed(PveOpen);
+            string screen = run.Play(OnTheMap("tap pveButton", "wait 2", "tap pveRankPanel/startBtn", "wait 1", "show selectTurretDialog",
+                "tap selectTurretDialog/startBtn", "wait 8", "show PVECanvas", "quit"));
+
+            Assert.Contains("titleText: \"精准打击\"", screen);
+            Assert.Contains("titleText: \"无处可逃\"", screen);
+            string round = screen.Substring(screen.LastIndexOf("> show PVECanvas", StringComparison.Ordinal));
+            Assert.Contains("stageScoreText: \"关卡 1  得分 0\"", round);
+            Assert.Contains("earningText: \"150\"", round);
+            Assert.Contains("countDownText:", round);
+            Assert.Equal(1, (int)Pve(run)["leftTimes"]);
+            Assert.NotEmpty(JObject.Parse(run.Save("100001.es3"))["UserData"]["inventory"]["turret"]["pveSelectedTurrets"]);
+        }
+    }
+
+    [Fact]
+    public void ARoundBuysTurretsClearsEveryStageAndEndsInTheChestAndTheTally()
+    {
+        using (var run = new GameRun())
+        {
+            run.Seed(PveOpen);
+            string screen = run.Play(OnTheMap(IntoARound.Concat(new[]
+            {
+                "tap buffItemPrefab(Clone)", "tap getBtn", "wait 1", "tap BuyTurretClick", "tap BuyTurretClick", "tap BuyTurretClick",
+                "show PVECanvas", "wait 3", "drag Plate0/Turret(Clone) Slot0", "wait 30", "show", "tap buffItemPrefab(Clone)", "tap getBtn",
+                "wait 45", "tap openChestPanel/Click", "wait 2", "tap openChestPanel/Click", "wait 2", "show openChestPanel", "tap CloseClick",
+                "wait 4", "show gameOverPanel", "quit"
+            }).ToArray()));
+
+            Assert.Contains("earningText: \"60\"", screen);
+            string boss = screen.Substring(screen.IndexOf("> show\n", StringComparison.Ordinal));
+            Assert.Contains("stageScoreText: \"关卡 2  得分 9\"", boss);
+            Assert.Contains("builderLvText: \"Lv.10\"", boss);
+            Assert.Contains("plate Slot0: Type_", boss);
+            Assert.Contains("countText: \"x100\"", screen.Substring(screen.IndexOf("> show openChestPanel", StringComparison.Ordinal)));
+            string tally = screen.Substring(screen.IndexOf("> show gameOverPanel", StringComparison.Ordinal));
+            Assert.Contains("currentScoreText: \"15\"", tally);
+            Assert.Contains("failCntText: \"0\"", tally);
+            JToken saved = JObject.Parse(run.Save("100001.es3"))["UserData"];
+            Assert.Equal(150, (int)saved["inventory"]["consumable"]["coin"]["amount"]);
+            Assert.Contains("totalScoreText: \"" + (int)saved["gameData"]["pveData"]["score"]["best"] + "\"", tally);
+        }
+    }
+
+    [Fact]
+    public void TheBuffPickRerollsAndTakesAllAfterTheAd()
+    {
+        using (var run = new GameRun())
+        {
+            run.Seed(PveOpen);
+            string screen = run.Play(OnTheMap(IntoARound.Concat(new[]
+            {
+                "show selectPanel", "tap ChangeBtnClick", "wait 5", "tap getAllBtn", "wait 5", "show selectPanel", "tap ShowBuffList", "wait 1",
+                "show buffListDialog"
+            }).ToArray()));
+
+            Assert.Contains("nameText: \"自动合成\"", screen);
+            Assert.Contains("getBtn: [button, can't press]", screen);
+            Assert.Equal(2, screen.Split("[ad] ShowVideo").Length - 1);
+            Assert.Contains("selectPanel is not there", screen);
+            Assert.Contains("nameText: \"自动合成\"", screen.Substring(screen.LastIndexOf("> show buffListDialog", StringComparison.Ordinal)));
+        }
+    }
+
+    [Fact]
+    public void LeavingARoundShowsTheTallyAndContinueStartsAnother()
+    {
+        using (var run = new GameRun())
+        {
+            run.Seed(PveOpen);
+            string screen = run.Play(OnTheMap(IntoARound.Concat(new[]
+            {
+                "tap buffItemPrefab(Clone)", "tap getBtn", "wait 1", "tap ShowPause", "wait 1", "tap pauseDialog/ExitClick", "wait 8",
+                "show gameOverPanel", "tap continueBtn", "wait 8", "show PVECanvas", "quit"
+            }).ToArray()));
+
+            string tally = screen.Substring(screen.IndexOf("> show gameOverPanel", StringComparison.Ordinal));
+            Assert.Contains("continueBtn: [button]", tally);
+            Assert.Contains("totalScoreText: \"0\"", tally);
+            Assert.Contains("countDownText:", screen.Substring(screen.LastIndexOf("> show PVECanvas", StringComparison.Ordinal)));
+            Assert.Equal(0, (int)Pve(run)["leftTimes"]);
+        }
+    }
+
+    [Fact]
+    public void TheRewardOverviewShowsEachLeaguesBands()
+    {
+        using (var run = new GameRun())
+        {
+            run.Seed(PveOpen);
+            string screen = run.Play(OnTheMap("tap pveButton", "wait 2", "tap RewardOverviewBtnClick", "wait 1", "show rewardOverviewDialog",
+                "tap rightButton", "wait 1", "show rewardOverviewDialog"));
+
+            string bronze = screen.Substring(screen.IndexOf("> show rewardOverviewDialog", StringComparison.Ordinal));
+            Assert.Contains("rankText: \"青铜\"", bronze);
+            Assert.Contains("countText: \"X100\"", bronze);
+            string silver = screen.Substring(screen.LastIndexOf("> show rewardOverviewDialog", StringComparison.Ordinal));
+            Assert.Contains("rankText: \"白银\"", silver);
+            Assert.Contains("countText: \"X200\"", silver);
+            Assert.Contains("leftButton: [button]", silver);
+        }
+    }
+
+    [Fact]
+    public void ANewDaySettlesYesterdaysRankAndPromotes()
+    {
+        using (var run = new GameRun())
+        {
+            run.Seed(data =>
+            {
+                PveOpen(data);
+                data.gameData.pveData.leftTimes = 0;
+                data.gameData.pveData.rank.playerIntegral = 90;
+                data.gameData.pveData.rank.leaderboardUpdateTime = DateTime.Today.AddDays(-1);
+                data.gameData.pveData.score[DateTime.Today.AddDays(-1)] = 20;
+            });
+            run.Play(OnTheMap("quit"));
+
+            JToken pve = Pve(run);
+            // First of one rival and the player: ceil(54 * 2 / 3) = 36 points, 126 reaches Silver (100).
+            Assert.Equal(126, (int)pve["rank"]["playerIntegral"]);
+            Assert.Equal((int)PVELeague.Silver, (int)pve["rank"]["playerLeague"]);
+            Assert.Equal(2, (int)pve["leftTimes"]);
+            JToken settle = Assert.Single(pve["settles"]);
+            Assert.Equal(1, (int)settle["index"]);
+            Assert.True((bool)settle["isUpgrade"]);
+        }
+    }
+
+    /// <summary>
+    /// A promoted player plays their league's stages, rivals grow by its parameters and the rank
+    /// screen reads its bands: every league needs all three, or the round, the board or the screen throws.
+    /// </summary>
+    [Fact]
+    public void EveryLeagueHasStagesRivalParametersAndRewardBands()
+    {
+        PVEConfig config = PVEConfig.Instance;
+        foreach (PVELeague league in Enum.GetValues(typeof(PVELeague)))
+        {
+            PVEStageConfig stages = config.stageConfigs.Find(x => x.league == league);
+            Assert.All(stages.stageGroups, g => Assert.Equal(Enumerable.Range(1, g.datas.Count), g.datas.Select(d => d.stageId)));
+            Assert.Contains(config.rankConfig.paramAList, x => x.key == league);
+            Assert.Contains(config.rankConfig.paramCList, x => x.key == league);
+            Assert.NotEmpty(config.rankConfig.rankRewards.Find(x => x.league == league).rewardConfigs);
+        }
+    }
+}
