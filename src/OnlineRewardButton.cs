@@ -34,6 +34,6 @@ public class OnlineRewardButton : MonoBehaviour
         _button.interactable = RewardManager.inst.OnlineUnlocked;
         unlockLabel.gameObject.SetActive(!RewardManager.inst.OnlineUnlocked);
         // Marker shows only when a reward is claimable and the feature is unlocked.
-        tag.SetActive(RewardManager.inst.CanGetOnlineReward() && RewardManager.inst.OnlineUnlocked);
+        tag.SetActive(RewardManager.inst.OnlineUnlocked && RewardManager.inst.CanGetOnlineReward());
     }
 }

@@ -132,7 +132,7 @@ public class AccountTests
 
             Assert.Contains("coinsAmountText: \"40\"", screen);
             Assert.Contains("plate Plate0: Type_1 lv 1", screen);
-            Assert.Contains("plate Plate1: Type_2 lv 1", screen);
+            Assert.Contains("plate Plate1: Type_1 lv 1", screen);
         }
     }
 

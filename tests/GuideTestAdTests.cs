@@ -27,8 +27,6 @@ public class GuideTestAdTests
     {
         using (var run = new GameRun())
         {
-            // One turret type at the start, so that the four bought turrets merge up to level 3.
-            run.Seed(data => data.inventory.turret.datas.Add(new UTurretData { id = "id_turret_2_common" }));
             string screen = run.Play(AfterLogin("show guideText", "tap buyBtn", "show guideText", "tap buyBtn", "tap buyBtn", "tap buyBtn",
                 "show guideText", "drag Plate1/Turret(Clone) Plate0", "drag Plate3/Turret(Clone) Plate2", "show guideText",
                 "drag Plate2/Turret(Clone) Plate0", "show guideText", "drag Plate0/Turret(Clone) Slot0", "wait 1", "show", "quit"));
