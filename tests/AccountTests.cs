@@ -8,21 +8,13 @@ using Xunit;
 /// </summary>
 public class AccountTests
 {
-    private const string Adult = "110101199001010011";
-    private const string Minor = "110101201201010011";
+    private const string Adult = GameRun.Adult;
+    private const string Minor = GameRun.Minor;
 
     /// <summary>Registers a new account, logs in with it and verifies it with the ID given.</summary>
     private static string[] NewPlayer(string id, params string[] then)
     {
-        string[] login =
-        {
-            "wait 2", "tap RegisterClick", "wait 2", "tap ReceiveClick", "wait 1", "tap LoginClick", "wait 3",
-            "type nameField Zhang San", "type idField " + id, "tap verifyDialog/ConfirmClick", "wait 3"
-        };
-        var all = new string[login.Length + then.Length];
-        login.CopyTo(all, 0);
-        then.CopyTo(all, login.Length);
-        return all;
+        return GameRun.NewPlayer(id, then);
     }
 
     /// <summary>An adult's first start, up to the map.</summary>

@@ -9,15 +9,6 @@ using Xunit;
 /// </summary>
 public class BoardTests
 {
-    /// <summary>A new player's way onto the map, then the given commands.</summary>
-    private static string[] OnTheMap(params string[] commands)
-    {
-        string[] login = { "wait 2", "tap RegisterClick", "wait 2", "tap ReceiveClick", "wait 1", "tap LoginClick", "wait 3",
-            "type nameField Zhang San", "type idField 110101199001010011", "tap verifyDialog/ConfirmClick", "wait 3",
-            "tap tipDialog/ConfirmClick", "wait 8" };
-        return login.Concat(commands).ToArray();
-    }
-
     /// <summary>A player at the stage (and its best), with all battle slots open and seen, and the coins.</summary>
     private static void AtStage(UserData data, int stage, int coins)
     {
@@ -51,7 +42,7 @@ public class BoardTests
     {
         using (var run = new GameRun())
         {
-            string screen = run.Play(OnTheMap("tap buyBtn", "show"));
+            string screen = run.Play(GameRun.OnTheMap("tap buyBtn", "show"));
 
             Assert.Contains("coinsAmountText: \"45\"", screen);
             Assert.Contains("plate Plate0: Type_", screen);
@@ -69,7 +60,7 @@ public class BoardTests
                 OnPlates(data, TurretType.Type_1, TurretType.Type_2, TurretType.Type_1);
             });
 
-            string screen = run.Play(OnTheMap("drag Plate0/Turret(Clone) Plate5", "drag Plate1/Turret(Clone) Plate5", "drag Plate2/Turret(Clone) Slot0", "show"));
+            string screen = run.Play(GameRun.OnTheMap("drag Plate0/Turret(Clone) Plate5", "drag Plate1/Turret(Clone) Plate5", "drag Plate2/Turret(Clone) Slot0", "show"));
 
             string board = Board(screen);
             Assert.Contains("plate Plate0: empty", board);
@@ -90,7 +81,7 @@ public class BoardTests
                 OnPlates(data, TurretType.Type_1, TurretType.Type_2, TurretType.Type_1);
             });
 
-            string screen = run.Play(OnTheMap("drag Plate0/Turret(Clone) Plate2", "show"));
+            string screen = run.Play(GameRun.OnTheMap("drag Plate0/Turret(Clone) Plate2", "show"));
 
             string board = Board(screen);
             Assert.Contains("plate Plate0: empty", board);
@@ -108,12 +99,13 @@ public class BoardTests
                 AtStage(data, 26, 5);
                 data.inventory.tool.location = new UToolData { id = "id_location", lv = 5 };
             });
+            run.Settings["GAME_SEED"] = "5"; // a seed whose even chances show the offer by the 12th buy
             var commands = new List<string> { "tap buyBtn", "show freeCoinsDialog", "tap freeCoinsDialog/VideoBtnClick", "wait 1", "show" };
             // From the 11th buy on, each has an even chance of the higher-turret offer instead.
             commands.AddRange(Enumerable.Repeat("tap buyBtn", 12));
             commands.AddRange(new[] { "tap higherTurretDialog/VideoBtnClick", "wait 2", "show" });
 
-            string screen = run.Play(OnTheMap(commands.ToArray()));
+            string screen = run.Play(GameRun.OnTheMap(commands.ToArray()));
 
             Assert.Contains("countText: \"x768\"", screen);
             Assert.Contains("coinsAmountText: \"773\"", screen);
@@ -132,7 +124,7 @@ public class BoardTests
                 OnPlates(data, TurretType.Type_1);
             });
 
-            string screen = run.Play(OnTheMap("drag Plate0/Turret(Clone) recyclePlate", "wait 1", "show"));
+            string screen = run.Play(GameRun.OnTheMap("drag Plate0/Turret(Clone) recyclePlate", "wait 1", "show"));
 
             // 70 % of the price, 13.
             Assert.Contains("coinsAmountText: \"109\"", screen);
@@ -151,7 +143,7 @@ public class BoardTests
                 OnPlates(data, TurretType.Type_1, TurretType.Type_2, TurretType.Type_1);
             });
 
-            string screen = run.Play(OnTheMap("tap autoMergeBtn", "wait 3", "show"));
+            string screen = run.Play(GameRun.OnTheMap("tap autoMergeBtn", "wait 3", "show"));
 
             string board = Board(screen);
             Assert.Contains("plate Plate0: Type_1 lv 2", board);
@@ -167,7 +159,7 @@ public class BoardTests
         {
             run.Seed(data => AtStage(data, 21, 1000));
 
-            string screen = run.Play(OnTheMap("tap autoBuyBtn", "wait 3", "show"));
+            string screen = run.Play(GameRun.OnTheMap("tap autoBuyBtn", "wait 3", "show"));
 
             Assert.Contains("plate Plate7: Type_", Board(screen));
             Assert.Contains("coinsAmountText: \"896\"", screen);
@@ -181,7 +173,7 @@ public class BoardTests
         {
             run.Seed(data => AtStage(data, 21, 1000));
 
-            string screen = run.Play(OnTheMap("tap doubleDamageBtn", "tap doubleDamageDialog/videoButton", "wait 1", "show"));
+            string screen = run.Play(GameRun.OnTheMap("tap doubleDamageBtn", "tap doubleDamageDialog/videoButton", "wait 1", "show"));
 
             Assert.DoesNotContain("[ad] ShowVideo", screen);
             Assert.Contains("durationText: \"00:09:5", screen);
@@ -196,7 +188,7 @@ public class BoardTests
         {
             run.Seed(data => AtStage(data, 21, 1000));
 
-            string screen = run.Play(OnTheMap("tap doubleEarningBtn", "tap doubleIncomeDialog/videoButton", "wait 1", "show"));
+            string screen = run.Play(GameRun.OnTheMap("tap doubleEarningBtn", "tap doubleIncomeDialog/videoButton", "wait 1", "show"));
 
             Assert.Contains("[ad] ShowVideo", screen);
             Assert.Contains("durationText: \"00:09:5", screen);
@@ -215,7 +207,7 @@ public class BoardTests
                 data.gameData.time["OfflineStart"] = DateTime.Now.AddHours(-1);
             });
 
-            string screen = run.Play(OnTheMap("show offlineDialog", "tap offlineDialog/VideoBtnClick", "wait 1", "show"));
+            string screen = run.Play(GameRun.OnTheMap("show offlineDialog", "tap offlineDialog/VideoBtnClick", "wait 1", "show"));
 
             // An hour away pays at least the stage's earning, 128; the video pays three times that.
             Assert.Contains("coinText: \"128\"", screen);
@@ -235,7 +227,7 @@ public class BoardTests
                 OnPlates(data, TurretType.Type_1);
             });
 
-            string screen = run.Play(OnTheMap("tap turretBtn", "wait 1", "tap builder", "wait 1", "tap turretBuilderDialog/upgradeButton",
+            string screen = run.Play(GameRun.OnTheMap("tap turretBtn", "wait 1", "tap builder", "wait 1", "tap turretBuilderDialog/upgradeButton",
                 "wait 2", "tap turretBuilderDialog/CloseBtnClick", "wait 1", "tap turretPanel/ReturnBtnClick", "wait 1", "tap buyBtn", "show"));
 
             string board = Board(screen);
@@ -256,7 +248,7 @@ public class BoardTests
                 data.inventory.tool.location = new UToolData { id = "id_location", amount = 2 };
             });
 
-            string screen = run.Play(OnTheMap("tap turretBtn", "wait 1", "tap location", "wait 1", "tap turretLocationDialog/upgradeButton", "wait 2",
+            string screen = run.Play(GameRun.OnTheMap("tap turretBtn", "wait 1", "tap location", "wait 1", "tap turretLocationDialog/upgradeButton", "wait 2",
                 "tap turretLocationDialog/CloseBtnClick", "wait 1", "tap turretPanel/ReturnBtnClick", "wait 1",
                 "tap Plate9", "tap unlockLocationDialog/VideoClick", "wait 2", "show"));
 

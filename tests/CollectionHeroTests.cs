@@ -13,10 +13,7 @@ public class CollectionHeroTests
     /// <summary>A seeded player's way onto the map: log in, then confirm the slot-unlock panel the seeded stage brings.</summary>
     private static string[] OnTheMap(params string[] commands)
     {
-        string[] login = { "wait 2", "tap RegisterClick", "wait 2", "tap ReceiveClick", "wait 1", "tap LoginClick", "wait 3",
-            "type nameField Zhang San", "type idField 110101199001010011", "tap verifyDialog/ConfirmClick", "wait 3",
-            "tap tipDialog/ConfirmClick", "wait 8", "tap confirmButton", "wait 2" };
-        return login.Concat(commands).ToArray();
+        return GameRun.OnTheMap(new[] { "tap confirmButton", "wait 2" }.Concat(commands).ToArray());
     }
 
     /// <summary>A save at stage 9 with the given best stage, 1000 units and Type_1 cards: 3 Common, 1 Rare.</summary>

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -10,22 +11,13 @@ using Xunit;
 /// </summary>
 public class EconomyTests
 {
-    private const string Adult = "110101199001010011";
-    private const string Minor = "110101201201010011";
+    private const string Adult = GameRun.Adult;
+    private const string Minor = GameRun.Minor;
 
     /// <summary>A new player's first start with that ID, up to the map, then the commands given.</summary>
     private static string[] Login(string id, params string[] then)
     {
-        string[] login =
-        {
-            "wait 2", "tap RegisterClick", "wait 2", "tap ReceiveClick", "wait 1", "tap LoginClick", "wait 3",
-            "type nameField Zhang San", "type idField " + id, "tap verifyDialog/ConfirmClick", "wait 3",
-            "tap tipDialog/ConfirmClick", "wait 8"
-        };
-        var all = new string[login.Length + then.Length];
-        login.CopyTo(all, 0);
-        then.CopyTo(all, login.Length);
-        return all;
+        return GameRun.NewPlayer(id, new[] { "tap tipDialog/ConfirmClick", "wait 8" }.Concat(then).ToArray());
     }
 
     /// <summary>A player who has reached that stage, with 1000 gems.</summary>

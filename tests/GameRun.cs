@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -80,6 +81,23 @@ public sealed class GameRun : IDisposable
             info.Environment[setting.Key] = setting.Value;
         }
         return Process.Start(info);
+    }
+
+    public const string Adult = "110101199001010011";
+    public const string Minor = "110101201201010011";
+
+    /// <summary>A new player's first start: registers, logs in and verifies with the ID, then the commands.</summary>
+    public static string[] NewPlayer(string id, params string[] then)
+    {
+        string[] login = { "wait 2", "tap RegisterClick", "wait 2", "tap ReceiveClick", "wait 1", "tap LoginClick", "wait 3",
+            "type nameField Zhang San", "type idField " + id, "tap verifyDialog/ConfirmClick", "wait 3" };
+        return login.Concat(then).ToArray();
+    }
+
+    /// <summary>A new adult player's way onto the map, the age tip confirmed, then the commands.</summary>
+    public static string[] OnTheMap(params string[] then)
+    {
+        return NewPlayer(Adult, new[] { "tap tipDialog/ConfirmClick", "wait 8" }.Concat(then).ToArray());
     }
 
     /// <summary>Starts the game, types the commands, and returns all it printed when it ends.</summary>

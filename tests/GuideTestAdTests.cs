@@ -7,27 +7,12 @@ using Xunit;
 /// </summary>
 public class GuideTestAdTests
 {
-    private static readonly string[] Login =
-    {
-        "wait 2", "tap RegisterClick", "wait 2", "tap ReceiveClick", "wait 1", "tap LoginClick", "wait 3",
-        "type nameField Zhang San", "type idField 110101199001010011", "tap verifyDialog/ConfirmClick", "wait 3",
-        "tap tipDialog/ConfirmClick", "wait 8"
-    };
-
-    private static string[] AfterLogin(params string[] commands)
-    {
-        var all = new string[Login.Length + commands.Length];
-        Login.CopyTo(all, 0);
-        commands.CopyTo(all, Login.Length);
-        return all;
-    }
-
     [Fact]
     public void TheFirstStageGuideLeadsThroughBuyingMergingAndPlacingThenFinishes()
     {
         using (var run = new GameRun())
         {
-            string screen = run.Play(AfterLogin("show guideText", "tap buyBtn", "show guideText", "tap buyBtn", "tap buyBtn", "tap buyBtn",
+            string screen = run.Play(GameRun.OnTheMap("show guideText", "tap buyBtn", "show guideText", "tap buyBtn", "tap buyBtn", "tap buyBtn",
                 "show guideText", "drag Plate1/Turret(Clone) Plate0", "drag Plate3/Turret(Clone) Plate2", "show guideText",
                 "drag Plate2/Turret(Clone) Plate0", "show guideText", "drag Plate0/Turret(Clone) Slot0", "wait 1", "show", "quit"));
 
@@ -50,7 +35,7 @@ public class GuideTestAdTests
         using (var run = new GameRun())
         {
             run.Settings["GAME_TEST"] = "1";
-            string screen = run.Play(AfterLogin("tap Test", "type 金币 999", "type 游戏速度 2", "tap 下一关", "wait 4", "show",
+            string screen = run.Play(GameRun.OnTheMap("tap Test", "type 金币 999", "type 游戏速度 2", "tap 下一关", "wait 4", "show",
                 "type 关卡 5", "tap 确定", "wait 6", "show"));
 
             string next = screen.Substring(screen.IndexOf("> wait 4"));
@@ -75,7 +60,7 @@ public class GuideTestAdTests
                 data.gameData.time["OfflineStart"] = DateTime.Now.AddHours(-1);
                 data.gameData.guide.datas.Add(new UGuideData { guideId = 5, finished = true });
             });
-            string screen = run.Play(AfterLogin("show offlineDialog", "show coinsAmountText", "tap offlineDialog/VideoBtnClick",
+            string screen = run.Play(GameRun.OnTheMap("show offlineDialog", "show coinsAmountText", "tap offlineDialog/VideoBtnClick",
                 "show coinsAmountText", "wait 1", "show coinsAmountText"));
 
             int offered = int.Parse(Regex.Match(screen, "coinText: \"(\\d+)\"").Groups[1].Value);

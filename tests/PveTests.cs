@@ -14,10 +14,7 @@ public class PveTests
     /// <summary>A new player's way onto the map, the new-turret notice closed, then the given commands.</summary>
     private static string[] OnTheMap(params string[] commands)
     {
-        string[] login = { "wait 2", "tap RegisterClick", "wait 2", "tap ReceiveClick", "wait 1", "tap LoginClick", "wait 3",
-            "type nameField Zhang San", "type idField 110101199001010011", "tap verifyDialog/ConfirmClick", "wait 3",
-            "tap tipDialog/ConfirmClick", "wait 8", "tap confirmButton", "wait 1" };
-        return login.Concat(commands).ToArray();
+        return GameRun.OnTheMap(new[] { "tap confirmButton", "wait 1" }.Concat(commands).ToArray());
     }
 
     /// <summary>From the map into a round, past the countdown to the first buff pick.</summary>

@@ -12,15 +12,6 @@ using Xunit;
 /// </summary>
 public class StageCombatTests
 {
-    /// <summary>A new player's way onto the map, then the given commands.</summary>
-    private static string[] OnTheMap(params string[] commands)
-    {
-        string[] login = { "wait 2", "tap RegisterClick", "wait 2", "tap ReceiveClick", "wait 1", "tap LoginClick", "wait 3",
-            "type nameField Zhang San", "type idField 110101199001010011", "tap verifyDialog/ConfirmClick", "wait 3",
-            "tap tipDialog/ConfirmClick", "wait 8" };
-        return login.Concat(commands).ToArray();
-    }
-
     /// <summary>A save at the given stage with open slots and turrets (slot, type, level) on them.</summary>
     private static void AtStage(GameRun run, int stage, int openSlots, params (int slot, TurretType type, int lv)[] turrets)
     {
@@ -56,7 +47,7 @@ public class StageCombatTests
         using (var run = new GameRun())
         {
             AtStage(run, 3, 2);
-            string screen = run.Play(OnTheMap("show", "wait 6", "show", "wait 30"));
+            string screen = run.Play(GameRun.OnTheMap("show", "wait 6", "show", "wait 30"));
 
             string first = After(screen, "show");
             first = first.Substring(0, first.IndexOf("> wait 6"));
@@ -81,7 +72,7 @@ public class StageCombatTests
                 commands.Add("wait 1");
                 commands.Add("show");
             }
-            string screen = run.Play(OnTheMap(commands.ToArray()));
+            string screen = run.Play(GameRun.OnTheMap(commands.ToArray()));
 
             Assert.Contains("damageText: \"12\"", screen);
             Assert.Contains("damageText: \"10\"", screen);
@@ -100,7 +91,7 @@ public class StageCombatTests
         using (var run = new GameRun())
         {
             AtStage(run, 2, 1, (0, TurretType.Type_1, 1));
-            string screen = run.Play(OnTheMap("show", "wait 3", "show"));
+            string screen = run.Play(GameRun.OnTheMap("show", "wait 3", "show"));
 
             Assert.Contains("coinsAmountText: \"50\"", After(screen, "show"));
             Assert.Contains("coinsAmountText: \"54\"", After(screen, "wait 3"));
@@ -120,7 +111,7 @@ public class StageCombatTests
                 commands.Add("wait 0.5");
             }
             commands.AddRange(new[] { "show", "tap cards/CloseClick", "wait 1", "show", "tap chapter2", "wait 10", "show" });
-            string screen = run.Play(OnTheMap(commands.ToArray()));
+            string screen = run.Play(GameRun.OnTheMap(commands.ToArray()));
 
             Assert.Contains("\"Level_4\",\"result\":\"success\"", screen);
             Assert.Contains("plate Slot2: empty", After(screen, "wait 30"));
@@ -137,7 +128,7 @@ public class StageCombatTests
         using (var run = new GameRun())
         {
             AtStage(run, 28, 5, (0, TurretType.Type_1, 10));
-            string screen = run.Play(OnTheMap("wait 60", "show noEscapeDialog", "tap noEscapeDialog/CloseClick", "wait 1", "show",
+            string screen = run.Play(GameRun.OnTheMap("wait 60", "show noEscapeDialog", "tap noEscapeDialog/CloseClick", "wait 1", "show",
                 "tap failedDialog/CloseClick", "wait 3", "show"));
 
             Assert.Contains("VideoBtnClick: [button]", After(screen, "show noEscapeDialog"));
@@ -157,7 +148,7 @@ public class StageCombatTests
         using (var run = new GameRun())
         {
             AtStage(run, 5, 3);
-            string screen = run.Play(OnTheMap("show", "wait 36", "show", "tap fightBossBtn", "wait 0.5", "show"));
+            string screen = run.Play(GameRun.OnTheMap("show", "wait 36", "show", "tap fightBossBtn", "wait 0.5", "show"));
 
             Assert.Contains("keyText: \"钥匙\"", screen);
             Assert.Contains("fightBossBtn: [button]", After(screen, "wait 36"));

@@ -8,9 +8,7 @@ public class StartTests
     {
         using (var run = new GameRun())
         {
-            string screen = run.Play("wait 2", "tap RegisterClick", "wait 2", "tap ReceiveClick", "wait 1", "tap LoginClick", "wait 3",
-                "type nameField Zhang San", "type idField 110101199001010011", "tap verifyDialog/ConfirmClick", "wait 3",
-                "tap tipDialog/ConfirmClick", "wait 8", "show");
+            string screen = run.Play(GameRun.OnTheMap("show"));
 
             Assert.Contains("coinsAmountText: \"50\"", screen);
             Assert.Contains("levelText: \"1\"", screen);
