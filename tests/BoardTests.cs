@@ -99,10 +99,14 @@ public class BoardTests
                 AtStage(data, 26, 5);
                 data.inventory.tool.location = new UToolData { id = "id_location", lv = 5 };
             });
-            run.Settings["GAME_SEED"] = "5"; // a seed whose even chances show the offer by the 12th buy
             var commands = new List<string> { "tap buyBtn", "show freeCoinsDialog", "tap freeCoinsDialog/VideoBtnClick", "wait 1", "show" };
-            // From the 11th buy on, each has an even chance of the higher-turret offer instead.
-            commands.AddRange(Enumerable.Repeat("tap buyBtn", 12));
+            // Ten buys, merged as they come so that seven plates stay free; from the 11th buy on,
+            // each has an even chance of the higher-turret offer instead, which leaves its plate free.
+            for (int i = 1; i <= 5; i++)
+            {
+                commands.AddRange(new[] { "tap buyBtn", "tap buyBtn", "drag Plate" + i + "/Turret(Clone) Plate" + (i - 1) });
+            }
+            commands.AddRange(Enumerable.Repeat("tap buyBtn", 7));
             commands.AddRange(new[] { "tap higherTurretDialog/VideoBtnClick", "wait 2", "show" });
 
             string screen = run.Play(GameRun.OnTheMap(commands.ToArray()));

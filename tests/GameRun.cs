@@ -116,11 +116,17 @@ public sealed class GameRun : IDisposable
         }
     }
 
-    /// <summary>Writes the save a start reads before any login: a new player's data, changed.</summary>
+    /// <summary>
+    /// Writes the save a start reads before any login: a new player's data, changed. Today's PVE
+    /// board is made already, since a new one draws its rivals by the hour of the day, which would
+    /// make the run's random draws depend on the clock.
+    /// </summary>
     public void Seed(Action<UserData> change)
     {
         Directory.CreateDirectory(Path.Combine(DataFolder, "save"));
         var data = new UserData();
+        data.gameData.pveData.rank.leaderboardUpdateTime = DateTime.Today;
+        data.gameData.pveData.rank.rankDatas = new List<UPveRankData> { new UPveRankData { name = "rival", score = 10 } };
         change(data);
         ES3.Save("UserData", data, Path.Combine(DataFolder, "save", "SaveFile.es3"));
     }
