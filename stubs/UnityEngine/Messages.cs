@@ -43,13 +43,16 @@ namespace UnityEngine
             return found;
         }
 
-        /// <summary>Calls the message on the behaviour if it has it; an exception is logged, as Unity does.</summary>
-        public static void Send(Behaviour target, string name, object arg = null)
+        /// <summary>
+        /// Calls the message on the behaviour if it has it, and says whether it had; an exception is
+        /// logged, as Unity does.
+        /// </summary>
+        public static bool Send(Behaviour target, string name, object arg = null)
         {
             MethodInfo m = Find(target.GetType(), name, arg != null);
             if (m == null)
             {
-                return;
+                return false;
             }
             try
             {
@@ -63,6 +66,7 @@ namespace UnityEngine
             {
                 Debug.LogException(e);
             }
+            return true;
         }
     }
 }

@@ -1,7 +1,5 @@
 // Stand-in for Unity's EventSystem touch delivery (Unity UI): the host's taps and drags on UI objects.
 using System;
-using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine.UI;
 
 namespace UnityEngine.EventSystems
@@ -14,8 +12,6 @@ namespace UnityEngine.EventSystems
     /// </summary>
     public static class PointerInput
     {
-        private const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-
         /// <summary>
         /// Taps the object: its Button is pressed, or its Toggle flipped, when interactable; otherwise its
         /// OnPointerDown, OnPointerUp and OnPointerClick handlers are called. Returns whether anything
@@ -113,45 +109,12 @@ namespace UnityEngine.EventSystems
             bool handled = false;
             foreach (MonoBehaviour b in go.GetComponents<MonoBehaviour>())
             {
-                if (b == null || !b.isActiveAndEnabled)
+                if (b != null && b.isActiveAndEnabled)
                 {
-                    continue;
-                }
-                MethodInfo m = Find(b.GetType(), handler);
-                if (m != null)
-                {
-                    handled = true;
-                    Guard(() => m.Invoke(b, new object[] { data }));
+                    handled |= Messages.Send(b, handler, data);
                 }
             }
             return handled;
-        }
-
-        private static readonly Dictionary<(Type, string), MethodInfo> Cache = new Dictionary<(Type, string), MethodInfo>();
-
-        /// <summary>An instance method of that name taking one BaseEventData or PointerEventData.</summary>
-        private static MethodInfo Find(Type type, string name)
-        {
-            if (Cache.TryGetValue((type, name), out MethodInfo found))
-            {
-                return found;
-            }
-            for (Type t = type; t != null && found == null; t = t.BaseType)
-            {
-                foreach (MethodInfo m in t.GetMethods(Flags | BindingFlags.DeclaredOnly))
-                {
-                    ParameterInfo[] ps = m.GetParameters();
-                    if (m.Name == name && !m.IsAbstract && ps.Length == 1
-                        && typeof(BaseEventData).IsAssignableFrom(ps[0].ParameterType)
-                        && ps[0].ParameterType.IsAssignableFrom(typeof(PointerEventData)))
-                    {
-                        found = m;
-                        break;
-                    }
-                }
-            }
-            Cache[(type, name)] = found;
-            return found;
         }
 
         /// <summary>Runs a handler; an exception is logged, as Unity's event system does.</summary>
