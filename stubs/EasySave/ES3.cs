@@ -3,13 +3,10 @@
 // at every Save. Values keep their runtime types where they differ from the declared ones
 // ("$type"), and are serialized as Unity does: public fields and [SerializeField] private fields.
 using System;
-using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using System.Text;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Newtonsoft.Json.Serialization;
 using UnityEngine;
 
 public static class ES3
@@ -21,7 +18,7 @@ public static class ES3
         TypeNameHandling = TypeNameHandling.Auto,
         ObjectCreationHandling = ObjectCreationHandling.Replace,
         ConstructorHandling = ConstructorHandling.AllowNonPublicDefaultConstructor,
-        ContractResolver = new UnityFieldsResolver(),
+        ContractResolver = new Serialization.FieldResolver(),
         DateParseHandling = DateParseHandling.None
     });
 
@@ -120,41 +117,5 @@ public static class ES3
         string path = FullPath(filePath);
         Directory.CreateDirectory(Path.GetDirectoryName(path));
         File.WriteAllText(path, file.ToString(Formatting.Indented), new UTF8Encoding(false));
-    }
-
-    /// <summary>
-    /// Unity's rule for what is saved: instance fields that are public or marked [SerializeField],
-    /// not [NonSerialized] nor readonly, in the class and its bases. Properties are not saved.
-    /// </summary>
-    private sealed class UnityFieldsResolver : DefaultContractResolver
-    {
-        protected override List<MemberInfo> GetSerializableMembers(Type objectType)
-        {
-            var members = new List<MemberInfo>();
-            var names = new HashSet<string>();
-            for (Type t = objectType; t != null && t != typeof(object); t = t.BaseType)
-            {
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false))
-                    {
-                        continue;
-                    }
-                    if ((f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && names.Add(f.Name))
-                    {
-                        members.Add(f);
-                    }
-                }
-            }
-            return members;
-        }
-
-        protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)
-        {
-            JsonProperty property = base.CreateProperty(member, memberSerialization);
-            property.Readable = true;
-            property.Writable = true;
-            return property;
-        }
     }
 }

@@ -224,7 +224,8 @@ namespace UnityEngine
             TypeNameHandling = TypeNameHandling.Auto
         };
 
-        private sealed class FieldResolver : DefaultContractResolver
+        /// <summary>Unity's serialized fields (see Fields) as JSON members, for data assets and saves.</summary>
+        internal sealed class FieldResolver : DefaultContractResolver
         {
             protected override List<MemberInfo> GetSerializableMembers(Type objectType)
             {
