@@ -89,15 +89,12 @@ public static class Program
         {
             return null;
         }
-        foreach (GameObject go in PlayerLoop.AllObjects(false))
+        GameObject go = GameObject.Find(name);
+        if (go == null)
         {
-            if (go.activeInHierarchy && (go.name == name || name.Contains("/") && ScreenText.PathOf(go).EndsWith("/" + name)))
-            {
-                return go;
-            }
+            Console.WriteLine(name + " is not there");
         }
-        Console.WriteLine(name + " is not there");
-        return null;
+        return go;
     }
 
     private static void Tap(string name)

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.Text;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -11,16 +10,6 @@ using UnityEngine.UI;
 /// </summary>
 public static class ScreenText
 {
-    public static string PathOf(GameObject go)
-    {
-        var path = new StringBuilder();
-        for (Transform t = go.transform; t != null; t = t.parent)
-        {
-            path.Insert(0, "/" + t.name);
-        }
-        return path.ToString();
-    }
-
     public static void Show(string name)
     {
         var roots = new List<GameObject>();
