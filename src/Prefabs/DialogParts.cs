@@ -15,14 +15,12 @@ public static class DialogParts
     }
 
     /// <summary>
-    /// Makes the child that ViewKit.Fill gave a prefab field into an active template holding T,
-    /// kept under the inactive templates holder, so that its copies start active, as copies of a
-    /// prefab asset do.
+    /// Makes the child that ViewKit.Fill gave a prefab field into a template holding T, kept under
+    /// the inactive templates holder, so that its copies start active, as copies of a prefab asset do.
     /// </summary>
     public static T Template<T>(GameObject slot, Transform templates) where T : Component
     {
         slot.transform.SetParent(templates, false);
-        slot.SetActive(true);
         return ViewKit.Fill(slot.AddComponent<T>());
     }
 
