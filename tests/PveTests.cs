@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -24,8 +23,8 @@ public class PveTests
     };
 
     /// <summary>
-    /// A player past the PVE stage (32), signed in today, and today's board already made (one rival),
-    /// so no settlement runs unless the test seeds yesterday.
+    /// A player past the PVE stage (32), signed in today; GameRun.Seed has made today's board (one
+    /// rival), so no settlement runs unless the test seeds yesterday.
     /// </summary>
     private static void PveOpen(UserData data)
     {
@@ -34,8 +33,6 @@ public class PveTests
         data.gameData.reward.signInData.signedCnt = 2;
         data.gameData.reward.signInData.day = DateTime.Today;
         data.gameData.pveData.leftTimes = 2;
-        data.gameData.pveData.rank.leaderboardUpdateTime = DateTime.Today;
-        data.gameData.pveData.rank.rankDatas = new List<UPveRankData> { new UPveRankData { name = "rival", score = 10 } };
     }
 
     private static JToken Pve(GameRun run)
