@@ -12,12 +12,7 @@ public class BoardTests
     /// <summary>A player at the stage (and its best), with all battle slots open and seen, and the coins.</summary>
     private static void AtStage(UserData data, int stage, int coins)
     {
-        data.gameData.stage.currentStage = stage;
-        data.gameData.stage.bestStage = stage;
-        for (int i = 0; i < 5; i++)
-        {
-            data.gameData.stage.slotDatas.Add(new UTurretSlotData { id = i, isLocked = false, isNew = false });
-        }
+        GameRun.AtStage(data, stage, 5);
         data.inventory.consumable.coin = new UInventoryDataBase { id = "id_coin", amount = coins };
         data.inventory.consumable.unit = new UInventoryDataBase { id = "id_unit", amount = 500 };
     }

@@ -131,6 +131,17 @@ public sealed class GameRun : IDisposable
         ES3.Save("UserData", data, Path.Combine(DataFolder, "save", "SaveFile.es3"));
     }
 
+    /// <summary>A player at the stage (and its best), with that many battle slots open and already seen.</summary>
+    public static void AtStage(UserData data, int stage, int openSlots)
+    {
+        data.gameData.stage.currentStage = stage;
+        data.gameData.stage.bestStage = stage;
+        for (int i = 0; i < openSlots; i++)
+        {
+            data.gameData.stage.slotDatas.Add(new UTurretSlotData { id = i, isLocked = false, isNew = false });
+        }
+    }
+
     /// <summary>The text of a save file (an ES3 file name such as "AccountData.es3").</summary>
     public string Save(string file)
     {

@@ -17,12 +17,7 @@ public class StageCombatTests
     {
         run.Seed(data =>
         {
-            data.gameData.stage.currentStage = stage;
-            data.gameData.stage.bestStage = stage;
-            for (int i = 0; i < openSlots; i++)
-            {
-                data.gameData.stage.slotDatas.Add(new UTurretSlotData { id = i, isLocked = false, isNew = false });
-            }
+            GameRun.AtStage(data, stage, openSlots);
             foreach (var t in turrets)
             {
                 data.gameData.stage.slotSaves.Add(new UTurretPlateData { id = t.slot, type = t.type, lv = t.lv });
