@@ -156,13 +156,14 @@ public class RewardManager : MonoBehaviour
     }
     
     /// <summary>
-    /// Claims rewards strictly in order by moving acquiredIdx forward, and marks the tier claimed.
+    /// Claims the first tier not yet claimed (a tier's own slot may have claimed it out of turn) by
+    /// moving acquiredIdx to it, and marks the tier claimed.
     /// </summary>
     public URewardItemData GetOnlineReward()
     {
         if (CanGetOnlineReward())
         {
-            OnlineData.acquiredIdx++;
+            OnlineData.acquiredIdx = OnlineData.items.FindIndex(x => !x.isGet);
             OnlineData.items[OnlineData.acquiredIdx].isGet = true;
             return OnlineData.items[OnlineData.acquiredIdx];
         }

@@ -97,12 +97,11 @@ public class TechManager : SerializedMonoBehaviour {
     }
 
     /// <summary>
-    /// Listeners run before the totals are rebuilt, so totals read inside a listener are still the
-    /// old ones.
+    /// The totals are rebuilt before the listeners run, so a listener reads the new ones.
     /// </summary>
     public void PageDataUpdate() {
-        PageDataUpdateEvent?.Invoke();
         EquippedTechs = GetEquippedTechs();
+        PageDataUpdateEvent?.Invoke();
     }
 
     /// <summary>

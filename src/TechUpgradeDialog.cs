@@ -82,13 +82,13 @@ public class TechUpgradeDialog : DialogBase
     private int Count
     {
         get { return _cnt; }
-        // Clamped to at least 1, then to at most the unequipped copies at this level. If none are
-        // free the max clamp wins and it can end at 0 or below.
+        // Clamped to at least 1, then to at most the copies it moves: from a slot that slot's one
+        // copy, else the unequipped copies at this level.
         set
         {
             _cnt = value;
             if (_cnt < 1) { _cnt = 1; }
-            int max = _item[_lv] - TechManager.inst.GetEquippedTechNum(_item.id, _lv);
+            int max = _slotData != null ? 1 : _item[_lv] - TechManager.inst.GetEquippedTechNum(_item.id, _lv);
             if (_cnt > max) { _cnt = max; }
             countText.text = _cnt.ToString();
 

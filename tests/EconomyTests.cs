@@ -214,6 +214,19 @@ public class EconomyTests
     }
 
     [Fact]
+    public void TheClaimButtonSkipsATierClaimedFromItsSlot()
+    {
+        using (var run = new GameRun())
+        {
+            Seed(run, 40);
+            string screen = run.Play(Login(Adult, "wait 60", "tap OnlineBtnClick", "wait 1", "tap tier0/Click", "wait 1",
+                "tap getItemDialog/CloseBtnClick", "wait 240", "tap GetBtnClick", "wait 1", "show getItemDialog"));
+
+            Assert.Contains("countText: \"X100\"\nnameText: \"零件\"", After(screen, "show getItemDialog"));
+        }
+    }
+
+    [Fact]
     public void TheSurpriseGiftFallsAndGrantsItsItemsAfterTheAd()
     {
         using (var run = new GameRun())
@@ -264,6 +277,22 @@ public class EconomyTests
     }
 
     [Fact]
+    public void AnEquippedRuneIsUpgradedFromItsSlotForOneCopysPrice()
+    {
+        using (var run = new GameRun())
+        {
+            SeedRunes(run, "id_tech_enemy_blood", 1);
+            string screen = run.Play(Login(Adult, "tap techButton", "wait 1.5", "tap techSlot2_0", "wait 1", "tap bagSlot2(Clone)",
+                "wait 1", "tap upgradeBtn", "wait 1.5", "show upgradeDialog", "show techPanel/fragText", "quit"));
+
+            Assert.Contains("propertyValueText: \"8%\"", screen);
+            Assert.Contains("upgradeCostText: \"40\"", screen);
+            Assert.Contains("fragText: \"480\"", screen);
+            Assert.Matches("\"nums\": \\[\\s*0,\\s*1,\\s*0,\\s*0,\\s*0\\s*\\],\\s*\"id\": \"id_tech_enemy_blood\"", run.Save("100001.es3"));
+        }
+    }
+
+    [Fact]
     public void ARuneIsDraggedOntoASlotAndBackIntoTheBag()
     {
         using (var run = new GameRun())
@@ -278,7 +307,8 @@ public class EconomyTests
             string equipped = screen.Substring(first, screen.IndexOf("> tap techPanel/ReturnBtnClick") - first);
             Assert.Contains("techNameText: \"攻击符文\"", equipped);
             Assert.Contains("numText: \"1\"", equipped);
-            Assert.Contains("propertyValueText: \"5%\"", After(screen, "show overviewPanel"));
+            string overview = After(screen, "show overviewPanel");
+            Assert.Contains("propertyValueText: \"5%\"", overview.Substring(0, overview.IndexOf("> tap techSlot1_0")));
             Assert.DoesNotContain("techNameText", After(screen, "show bagPanel"));
             Assert.Contains("numText: \"2\"", After(screen, "show bagPanel"));
             Assert.Contains("nameText: \"削弱符文\"", After(screen, "show techPanel"));
