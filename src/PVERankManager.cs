@@ -121,7 +121,7 @@ public class PVERankManager : SerializedMonoBehaviour
                     }
                 }
                 UserDataManager.GameData.pveData.rank.playerLeague = newLeague;
-                TrackingManager.GetInstance().PveGetRankIntegral(addI,UserDataManager.GameData.pveData.rank.playerLeague.ToString(),newLeague.ToString());
+                TrackingManager.GetInstance().PveGetRankIntegral(addI,preLeague.ToString(),newLeague.ToString());
                 var list = GetRankRewards(preLeague, selfRank);
                 // A settlement is recorded only when the old league has a reward band covering the
                 // final rank, and it is paid later by PVERankPanel.

@@ -136,24 +136,13 @@ public class LevelData
 
     private UStageData Data {
         get {
-            // The record is looked up by levelId. When it is missing, the entry at index
-            // (levelId-1)%5 is reused, with its id overwritten, or a new one is made. The result
-            // is then appended.
+            // The record is looked up by levelId. When it is missing, a new one is made and
+            // appended.
             UStageData t = UserDataManager.GameData.stage.stageDatas.Find(x => x.id == levelId);
 
             if (t == null)
             {
-                int index = (levelId - 1) % 5;
-                if (index < UserDataManager.GameData.stage.stageDatas.Count)
-                {
-                    t = UserDataManager.GameData.stage.stageDatas[index];
-                }
-                else
-                {
-                    t = new UStageData();
-                }
-
-
+                t = new UStageData();
                 t.id = levelId;
                 UserDataManager.GameData.stage.stageDatas.Add(t);
             }

@@ -449,7 +449,7 @@ public class StageModeController : MonoBehaviour
 
     public void GoStage(int id)
     {
-        if (id < 1 || StageManager.GetLevelData(id) == null)
+        if (id < 1 || id > StageManager.Instance.stageDatas.Count)
             return;
         ResetStage();
         UserDataManager.CurrentStage = id;

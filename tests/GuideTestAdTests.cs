@@ -36,7 +36,7 @@ public class GuideTestAdTests
         {
             run.Settings["GAME_TEST"] = "1";
             string screen = run.Play(GameRun.OnTheMap("tap Test", "type 金币 999", "type 游戏速度 2", "tap 下一关", "wait 4", "show",
-                "type 关卡 5", "tap 确定", "wait 6", "show"));
+                "type 关卡 200", "tap 确定", "type 关卡 5", "tap 确定", "wait 6", "show"));
 
             string next = screen.Substring(screen.IndexOf("> wait 4"));
             string jump = next.Substring(next.IndexOf("> wait 6"));
@@ -47,6 +47,7 @@ public class GuideTestAdTests
             Assert.Contains("enemy Soldier(Clone): hp 57", jump);
             Assert.Contains("coinsAmountText: \"999\"", jump);
             Assert.Contains("游戏速度: [input] \"2\"", jump);
+            Assert.DoesNotContain("Exception", screen);
         }
     }
 

@@ -201,8 +201,9 @@ public class PveTests
                 data.gameData.pveData.rank.leaderboardUpdateTime = DateTime.Today.AddDays(-1);
                 data.gameData.pveData.score[DateTime.Today.AddDays(-1)] = 20;
             });
-            run.Play(OnTheMap("quit"));
+            string screen = run.Play(OnTheMap("quit"));
 
+            Assert.Contains("\"nowlev\":\"Bronze\",\"aflev\":\"Silver\"", screen);
             JToken pve = Pve(run);
             // First of one rival and the player: ceil(54 * 2 / 3) = 36 points, 126 reaches Silver (100).
             Assert.Equal(126, (int)pve["rank"]["playerIntegral"]);

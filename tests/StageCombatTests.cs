@@ -167,4 +167,16 @@ public class StageCombatTests
         level.FailTimes = 9;
         Assert.Equal(full * 0.5, level.TotalHp, 0.01);
     }
+
+    [Fact]
+    public void AStageNeverLostStartsAtNoLossesAndEveryStageKeepsItsOwnCount()
+    {
+        Environment.SetEnvironmentVariable("GAME_DATA", Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid()));
+        var records = new List<UStageData> { new UStageData { id = 1 }, new UStageData { id = 2, failCnt = 4 } };
+        UserDataManager.GameData.stage.stageDatas = records;
+
+        Assert.Equal(0, StageManager.GetLevelData(7).FailTimes);
+        Assert.Equal(4, StageManager.GetLevelData(2).FailTimes);
+        Assert.Equal(new[] { 1, 2, 7 }, records.Select(x => x.id));
+    }
 }
