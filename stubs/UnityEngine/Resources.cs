@@ -35,6 +35,7 @@ namespace UnityEngine
             }
             string file = System.IO.Path.Combine(AppContext.BaseDirectory, "Resources", path + ".json");
             bool isFile = File.Exists(file);
+            string name = System.IO.Path.GetFileName(path);
             // An asset file is one object, whatever type it is asked as (a GameItem list and a
             // ConsumableItem dictionary name the same item), of the type its "$type" names.
             string key = isFile ? path : type.FullName + ":" + path;
@@ -45,7 +46,10 @@ namespace UnityEngine
             if (isFile)
             {
                 string text = File.ReadAllText(file);
-                string declared = (string)Newtonsoft.Json.Linq.JObject.Parse(text)["$type"];
+                Newtonsoft.Json.Linq.JObject json = Newtonsoft.Json.Linq.JObject.Parse(text);
+                string declared = (string)json["$type"];
+                // Unity keeps an asset's name with it (m_Name); the file's name stands in where there is none.
+                name = (string)json["m_Name"] ?? name;
                 if (declared != null)
                 {
                     type = Type.GetType(declared, true);
@@ -61,7 +65,7 @@ namespace UnityEngine
             }
             if (asset != null)
             {
-                asset.name = System.IO.Path.GetFileName(path);
+                asset.name = name;
             }
             return asset;
         }
