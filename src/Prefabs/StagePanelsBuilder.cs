@@ -49,7 +49,6 @@ public static class StagePanelsBuilder
         StoreFreeChest free = DialogParts.Part<StoreFreeChest>(chests, "freeChest");
         // The chest hides the video tag's parent when no free claim is left.
         DialogParts.Group(free.transform, "freePanel", free.videoTag.transform);
-        free.getButton.onClick.AddListener(free.GetButtonClick);
         panel.freeChest = free;
         StoreChest classic = DialogParts.Part<StoreChest>(chests, "classicChest");
         classic.type = ChestType.Classic;
