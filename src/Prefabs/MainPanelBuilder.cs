@@ -37,9 +37,10 @@ public static class MainPanelBuilder
         ViewKit.Label(panel.successTag, "successText", "胜利");
         panel.failedTag = DialogParts.Effect(p, "failedTag").transform;
         ViewKit.Label(panel.failedTag, "failedText", "失败");
-        // The notice and the "back to stage" texts show and hide their parent bar.
+        // The notice text shows and hides its parent bar; the "back to stage" bar, shown by its
+        // text, plays once and hides itself like the tags.
         panel.noticeText = ViewKit.Label(UIBuilder.Hidden(p, "notice").transform, "noticeText");
-        panel.backText = ViewKit.Label(UIBuilder.Hidden(p, "back").transform, "backText");
+        panel.backText = ViewKit.Label(DialogParts.Effect(p, "back").transform, "backText");
         AddNotices(panel);
 
         ui.buyBtn = ViewKit.Add<Button>(p, "buyBtn");
