@@ -21,13 +21,14 @@ public class EconomyTests
     }
 
     /// <summary>A player who has reached that stage, with 1000 gems.</summary>
-    private static void Seed(GameRun run, int bestStage)
+    private static void Seed(GameRun run, int bestStage, Action<UserData> more = null)
     {
         run.Seed(data =>
         {
             data.gameData.stage.bestStage = bestStage;
             data.inventory.consumable.gem.id = "id_gem";
             data.inventory.consumable.gem.amount = 1000;
+            more?.Invoke(data);
         });
     }
 
@@ -76,15 +77,23 @@ public class EconomyTests
     {
         using (var run = new GameRun())
         {
-            Seed(run, 40);
-            string screen = run.Play(Login(Adult, "tap shopBtn", "wait 1.5", "tap freeChest/getButton", "wait 1",
+            // The free chest was claimed once today, an hour ago: its next claim is by ad.
+            Seed(run, 40, data => data.inventory.chest.datas.Add(new UChestData
+            {
+                id = "id_chest_free", videoFreeCount = 1, day = DateTime.Today, freeLastTime = DateTime.Now.AddHours(-1), firstGet = false
+            }));
+            string screen = run.Play(Login(Adult, "tap shopBtn", "wait 1.5", "show classicChest", "tap freeChest/getButton", "wait 3",
                 "tap openChestPanel/Click", "wait 2", "tap openChestPanel/Click", "wait 2", "tap openChestPanel/Click", "wait 2",
                 "tap additionButton", "wait 3", "tap openChestPanel/Click", "wait 2", "show openChestPanel", "tap CloseClick", "wait 1",
                 "tap kingChest/getButton", "wait 1", "tap openChestPanel/Click", "wait 2", "show openChestPanel", "tap CloseClick", "wait 1.5",
-                "show shopPanel/gemsText"));
+                "show freeChest", "show shopPanel/gemsText"));
 
             int shown = screen.IndexOf("> show openChestPanel");
             string grid = screen.Substring(shown, screen.IndexOf("> tap CloseClick") - shown);
+            int tapped = screen.IndexOf("> tap freeChest/getButton");
+            Assert.Single(Regex.Matches(screen.Substring(tapped, screen.IndexOf("> tap openChestPanel") - tapped), "\\[ad\\] ShowVideo"));
+            Assert.Contains("今日剩余次数1", After(screen, "show freeChest"));
+            Assert.Contains("nameText: \"经典宝箱\"", screen);
             Assert.Contains("[ad] ShowVideo", screen);
             Assert.Equal(3, Regex.Matches(grid, "displayName").Count);
             Assert.Contains("buy chest:King success!", screen);

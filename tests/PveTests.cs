@@ -90,6 +90,7 @@ public class PveTests
                 "tap selectTurretDialog/startBtn", "wait 8", "show PVECanvas", "quit"));
 
             Assert.Contains("titleText: \"精准打击\"", screen);
+            Assert.Contains("nameText: \"加特林\"", screen);
             Assert.Contains("titleText: \"无处可逃\"", screen);
             string round = screen.Substring(screen.LastIndexOf("> show PVECanvas", StringComparison.Ordinal));
             Assert.Contains("stageScoreText: \"关卡 1  得分 0\"", round);

@@ -130,10 +130,11 @@ public class StageCombatTests
             string failed = After(screen, "wait 1");
             Assert.Contains("damageBtn: [button]", failed);
             Assert.Contains("failedText: \"失败\"", failed);
+            Assert.Contains("backText: \"战斗失败，回到27关\"", failed);
             Assert.Contains("\"Level_28\",\"result\":\"fail\"", screen);
             string restarted = After(screen, "tap failedDialog/CloseClick");
             Assert.Contains("gt_startplay\",{\"level_id\":\"Level_27\"", restarted);
-            Assert.Contains("backText: \"战斗失败，回到27关\"", restarted);
+            Assert.DoesNotContain("backText", restarted);
         }
     }
 
