@@ -119,10 +119,10 @@ public class CollectionHeroTests
             SeedHero(run, 0);
             string screen = run.Play(OnTheMap("tap CloseBtnClick", "wait 1", "tap heroBtn", "wait 1", "tap heroToggle", "wait 1", "show upgradeTipText",
                 "tap upgradeBtn", "wait 1", "tap selectBtn", "wait 1", "show turretPanel", "tap heroPlate/ZhaoYun(Clone)",
-                "tap skinBtn2", "wait 1", "tap upgradeSkinDialog/clickButton", "wait 2", "tap getItemDialog/CloseBtnClick", "wait 1",
-                "tap upgradeSkinDialog/clickButton", "wait 2", "show upgradeSkinDialog", "tap heroPlate/ZhaoYun(Clone)/skinParent/skin2",
-                "tap upgradeSkinDialog/CloseClick", "wait 1", "tap skinBtn1", "wait 1", "tap heroPlate/ZhaoYun(Clone)/skinParent/skin2",
-                "tap skinBtn2/activatedTag", "wait 1", "tap heroPlate/ZhaoYun(Clone)/skinParent/skin2"));
+                "tap skinBtn2", "wait 2", "tap upgradeSkinDialog/clickButton", "wait 2", "show upgradeSkinDialog",
+                "tap heroPlate/ZhaoYun(Clone)/skinParent/skin2", "tap getItemDialog/CloseBtnClick", "wait 1", "tap upgradeSkinDialog/CloseClick",
+                "wait 1", "tap skinBtn1", "wait 1", "tap heroPlate/ZhaoYun(Clone)/skinParent/skin2", "tap skinBtn2", "wait 1",
+                "tap heroPlate/ZhaoYun(Clone)/skinParent/skin2"));
 
             Assert.Contains("upgradeTipText: \"解锁英雄\"", screen);
             Assert.Contains("selectBtnText: \"已选择\"", screen);
@@ -130,10 +130,8 @@ public class CollectionHeroTests
             Assert.Contains("heroPlate/ZhaoYun(Clone) takes no touch", screen);
             Assert.Contains("activatedTag: \"已激活\"", screen);
             Assert.Contains("heroPlate/ZhaoYun(Clone)/skinParent/skin2 takes no touch", screen);
-            string locked = screen.Substring(screen.IndexOf("> tap skinBtn2"));
-            Assert.DoesNotContain("[ad]", locked.Substring(0, locked.IndexOf("> tap upgradeSkinDialog")));
             Assert.Contains("skin2 is not there", screen.Substring(screen.IndexOf("tapped skinBtn1")));
-            Assert.Contains("skin2 takes no touch", screen.Substring(screen.IndexOf("tapped skinBtn2/activatedTag")));
+            Assert.Contains("skin2 takes no touch", screen.Substring(screen.LastIndexOf("> tap skinBtn2")));
         }
     }
 

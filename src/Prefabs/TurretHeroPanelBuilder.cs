@@ -78,9 +78,7 @@ public static class TurretHeroPanelBuilder
 
         UpgradeSkinButton skin2 = ViewKit.Fill(ViewKit.Ui(p, "skinBtn2", typeof(Button)).AddComponent<UpgradeSkinButton>());
         skin2.GetComponent<Button>().onClick.AddListener(skin2.Click);
-        // The button opens the unlock dialog; its "已激活" tag, shown once the skin is unlocked,
-        // puts the skin back on.
-        skin2.activatedTag.gameObject.AddComponent<Button>().onClick.AddListener(UIBuilder.Handler(panel, "SkinBtn2Click"));
+        skin2.GetComponent<Button>().onClick.AddListener(UIBuilder.Handler(panel, "SkinBtn2Click"));
         panel.skinBtn2 = skin2;
         panel.skinBtn1 = ViewKit.Add<Button>(p, "skinBtn1");
         panel.skinBtn1.onClick.AddListener(UIBuilder.Handler(panel, "SkinBtn1Click"));
