@@ -78,6 +78,7 @@ public static class TurretHeroPanelBuilder
 
         UpgradeSkinButton skin2 = ViewKit.Fill(ViewKit.Ui(p, "skinBtn2", typeof(Button)).AddComponent<UpgradeSkinButton>());
         skin2.GetComponent<Button>().onClick.AddListener(skin2.Click);
+        skin2.GetComponent<Button>().onClick.AddListener(UIBuilder.Handler(panel, "SkinBtn2Click"));
         panel.skinBtn2 = skin2;
         panel.skinBtn1 = ViewKit.Add<Button>(p, "skinBtn1");
         panel.skinBtn1.onClick.AddListener(UIBuilder.Handler(panel, "SkinBtn1Click"));
