@@ -50,12 +50,15 @@ public class PveTests
                 PveOpen(data);
                 data.gameData.pveData.settles.Add(new UPveSettle { league = PVELeague.Bronze, index = 1 });
             });
-            string screen = run.Play(OnTheMap("tap pveButton", "wait 2", "show pveRankPanel", "show getItemDialog", "quit"));
+            string screen = run.Play(OnTheMap("tap pveButton", "wait 2", "show pveRankPanel", "show getItemDialog", "tap getItemDialog/CloseBtnClick",
+                "wait 1", "tap RuleBtnClick", "wait 1", "tap ruleDialog/CloseBtnClick", "wait 1", "show ruleDialog", "quit"));
 
             Assert.Contains("rankText: \"青铜\"", screen);
             Assert.Contains("gameTimesText: \"2\"", screen);
             Assert.Contains("countText: \"X100\"", screen.Substring(screen.IndexOf("> show getItemDialog", StringComparison.Ordinal)));
             Assert.Empty(Pve(run)["settles"]);
+            Assert.Contains("tapped ruleDialog/CloseBtnClick", screen);
+            Assert.Contains("ruleDialog is not there", screen);
         }
     }
 

@@ -252,7 +252,9 @@ public static class StagePanelsBuilder
 
         panel.leagueUpgradeAnim = UIBuilder.Hidden(p, "leagueUpgradeAnim");
         panel.selectTurretDialog = SelectTurretDialog(p, templates);
-        panel.ruleDialog = UIBuilder.Hidden(p, "ruleDialog");
+        DialogBase rule = ViewKit.Dialog<DialogBase>(p, "ruleDialog");
+        ViewKit.Button(rule.transform, rule.CloseBtnClick);
+        panel.ruleDialog = rule.gameObject;
         panel.rewardOverviewDialog = RewardOverviewDialog(p, templates);
         ViewKit.Button(p, panel.ReturnClick);
         ViewKit.Button(p, panel.RuleBtnClick);
