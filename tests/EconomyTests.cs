@@ -253,13 +253,18 @@ public class EconomyTests
             SeedRunes(run);
             string screen = run.Play(Login(Adult, "tap techButton", "wait 1.5", "tap techSlot1_0", "wait 1",
                 "tap techPrefab(Clone)", "wait 1", "tap upgradeBtn", "wait 1.5", "show upgradeDialog", "show techPanel/fragText",
-                "tap resetBtn", "wait 1.5", "show techPanel/fragText", "show upgradeDialog"));
+                "tap resetBtn", "wait 1.5", "show techPanel/fragText", "show upgradeDialog", "tap upgradeMaxBtn", "wait 1.5", "show techPanel"));
 
             Assert.Contains("propertyValueText: \"10%\"", screen);
             Assert.Contains("fragText: \"480\"", screen);
             Assert.Contains("fragText: \"490\"", screen);
             Assert.Contains("propertyValueText: \"5%\"", After(screen, "show upgradeDialog"));
             Assert.Contains("techNumText1: \"拥有:2\"", After(screen, "show upgradeDialog"));
+            // At level 5 nothing of a next level shows: neither its rune nor the upgrade-to-max cost.
+            string max = After(screen, "show techPanel");
+            Assert.Contains("upgradeBtnText: \"已满级\"", max);
+            Assert.DoesNotContain("techNameText2", max);
+            Assert.DoesNotContain("upgradeMaxCostText", max);
         }
     }
 

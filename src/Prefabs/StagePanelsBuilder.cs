@@ -141,6 +141,12 @@ public static class StagePanelsBuilder
 
         TechUpgradeDialog upgrade = ViewKit.Dialog<TechUpgradeDialog>(p, "upgradeDialog");
         DialogParts.Group(upgrade.transform, "costPanel", upgrade.upgradeCostText);
+        // The next level's rune sits in techBg2, and the max cost on its button, so both hide at level 5.
+        foreach (Component part in new Component[] { upgrade.techImage2, upgrade.techLvImage2, upgrade.techNameText2, upgrade.techNumText2 })
+        {
+            part.transform.SetParent(upgrade.techBg2.transform, false);
+        }
+        upgrade.upgradeMaxCostText.transform.SetParent(upgrade.upgradeMaxBtn.transform, false);
         upgrade.upgradeBtn.onClick.AddListener(upgrade.UpgradeClick);
         upgrade.upgradeMaxBtn.onClick.AddListener(upgrade.UpgradeMaxClick);
         upgrade.resetBtn.onClick.AddListener(upgrade.ResetClick);
