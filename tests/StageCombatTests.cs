@@ -142,14 +142,31 @@ public class StageCombatTests
     {
         using (var run = new GameRun())
         {
-            AtStage(run, 5, 3);
-            string screen = run.Play(GameRun.OnTheMap("show", "wait 36", "show", "tap fightBossBtn", "wait 0.5", "show"));
+            AtStage(run, 20, 3);
+            string screen = run.Play(GameRun.OnTheMap("tap confirmButton", "wait 1", "show", "wait 36", "show", "tap fightBossBtn", "wait 0.5",
+                "show"));
 
             Assert.Contains("keyText: \"钥匙\"", screen);
             Assert.Contains("fightBossBtn: [button]", After(screen, "wait 36"));
             string boss = After(screen, "tap fightBossBtn");
-            Assert.Contains("gt_startplay\",{\"level_id\":\"Level_5\"", boss);
+            Assert.Contains("gt_startplay\",{\"level_id\":\"Level_20\"", boss);
             Assert.Contains("bossComingText: \"BOSS来袭\"", boss);
+        }
+    }
+
+    [Fact]
+    public void AWonBossStageInsideAChapterGivesTheCommonChest()
+    {
+        using (var run = new GameRun())
+        {
+            AtStage(run, 20, 1, (0, TurretType.Type_1, 20));
+            string screen = run.Play(GameRun.OnTheMap("tap confirmButton", "wait 36", "tap openChestPanel/Click", "wait 0.5",
+                "tap openChestPanel/Click", "wait 0.5", "tap openChestPanel/Click", "wait 0.5", "show"));
+
+            Assert.Contains("\"Level_20\",\"result\":\"success\"", screen);
+            // The common chest holds 20 to 40 parts, the purple one of a chapter's end 50 to 100.
+            Match parts = Regex.Match(After(screen, "show"), "displayName: \"零件\"\ncountText: \"x(\\d+)\"");
+            Assert.InRange(int.Parse(parts.Groups[1].Value), 20, 40);
         }
     }
 
