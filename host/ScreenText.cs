@@ -143,6 +143,11 @@ public static class ScreenText
             }
             foreach (TurretPlate plate in container.plates)
             {
+                // A plate of a scene loaded this frame has not started: it has read no save yet.
+                if (plate.SaveData == null)
+                {
+                    continue;
+                }
                 Turret turret = plate.Target;
                 string what = plate.IsLocked ? "locked" : turret == null ? "empty" : turret.Type + " lv " + turret.Lv;
                 Console.WriteLine("plate " + plate.name + ": " + what);
