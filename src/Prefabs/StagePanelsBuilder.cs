@@ -140,6 +140,12 @@ public static class StagePanelsBuilder
 
         TechUpgradeDialog upgrade = ViewKit.Dialog<TechUpgradeDialog>(p, "upgradeDialog");
         DialogParts.Group(upgrade.transform, "costPanel", upgrade.upgradeCostText);
+        // The next level's rune sits in techBg2, and the max cost on its button, so both hide at level 5.
+        foreach (Component part in new Component[] { upgrade.techImage2, upgrade.techLvImage2, upgrade.techNameText2, upgrade.techNumText2 })
+        {
+            part.transform.SetParent(upgrade.techBg2.transform, false);
+        }
+        upgrade.upgradeMaxCostText.transform.SetParent(upgrade.upgradeMaxBtn.transform, false);
         upgrade.upgradeBtn.onClick.AddListener(upgrade.UpgradeClick);
         upgrade.upgradeMaxBtn.onClick.AddListener(upgrade.UpgradeMaxClick);
         upgrade.resetBtn.onClick.AddListener(upgrade.ResetClick);
@@ -251,7 +257,9 @@ public static class StagePanelsBuilder
 
         panel.leagueUpgradeAnim = UIBuilder.Hidden(p, "leagueUpgradeAnim");
         panel.selectTurretDialog = SelectTurretDialog(p, templates);
-        panel.ruleDialog = UIBuilder.Hidden(p, "ruleDialog");
+        DialogBase rule = ViewKit.Dialog<DialogBase>(p, "ruleDialog");
+        ViewKit.Button(rule.transform, rule.CloseBtnClick);
+        panel.ruleDialog = rule.gameObject;
         panel.rewardOverviewDialog = RewardOverviewDialog(p, templates);
         ViewKit.Button(p, panel.ReturnClick);
         ViewKit.Button(p, panel.RuleBtnClick);
