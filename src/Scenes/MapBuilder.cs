@@ -20,6 +20,9 @@ public abstract class MapBuilder : SceneBuilder
     /// <summary>The enemies' way: the spawn point first, the end (with the key) last.</summary>
     protected abstract Vector3[] WayPoints { get; }
 
+    /// <summary>The hero plate of the scene last built, where a mode's heroes stand.</summary>
+    protected Transform heroPlate;
+
     public override void Build()
     {
         var camera = new GameObject("Main Camera", typeof(Camera)) { tag = "MainCamera" };
@@ -35,7 +38,8 @@ public abstract class MapBuilder : SceneBuilder
         gm.flyPath.wps = new List<Vector3> { new Vector3(-5f, 3f, -9f), new Vector3(-5f, 3f, 9f), new Vector3(5f, 3f, 9f), new Vector3(5f, 3f, -9f) };
         gm.ways = new[] { Way("way0") };
 
-        new GameObject("heroPlate") { tag = "HeroPlate" }.transform.position = new Vector3(-4f, 0f, -8.8f);
+        heroPlate = new GameObject("heroPlate") { tag = "HeroPlate" }.transform;
+        heroPlate.position = new Vector3(-4f, 0f, -8.8f);
         new GameObject("EnemyRoot");
 
         BulletPool pool = new GameObject("BulletPool").AddComponent<BulletPool>();

@@ -4,8 +4,9 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The PVE scene "Map Pvp": a chapter map's board (plates, slots, recycle plate, one way), with
-/// the PVEModeController and its view: the HUD, the buff choice, the pause, rule and buff-list
-/// dialogs and the game-over panel.
+/// the PVEModeController with each hero of the data on the hero plate, and its view: the HUD with
+/// a skill button per hero, the buff choice, the pause, rule and buff-list dialogs and the
+/// game-over panel.
 /// </summary>
 public class MapPvpBuilder : MapBuilder
 {
@@ -22,6 +23,10 @@ public class MapPvpBuilder : MapBuilder
         base.Build();
         PVEModeController controller = new GameObject("PVEModeController").AddComponent<PVEModeController>();
         controller.uiView = View();
+        foreach (HeroItem item in ItemManager.Instance.Heroes)
+        {
+            controller.heroes.Add(Object.Instantiate(item.prefab, heroPlate).GetComponent<Hero>());
+        }
     }
 
     private static PVEView View()
@@ -58,6 +63,10 @@ public class MapPvpBuilder : MapBuilder
         PVEMainPanel panel = ViewKit.Add<PVEMainPanel>(canvas, "mainPanel");
         Transform p = panel.transform;
         panel.buttons = new List<PVEHeroSkillButton>();
+        foreach (HeroItem item in ItemManager.Instance.Heroes)
+        {
+            panel.buttons.Add(HeroSkillButton(p, item.type));
+        }
         // The label's text is the format the panel fills with the stage and the score.
         panel.stageScoreText = ViewKit.Label(p, "stageScoreText", "关卡 {0}  得分 {1}");
         panel.rankPromoteText = ViewKit.Label(UIBuilder.Hidden(p, "rankPromote").transform, "rankPromoteText");
@@ -73,6 +82,16 @@ public class MapPvpBuilder : MapBuilder
         ViewKit.Button(p, panel.BuyTurretClick);
         ViewKit.Button(p, panel.SettingBtnClick);
         return ViewKit.Fill(panel);
+    }
+
+    /// <summary>A hero's skill button (it wires its own tap): its fill, its ready effect and its cooldown, hidden at first.</summary>
+    private static PVEHeroSkillButton HeroSkillButton(Transform panel, HeroType type)
+    {
+        PVEHeroSkillButton button = ViewKit.Fill(ViewKit.Ui(panel, "heroSkillBtn", typeof(Button)).AddComponent<PVEHeroSkillButton>());
+        button.type = type;
+        button.effect.SetActive(false);
+        button.cdText.gameObject.SetActive(false);
+        return button;
     }
 
     private static PVEBuffSelectPanel BuffSelectPanel(Transform canvas)
