@@ -109,23 +109,65 @@ public class PveTests
             string screen = run.Play(OnTheMap(IntoARound.Concat(new[]
             {
                 "tap buffItemPrefab(Clone)", "tap getBtn", "wait 1", "tap BuyTurretClick", "tap BuyTurretClick", "tap BuyTurretClick",
-                "show PVECanvas", "wait 3", "drag Plate0/Turret(Clone) Slot0", "wait 30", "show", "tap buffItemPrefab(Clone)", "tap getBtn",
-                "wait 45", "tap openChestPanel/Click", "wait 2", "tap openChestPanel/Click", "wait 2", "show openChestPanel", "tap CloseClick",
+                "show PVECanvas", "tap heroPlate/ZhaoYun(Clone)", "wait 3", "drag Plate0/Turret(Clone) Slot0", "wait 30", "show",
+                "tap buffItemPrefab(Clone)", "tap getBtn", "wait 32", "tap buffItemPrefab(Clone)", "tap getBtn", "wait 20",
+                "tap openChestPanel/Click", "wait 2", "tap openChestPanel/Click", "wait 2", "show openChestPanel", "tap CloseClick",
                 "wait 4", "show gameOverPanel", "quit"
             }).ToArray()));
 
             Assert.Contains("earningText: \"60\"", screen);
+            // No hero is unlocked, so neither the hero nor his skill button shows.
+            Assert.Contains("heroPlate/ZhaoYun(Clone) is not there", screen);
+            Assert.DoesNotContain("heroSkillBtn", screen);
             string boss = screen.Substring(screen.IndexOf("> show\n", StringComparison.Ordinal));
             Assert.Contains("stageScoreText: \"关卡 2  得分 9\"", boss);
             Assert.Contains("builderLvText: \"Lv.10\"", boss);
             Assert.Contains("plate Slot0: Type_", boss);
             Assert.Contains("countText: \"x100\"", screen.Substring(screen.IndexOf("> show openChestPanel", StringComparison.Ordinal)));
             string tally = screen.Substring(screen.IndexOf("> show gameOverPanel", StringComparison.Ordinal));
-            Assert.Contains("currentScoreText: \"15\"", tally);
+            Assert.Contains("currentScoreText: \"38\"", tally);
             Assert.Contains("failCntText: \"0\"", tally);
             JToken saved = JObject.Parse(run.Save("100001.es3"))["UserData"];
             Assert.Equal(150, (int)saved["inventory"]["consumable"]["coin"]["amount"]);
             Assert.Contains("totalScoreText: \"" + (int)saved["gameData"]["pveData"]["score"]["best"] + "\"", tally);
+        }
+    }
+
+    /// <summary>
+    /// ZhaoYun unlocked stands on the board with his skill button. A tap on a part-filled bar does
+    /// nothing; the kills up to the second boss fill it, and a tap then hits every enemy for half its
+    /// hp (the slot turret moved off so that they live) and empties the bar for the kills to refill.
+    /// </summary>
+    [Fact]
+    public void AnUnlockedHerosSkillFillsWithTheKillsAndHitsEveryEnemy()
+    {
+        using (var run = new GameRun())
+        {
+            run.Seed(data =>
+            {
+                PveOpen(data);
+                data.inventory.hero.datas.Add(new UHeroData { id = "id_hero_zhaoyun", amount = 4, lv = 1, unlocked = true });
+            });
+            string screen = run.Play(OnTheMap(IntoARound.Concat(new[]
+            {
+                "tap heroPlate/ZhaoYun(Clone)", "tap buffItemPrefab(Clone)", "tap getBtn", "wait 1", "tap BuyTurretClick", "tap BuyTurretClick",
+                "tap BuyTurretClick", "wait 3", "drag Plate0/Turret(Clone) Slot0", "wait 30", "tap heroSkillBtn", "show mainPanel",
+                "tap buffItemPrefab(Clone)", "tap getBtn", "wait 32", "tap heroSkillBtn/effect", "tap buffItemPrefab(Clone)", "tap getBtn",
+                "drag Slot0/Turret(Clone) Plate0", "wait 5", "show", "tap heroSkillBtn", "wait 1", "show", "drag Plate0/Turret(Clone) Slot0",
+                "wait 4", "show mainPanel"
+            }).ToArray()));
+
+            Assert.Contains("heroPlate/ZhaoYun(Clone) takes no touch", screen);
+            Assert.Contains("processImage: fill 0.47", screen.Substring(screen.IndexOf("> show mainPanel", StringComparison.Ordinal)));
+            Assert.Contains("heroSkillBtn/effect takes no touch", screen);
+            int release = screen.LastIndexOf("> tap heroSkillBtn\n", StringComparison.Ordinal);
+            Assert.DoesNotContain("gt_jn_pws", screen.Substring(0, release));
+            Assert.Contains("enemy Soldier(Clone): hp 40", screen.Substring(0, release));
+            string after = screen.Substring(release);
+            Assert.Contains("[\"gt_jn_pws\",{\"hero_name\":\"赵云\"}]", after);
+            Assert.Contains("enemy Soldier(Clone): hp 20", after);
+            Assert.Contains("processImage: fill 0.00", after);
+            Assert.Contains("processImage: fill 0.12", after.Substring(after.IndexOf("> show mainPanel", StringComparison.Ordinal)));
         }
     }
 

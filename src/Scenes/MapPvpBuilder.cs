@@ -84,7 +84,7 @@ public class MapPvpBuilder : MapBuilder
         return ViewKit.Fill(panel);
     }
 
-    /// <summary>A hero's skill button (it wires its own tap): its fill, its ready effect and its cooldown, hidden at first.</summary>
+    /// <summary>A hero's skill button, which wires its own tap: its fill, and its ready effect and cooldown text hidden at first.</summary>
     private static PVEHeroSkillButton HeroSkillButton(Transform panel, HeroType type)
     {
         PVEHeroSkillButton button = ViewKit.Fill(ViewKit.Ui(panel, "heroSkillBtn", typeof(Button)).AddComponent<PVEHeroSkillButton>());
