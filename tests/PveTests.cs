@@ -116,7 +116,7 @@ public class PveTests
                 "show PVECanvas", "tap heroPlate/ZhaoYun(Clone)", "wait 3", "drag Plate0/Turret(Clone) Slot0", "wait 30", "show",
                 "tap buffItemPrefab(Clone)", "tap getBtn", "wait 32", "tap buffItemPrefab(Clone)", "tap getBtn", "wait 20",
                 "tap openChestPanel/Click", "wait 2", "tap openChestPanel/Click", "wait 2", "show openChestPanel", "tap CloseClick",
-                "wait 4", "show gameOverPanel", "quit"
+                "wait 8", "show gameOverPanel", "quit"
             }).ToArray()));
 
             Assert.Contains("earningText: \"60\"", screen);

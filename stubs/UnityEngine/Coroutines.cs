@@ -40,16 +40,30 @@ namespace UnityEngine
 
     public sealed class WaitForSecondsRealtime : CustomYieldInstruction
     {
-        private readonly float _until;
+        private readonly float _time;
+        private float _until = -1;
 
         public WaitForSecondsRealtime(float time)
         {
-            _until = Time.unscaledTime + time;
+            _time = time;
         }
 
+        /// <summary>The wait starts when first asked and starts again after it ends, so one instance can be yielded again.</summary>
         public override bool keepWaiting
         {
-            get { return Time.unscaledTime < _until; }
+            get
+            {
+                if (_until < 0)
+                {
+                    _until = Time.unscaledTime + _time;
+                }
+                if (Time.unscaledTime < _until)
+                {
+                    return true;
+                }
+                _until = -1;
+                return false;
+            }
         }
     }
 
@@ -162,6 +176,11 @@ namespace UnityEngine
                 if (y is WaitForSeconds w)
                 {
                     _waitUntil = Time.time + w.seconds;
+                }
+                else if (y is WaitForSecondsRealtime r)
+                {
+                    // Its wait starts as it is yielded.
+                    _ = r.keepWaiting;
                 }
                 _wait = y is YieldInstruction || y is CustomYieldInstruction ? y : null;
                 return;
