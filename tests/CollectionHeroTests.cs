@@ -73,7 +73,7 @@ public class CollectionHeroTests
     [Fact]
     public void FireSupportAddsEveryThresholdTheTypesStarsReach()
     {
-        Environment.SetEnvironmentVariable("GAME_DATA", System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-tests-" + Guid.NewGuid()));
+        GameRun.FreshSaveFolder();
         TurretItem common = ItemManager.Instance.GetTurretItem("id_turret_1_common");
         TurretItem rare = ItemManager.Instance.GetTurretItem("id_turret_1_rare");
         common.Amount = 1;

@@ -173,7 +173,7 @@ public class EconomyTests
     [Fact]
     public void AMinorsMonthlyTotalIsCappedAndStartsAgainTheNextMonth()
     {
-        Environment.SetEnvironmentVariable("GAME_DATA", System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-tests-" + Guid.NewGuid()));
+        GameRun.FreshSaveFolder();
         AntiAddiction limits = AntiAddiction.GetIns();
         var now = new DateTime(2026, 3, 10, 12, 0, 0);
         limits.SetCurrentGameAccount("100001", true, "2009-06-01");

@@ -142,6 +142,12 @@ public sealed class GameRun : IDisposable
         }
     }
 
+    /// <summary>For a rule test that calls the game's classes in the test process: a fresh save folder, so no earlier save is read.</summary>
+    public static void FreshSaveFolder()
+    {
+        Environment.SetEnvironmentVariable("GAME_DATA", Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid()));
+    }
+
     /// <summary>The text of a save file (an ES3 file name such as "AccountData.es3").</summary>
     public string Save(string file)
     {

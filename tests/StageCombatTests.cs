@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -174,7 +173,7 @@ public class StageCombatTests
     [Fact]
     public void FromTheThirdLossOnAStageItsEnemiesHaveLessHp()
     {
-        Environment.SetEnvironmentVariable("GAME_DATA", Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid()));
+        GameRun.FreshSaveFolder();
         LevelData level = StageManager.GetLevelData(28);
         double full = level.TotalHp;
 
@@ -189,7 +188,7 @@ public class StageCombatTests
     [Fact]
     public void AStageNeverLostStartsAtNoLossesAndEveryStageKeepsItsOwnCount()
     {
-        Environment.SetEnvironmentVariable("GAME_DATA", Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid()));
+        GameRun.FreshSaveFolder();
         var records = new List<UStageData> { new UStageData { id = 1 }, new UStageData { id = 2, failCnt = 4 } };
         UserDataManager.GameData.stage.stageDatas = records;
 

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -12,7 +11,7 @@ public class TimeRulesTests
     [Fact]
     public void BoostTimesAreSavedReadBackAndReplaced()
     {
-        Environment.SetEnvironmentVariable("GAME_DATA", Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid()));
+        GameRun.FreshSaveFolder();
         var manager = new GameObject("TimeManager").AddComponent<TimeManager>();
         PlayerLoop.RunFrame();
 
