@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
-using System.Threading;
 
 /// <summary>
 /// Runs the game as a player does: the built host (its own process, since the game keeps static
@@ -32,20 +31,11 @@ public sealed class GameRun : IDisposable
         _port = ((IPEndPoint)listener.LocalEndpoint).Port;
         listener.Stop();
         _server = Start(Server, _port + " " + Path.Combine(DataFolder, "server"));
-        for (int i = 0; i < 100; i++)
-        {
-            try
-            {
-                using (new TcpClient("127.0.0.1", _port))
-                {
-                    return;
-                }
-            }
-            catch (SocketException)
-            {
-                Thread.Sleep(100);
-            }
-        }
+        // Touching the port while HttpListener.Start() runs can make it throw on Linux, so wait for
+        // the line the stand-in prints once it listens, then drain both pipes so neither fills.
+        _server.StandardOutput.ReadLine();
+        _server.StandardOutput.ReadToEndAsync();
+        _server.StandardError.ReadToEndAsync();
     }
 
     /// <summary>A built program, in the repository's layout or in an artifacts folder's.</summary>
@@ -70,6 +60,7 @@ public sealed class GameRun : IDisposable
         {
             RedirectStandardInput = true,
             RedirectStandardOutput = true,
+            RedirectStandardError = dll == Server,
             UseShellExecute = false,
             WorkingDirectory = DataFolder
         };
