@@ -13,8 +13,8 @@ public class GameVal<T>
 
     private T _value;
     /// <summary>
-    /// The callback fires before _value is assigned, so listeners that read Value still see the old
-    /// value. Assigning null never fires the callback.
+    /// _value is assigned before the callback fires, so listeners that read Value see the new
+    /// value. A change to or from null fires it too.
     /// </summary>
     public T Value {
         get
@@ -23,15 +23,12 @@ public class GameVal<T>
         }
         set
         {
-            if (value != null)
-            {
-                if (!value.Equals(_value))
-                {
-                    onValueChanged?.Invoke();
-                }
-            }
-            
+            T old = _value;
             _value = value;
+            if (!Equals(value, old))
+            {
+                onValueChanged?.Invoke();
+            }
         }
     }
 }

@@ -107,7 +107,7 @@ public class RewardManager : MonoBehaviour
     {
         OnlineData.day = DateTime.Today;
         OnlineData.acquiredIdx = -1;
-        OnlineData.items.Clear();
+        OnlineData.items.ForEach(x => x.isGet = false);
         
         for (int i = 0; i < OnlineRewards.Count; i++)
         {

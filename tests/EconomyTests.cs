@@ -1,13 +1,17 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
+using UnityEngine;
+using UnityEngine.Events;
 using Xunit;
 
 /// <summary>
 /// Jobs 39 (open a chest), 40 (shop currency packs), 41 (free turret), 42 (turret cards), 43 (rune
 /// chests), 44 (gem packs with the minors' limits), 45 (daily sign-in), 46 (online rewards), 47
 /// (surprise gift), 48 (upgrade or reset a rune), 49 (equip and unequip runes), 50 (unlock a rune
-/// slot early), 51 (rune pages), 52 (rune bonuses in play) and 53 (stage leaderboard).
+/// slot early), 51 (rune pages), 52 (rune bonuses in play) and 53 (stage leaderboard), and the
+/// change callback of a saved value (GameVal).
 /// </summary>
 public class EconomyTests
 {
@@ -233,6 +237,49 @@ public class EconomyTests
 
             Assert.Contains("countText: \"X100\"\nnameText: \"零件\"", After(screen, "show getItemDialog"));
         }
+    }
+
+    [Fact]
+    public void EachNewDayAnOnlineTierOffersTheNextRewardOfItsPool()
+    {
+        GameRun.FreshSaveFolder();
+        UserDataManager.GameData.stage.bestStage = 40;
+        var pool = RewardConfig.Instance.onlineRewards[0].rewards;
+        pool.Add(new GameReward { type = RewardType.Units, count = 100 });
+        var manager = new GameObject("RewardManager").AddComponent<RewardManager>();
+        try
+        {
+            var ids = new string[3];
+            for (int day = 0; day < 3; day++)
+            {
+                manager.OnlineData.day = DateTime.Today.AddDays(-1);
+                manager.UpdateOnlineData();
+                ids[day] = manager.OnlineData.items[0].itemId;
+                Assert.False(manager.OnlineData.items[0].isGet);
+                manager.OnlineData.items[0].isGet = true;
+            }
+            Assert.Equal(new[] { "id_gem", "id_unit", "id_gem" }, ids);
+        }
+        finally
+        {
+            pool.RemoveAt(1);
+            UnityEngine.Object.DestroyImmediate(manager.gameObject);
+        }
+    }
+
+    [Fact]
+    public void AGameValsListenerReadsTheNewValueAndHearsTheChangeToNull()
+    {
+        var val = new GameVal<string> { onValueChanged = new UnityEvent() };
+        var heard = new List<string>();
+        val.onValueChanged.AddListener(() => heard.Add(val.Value));
+
+        val.Value = "a";
+        val.Value = "a";
+        val.Value = "b";
+        val.Value = null;
+        val.Value = null;
+        Assert.Equal(new[] { "a", "b", null }, heard);
     }
 
     [Fact]
