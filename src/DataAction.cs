@@ -27,7 +27,7 @@ public class DataAction
         while (sendcount < 3)
         {
             string url = $"{serverurl}?action=stamp";
-            UnityWebRequest uwr = UnityWebRequest.Get(url);
+            using UnityWebRequest uwr = UnityWebRequest.Get(url);
             uwr.timeout = 10;
             yield return uwr.SendWebRequest();
             if (uwr.isNetworkError || uwr.isHttpError)

@@ -104,9 +104,9 @@ public class HeroItem : GameItem
     public int UpgradeCards => cardsCost.GetValue(Lv);
 
     /// <summary>
-    /// Uses equality, so a level set past lvMax is never reported as max and CanUpgrade stays true.
+    /// A level at or past lvMax counts as max, so CanUpgrade is false there.
     /// </summary>
-    public bool IsMax => lvMax == Lv;
+    public bool IsMax => Lv >= lvMax;
     public bool CanUpgrade => !IsMax && ItemManager.HeroFragments >= UpgradeUnits && Amount >= UpgradeCards;
 
     /// <summary>

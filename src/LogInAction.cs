@@ -70,7 +70,7 @@ public class LogInAction : DataAction
         
         jsonOb.Add("channel", new JSONData("test"));
 
-        UnityWebRequest uwr = new UnityWebRequest(serverurl, "POST");
+        using UnityWebRequest uwr = new UnityWebRequest(serverurl, "POST");
         byte[] jsonToSend = new UTF8Encoding().GetBytes(jsonOb.ToString());
         uwr.uploadHandler = new UploadHandlerRaw(jsonToSend);
         uwr.SetRequestHeader("Content-Type", "application/json");

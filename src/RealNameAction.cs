@@ -39,7 +39,7 @@ public class RealNameAction : DataAction
         jsonOb.Add("cardno", new JSONData(m_ID));
         jsonOb.Add("name", new JSONData(m_name));
 
-        UnityWebRequest uwr = new UnityWebRequest(serverurl, "POST");
+        using UnityWebRequest uwr = new UnityWebRequest(serverurl, "POST");
         byte[] jsonToSend = new UTF8Encoding().GetBytes(jsonOb.ToString());
         uwr.uploadHandler = new UploadHandlerRaw(jsonToSend);
         uwr.SetRequestHeader("Content-Type", "application/json");

@@ -25,7 +25,7 @@ public class RegisteredAction : DataAction
         isSuccess = false;
         JSONClass jsonOb = new JSONClass();
         jsonOb.Add("action", new JSONData("register"));
-        UnityWebRequest uwr = new UnityWebRequest(serverurl, "POST");
+        using UnityWebRequest uwr = new UnityWebRequest(serverurl, "POST");
         byte[] jsonToSend = new UTF8Encoding().GetBytes(jsonOb.ToString());
         uwr.uploadHandler = new UploadHandlerRaw(jsonToSend);
         uwr.SetRequestHeader("Content-Type", "application/json");
