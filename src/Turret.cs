@@ -30,6 +30,7 @@ public class Turret : MonoBehaviour
     private GameObject  _buffEffect;
     private int         _star;
     private int         _lv;
+    private int         _finalFactorBuffs;
     
     private readonly int m_HashAttack    = Animator.StringToHash("Attack");
     private readonly int m_HashStand     = Animator.StringToHash("Stand");
@@ -303,6 +304,14 @@ public class Turret : MonoBehaviour
         currentDragging = null;
         if (DialogManager.Inst.Showing)
         {
+            // A dialog opened during the drag: the drag ends here, with no move, so the turret
+            // fires again and the plate under it loses its highlight.
+            IsDragging = false;
+            if (_tempPlate != null)
+            {
+                _tempPlate.OnTurretDragOut(this);
+                _tempPlate = null;
+            }
             transform.localPosition = Vector3.zero;
             return;
         }
@@ -334,9 +343,17 @@ public class Turret : MonoBehaviour
                 else
                 {
                     // Swap: the other turret moves first. With isExchange set, neither call clears
-                    // the plate the other has just taken.
+                    // the plate the other has just taken. If the other one is refused (the guide
+                    // keeps it out of a slot), this one snaps back instead.
                     _tempPlate.Target.SetPlate(ParentPlate, true);
-                    SetPlate(_tempPlate, true);
+                    if (ParentPlate.Target != this)
+                    {
+                        SetPlate(_tempPlate, true);
+                    }
+                    else
+                    {
+                        transform.localPosition = Vector3.zero;
+                    }
                 }
             }
 
@@ -655,8 +672,9 @@ public class Turret : MonoBehaviour
             else
             {
                 // The final damage factor is overwritten, not added to, and is set back to 1 when
-                // the buff ends, so buffs that overlap do not stack it.
+                // the last running buff with it ends, so buffs that overlap do not stack it.
                 Property.finalDamageFactor = v.value.GetValue(hero.Lv);
+                _finalFactorBuffs++;
             }
         }
 
@@ -688,7 +706,7 @@ public class Turret : MonoBehaviour
                 // each point.
                 Property.AddAddition(v.type, -v.value.GetValue(hero.Lv));
             }
-            else
+            else if (--_finalFactorBuffs == 0)
             {
                 Property.finalDamageFactor = 1;
             }
