@@ -393,11 +393,10 @@ public class Enemy : MonoBehaviour
             var originRate  = SlowDownRate;
             SlowDownRate    = rate;
             yield return new WaitForSeconds(dt);
-            // Restores the earlier rate only if no stronger slow replaced this one meanwhile.
-            if (SlowDownRate == rate)
-            {
-                SlowDownRate = originRate;
-            }
+            // A stronger slow that replaced this one puts this rate back when it ends, so the
+            // earlier rate is restored only once this rate is in force again.
+            yield return new WaitUntil(() => SlowDownRate == rate);
+            SlowDownRate = originRate;
         }
 
         if (buff != null)

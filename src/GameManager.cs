@@ -345,13 +345,13 @@ public class GameManager : MonoBehaviour
             // Weight is 2/count minus this type's share of all placed levels; the shares add up to
             // 1, so the weights add up to 2 - 1 = 1. Example: two unlocked types at levels 3 and 1
             // give 1 - 0.75 = 0.25 and 1 - 0.25 = 0.75, which favours the type with fewer levels
-            // on the board. When no turret is placed, allLv is 0 and lv / allLv is a float NaN.
-            var weight = 2f / count - 1f * lv / allLv;
+            // on the board. When no turret is placed, allLv is 0 and every type gets an equal share.
+            var weight = allLv == 0 ? 1f / count : 2f / count - 1f * lv / allLv;
             weights.Add(type,weight);
         }
 
-        // The first unlocked type is the result whenever no band is hit, as when rdm is exactly 0
-        // or the weights are NaN. With no unlocked type this index throws.
+        // The first unlocked type is the result whenever no band is hit, as when rdm is exactly 0.
+        // With no unlocked type this index throws.
         var target = selectedTurretTypes[0];
         var rdm = UnityEngine.Random.Range(0,1f);
         var sum = 0f;

@@ -151,7 +151,7 @@ public class Hero : MonoBehaviour
                         var randomNum = skillClip.randomNum.GetValue(item.Lv);
                         // Picks with replacement, so the same enemy can be chosen more than once
                         // and be hit repeatedly.
-                        for (int i = 0; i < randomNum; i++)
+                        for (int i = 0; i < randomNum && enemies.Count > 0; i++)
                         {
                             var randomEnemy = enemies.GetRandom();
                             randomEnemies.Add(randomEnemy);
@@ -200,7 +200,7 @@ public class Hero : MonoBehaviour
                 case HeroSkillClipsEnemyScope.Random:
                     var randomEnemies = new List<Enemy>();
                     var randomNum = skillClip.randomNum.GetValue(item.Lv);
-                    for (int i = 0; i < randomNum; i++)
+                    for (int i = 0; i < randomNum && enemies.Count > 0; i++)
                     {
                         var randomEnemy = enemies.GetRandom();
                         randomEnemies.Add(randomEnemy);

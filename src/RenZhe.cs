@@ -62,6 +62,11 @@ public class RenZhe : Hero
                 float originRate = e.SlowDownRate;
                 e.SlowDownRate = 1;
                 yield return new WaitForSeconds(0.3f);
+                // A target destroyed during the hold is skipped too.
+                if (e == null)
+                {
+                    continue;
+                }
                 // The rate saved for this target is put back, so other slows on the enemy survive
                 // the hold.
                 e.SlowDownRate = originRate;
