@@ -15,7 +15,7 @@ public class Laser : BulletBase
     {
         base.OnEnable();
         
-        hitPoint = target.transform;
+        hitPoint = target ? target.transform : null;
         
         if (_particle)
         {

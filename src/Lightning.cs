@@ -8,8 +8,8 @@ public class Lightning : BulletBase
     {
         base.OnEnable();
 
-        // Read before the null check below, so a missing target throws here.
-        hitPoint = target.hitPoint;
+        // A missing target leaves no hit point, and the aim below is skipped.
+        hitPoint = target ? target.hitPoint : null;
 
         if (target)
         {

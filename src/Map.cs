@@ -147,7 +147,7 @@ public class Map : MonoBehaviour
             for (var next = index + 1; next < plates.Count; next++)
             {
                 var nextPlate = plates[next];
-                if(nextPlate.IsSlot)
+                if(nextPlate.IsSlot || nextPlate.IsLocked)
                     continue;
                 if (plate.Target.Equal(nextPlate.Target))
                     return true;

@@ -8,7 +8,7 @@ public class Playback : BulletBase
     {
         base.OnEnable();
 
-        hitPoint = target.transform;
+        hitPoint = target ? target.transform : null;
         
         if (particle)
         {
@@ -22,7 +22,7 @@ public class Playback : BulletBase
     protected void Update()
     {
         base.Update();
-        if (turret == null)
+        if (turret == null || particle == null)
             return;
 
         // Keeps only the particle on the muzzle; the bullet transform itself is left where it is.

@@ -22,7 +22,7 @@ public class Test : MonoBehaviour
         midPoint -= new Vector3(0, 1, 0);
         print(midPoint);
         var upperArc = transform.position - midPoint;
-        var bottomArc = midPoint - cube.position;
+        var bottomArc = cube.position - midPoint;
         print(upperArc);
         print(bottomArc);
         // Slerp works on offsets from the midpoint; the midpoint is added back on the next line.
