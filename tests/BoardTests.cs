@@ -66,6 +66,76 @@ public class BoardTests
     }
 
     [Fact]
+    public void ASlotTurretSwappedWithATurretTheFirstGuideKeepsOffTheSlotStaysInIt()
+    {
+        using (var run = new GameRun())
+        {
+            run.Seed(data =>
+            {
+                GameRun.AtStage(data, 1, 1);
+                data.gameData.stage.plateSaves.Add(new UTurretPlateData { id = 0, lv = 2, type = TurretType.Type_1 });
+                data.gameData.stage.slotSaves.Add(new UTurretPlateData { id = 0, lv = 1, type = TurretType.Type_1 });
+            });
+
+            string screen = run.Play(GameRun.OnTheMap("drag Slot0/Turret(Clone) Plate0", "show"));
+
+            string board = Board(screen);
+            Assert.Contains("tipText: \"请跟随引导操作！\"", screen);
+            Assert.Contains("plate Plate0: Type_1 lv 2", board);
+            Assert.Contains("plate Slot0: Type_1 lv 1", board);
+        }
+    }
+
+    [Fact]
+    public void ADialogOpeningDuringADragEndsItAndTheSlotTurretGoesOnFiring()
+    {
+        using (var run = new GameRun())
+        {
+            run.Seed(data =>
+            {
+                AtStage(data, 2, 50);
+                data.gameData.stage.slotSaves.Add(new UTurretPlateData { id = 0, lv = 1, type = TurretType.Type_1 });
+                data.gameData.time["OfflineStart"] = DateTime.Now.AddHours(-1);
+            });
+
+            // The offline dialog opens 207 frames after the age tip, between this drag's press and release.
+            string screen = run.Play(GameRun.NewPlayer(GameRun.Adult, "tap tipDialog/ConfirmClick", "wait 6.8333",
+                "drag Slot0/Turret(Clone) Plate0", "show offlineDialog", "tap offlineDialog/Close", "wait 1", "show", "wait 4", "show"));
+
+            Assert.Contains("coinText: \"32\"", screen);
+            Assert.Contains("coinsAmountText: \"82\"", screen.Substring(screen.LastIndexOf("> wait 1\n")));
+            Assert.Contains("coinsAmountText: \"86\"", screen.Substring(screen.LastIndexOf("> wait 4\n")));
+            Assert.Contains("plate Slot0: Type_1 lv 1", Board(screen));
+        }
+    }
+
+    [Fact]
+    public void BuyingOnAnEmptyBoardDrawsAmongTheUnlockedTypes()
+    {
+        using (var run = new GameRun())
+        {
+            run.Seed(data =>
+            {
+                AtStage(data, 21, 1000);
+                foreach (string id in new[] { "id_turret_2_common", "id_turret_3_common", "id_turret_4_common" })
+                {
+                    data.inventory.turret.datas.Add(new UTurretData { id = id, lv = 1, unlocked = true });
+                }
+            });
+            var commands = new List<string>();
+            for (int i = 0; i < 6; i++)
+            {
+                commands.AddRange(new[] { "tap buyBtn", "show", "drag Plate0/Turret(Clone) recyclePlate", "wait 1" });
+            }
+
+            string screen = run.Play(GameRun.OnTheMap(commands.ToArray()));
+
+            var bought = screen.Split('\n').Where(l => l.StartsWith("plate Plate0: Type_")).Distinct();
+            Assert.True(bought.Count() > 1, string.Join(", ", bought));
+        }
+    }
+
+    [Fact]
     public void TwoEqualTurretsMergeIntoTheNextLevel()
     {
         using (var run = new GameRun())
