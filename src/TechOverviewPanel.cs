@@ -18,9 +18,14 @@ public class TechOverviewPanel : MonoBehaviour
 
     private void Start()
     {
-        // Subscribes once in Start and never unsubscribes in this class.
+        // Subscribes once in Start; OnDestroy unsubscribes, so a destroyed panel is not refreshed.
         TechManager.PageDataUpdateEvent += OnPageDataUpdate;
         Refresh();
+    }
+
+    private void OnDestroy()
+    {
+        TechManager.PageDataUpdateEvent -= OnPageDataUpdate;
     }
 
     private void Refresh()

@@ -31,5 +31,7 @@ public class TechUnlockPageDialog : DialogBase
         }
 
         ItemManager.Gems -= costs;
+        _pageData.unlocked = true;
+        TechManager.inst.PageDataUpdate();
     }
 }
