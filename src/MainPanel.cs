@@ -121,6 +121,8 @@ public class MainPanel : MonoBehaviour
         // text is hidden.
         c.a = 0;
         addCoinText.color = c;
+        // Kills the previous fade, so its completion cannot hide this reward early.
+        addCoinText.DOKill();
         addCoinText.DOFade(1.0f, 0.3f).SetLoops(2, LoopType.Yoyo).OnComplete(() => { addCoinText.gameObject.SetActive(false); });
     }
 
@@ -186,15 +188,15 @@ public class MainPanel : MonoBehaviour
             levelTagScript.transform.DOLocalMove(levelTagPivots[currentIndex].localPosition, 0.5f);
         }
 
-        // Removing from the list while enumerating it is only valid because of the break. At most
-        // one stale tag is removed per call.
-        foreach (var levelTagScript in _levelTags)
+        // Enumerates a copy, so every stale tag is removed: those more than one stage away and
+        // those outside the current chapter.
+        foreach (var levelTagScript in _levelTags.ToList())
         {
-            if (levelTagScript.levelId < currentLevel - 1 || levelTagScript.levelId > currentLevel + 1)
+            if (levelTagScript.levelId < currentLevel - 1 || levelTagScript.levelId > currentLevel + 1
+                || levelTagScript.levelId < a.from || levelTagScript.levelId > a.to)
             {
                 _levelTags.Remove(levelTagScript);
                 levelTagScript.Disappear();
-                break;
             }
         }
 
