@@ -6,6 +6,7 @@ public class TipText : MonoBehaviour
 {
     public Text tipText;
     public CanvasGroup group;
+    private Sequence _sequence;
 
     /// <summary>
     /// Fade in 0.5s, hold 1s, fade out 1s, on unscaled time so it runs while paused.
@@ -15,7 +16,10 @@ public class TipText : MonoBehaviour
         tipText.text = text;
         group.alpha = 0;
         gameObject.SetActive(true);
+        // Kills the previous tip's sequence, so its fade-out and completion cannot hide this one.
+        _sequence?.Kill();
         var tween = DOTween.Sequence();
+        _sequence = tween;
         var inTween = group.DOFade(1, 0.5f).SetUpdate(true);
         var outTween = group.DOFade(0, 1f).SetUpdate(true);
         tween.Append(inTween).AppendInterval(1).Append(outTween).OnComplete(() => { gameObject.SetActive(false); })
