@@ -107,6 +107,8 @@ public class GuideMask : MonoBehaviour
         ShowDialog(true);
         
         guideText.text = text;
+        // Kept for DialogPopIn, which types it out again.
+        _content = text;
         // The world point is converted into this mask's local space because the dialog's
         // localPosition is relative to the mask.
         Vector3 localPos = transform.InverseTransformPoint(worldPos);
@@ -140,9 +142,11 @@ public class GuideMask : MonoBehaviour
         touchTip.gameObject.SetActive(true);
 
         touchTip.localPosition = transform.InverseTransformPoint(target.position);
-        // Rewinding the finger first stops repeated calls from stacking offsets. SetUpdate(true)
-        // keeps the yoyo running while the game is paused by time scale.
+        // Rewinding the finger first stops repeated calls from stacking offsets, and killing the
+        // rewound loop stops it staying alive. SetUpdate(true) keeps the yoyo running while the
+        // game is paused by time scale.
         finger.DORewind();
+        finger.DOKill();
         finger.DOLocalMove(new Vector3(20, -10, 0), 0.5f).SetLoops(-1,LoopType.Yoyo).SetEase(Ease.Linear).SetUpdate(true).SetAutoKill();
     }
 

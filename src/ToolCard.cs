@@ -83,7 +83,6 @@ public class ToolCard : CardBase
         {
             // Maxed tools pass 0, so the bar is full without the upgrade tag.
             bar.SetProcess(_item.Lv, _item.Amount, _item.IsMax ? 0 : _item.upgradeCards);
-            maxLvTag.SetActive(_item.IsMax);
             if (lvText != null) 
                 lvText.text = _item.Lv.ToString();
             
