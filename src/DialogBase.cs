@@ -82,6 +82,7 @@ public class DialogBase : PanelBase
                 // If IsOpen is set true again during the wait, the dialog reopened and must not be
                 // closed or its callback run.
                 wantToClose = !anim.GetBool("IsOpen");
+                if (!wantToClose) break;
                 yield return new WaitForEndOfFrame();
             }
         }

@@ -58,9 +58,8 @@ public class StoreChest : MonoBehaviour {
             getButton.interactable = !_item.SoldOut && !_item.InCd;
         }
         if(freeLevelText != null) {
-            // Shown through the unlock stage itself (>=), while the price and cooldown checks use
-            // the strict > comparison.
-            freeLevelText.SetActive(_item.freeUnlockLevel >= UserDataManager.BestStage);
+            // Shown while the free claim is locked by stage, as the price and cooldown checks use.
+            freeLevelText.SetActive(_item.freeUnlockLevel > UserDataManager.BestStage);
         }
         if(pricePanel != null) {
             // Price shows when the chest costs gems and no video claim is available, or while the

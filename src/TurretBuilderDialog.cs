@@ -68,14 +68,14 @@ public class TurretBuilderDialog : DialogBase
         if(!ItemManager.Builder.CanUpgrade)
             return;
         ItemManager.Builder.Amount -= ItemManager.Builder.upgradeCards;
-        // The cost is deducted before Lv++. The tracking call after it reads upgradeCosts at the
-        // new level, so it may report a different amount from the one deducted.
-        ItemManager.Units -= ItemManager.Builder.upgradeCosts;
+        // The cost is read before Lv++, so the tracking call reports the amount deducted.
+        var costs = ItemManager.Builder.upgradeCosts;
+        ItemManager.Units -= costs;
         ItemManager.Builder.Lv++;
         GameManager.inst.TurretLevelUp();
         card.Upgrade();
         GuideManager.inst.FinishGuide(GuideType.UpgradeBuilder);
-        TrackingManager.GetInstance().CostCurrency(ConsumableItemType.Unit.ToString(), "升级建造器", ItemManager.Builder.upgradeCosts);
+        TrackingManager.GetInstance().CostCurrency(ConsumableItemType.Unit.ToString(), "升级建造器", costs);
         SoundManager.PlayAudioClip("turretUpgrade");
     }
 }

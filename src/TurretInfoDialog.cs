@@ -142,17 +142,18 @@ public class TurretInfoDialog : DialogBase
     {
         SoundManager.PlayButton();
         if (!_item.CanUpgrade) return;
-        // Cards and units are taken before Lv++, so they use this level's UpgradeConsume. The
-        // tracking call after Lv++ reads the consume for the new level.
+        // Cards and units are taken before Lv++, so they use this level's UpgradeConsume; the
+        // tracking call reports the units taken.
+        var units = _item.UpgradeConsume.units;
         _item.Amount -= _item.UpgradeConsume.cards;
-        ItemManager.Units -= _item.UpgradeConsume.units;
+        ItemManager.Units -= units;
         _item.Lv++;
         GameManager.inst.TurretUpgrade(_item);
         card.Upgrade();
         GuideManager.inst.FinishGuide(GuideType.UpgradeTurret);
         TrackingManager.GetInstance().LevelUp(_item);
 
-        TrackingManager.GetInstance().CostCurrency(ConsumableItemType.Unit.ToString(), "升级炮塔：" + _item.displayName, _item.UpgradeConsume.units);
+        TrackingManager.GetInstance().CostCurrency(ConsumableItemType.Unit.ToString(), "升级炮塔：" + _item.displayName, units);
         SoundManager.PlayAudioClip("turretUpgrade");
     }
 

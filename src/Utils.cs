@@ -33,7 +33,7 @@ public static class Utils
     public static string ConvertToSymbol(double data,int decimalPlaces = 2)
     {
         int count = 1000;
-        if (data < count)
+        if (System.Math.Abs(data) < count)
         {
             decimalPlaces = 0;   //整数不保留小数
         }
