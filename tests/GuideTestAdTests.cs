@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -48,6 +49,35 @@ public class GuideTestAdTests
             Assert.Contains("coinsAmountText: \"999\"", jump);
             Assert.Contains("游戏速度: [input] \"2\"", jump);
             Assert.DoesNotContain("Exception", screen);
+        }
+    }
+
+    [Fact]
+    public void AJumpLeavesOnlyTheNewStagesNeighboursInItsChapterOnTheStrip()
+    {
+        using (var run = new GameRun())
+        {
+            run.Settings["GAME_TEST"] = "1";
+            string screen = run.Play(GameRun.OnTheMap("tap Test", "type 游戏速度 1", "type 关卡 4", "tap 确定", "wait 2", "show tagParent",
+                "type 关卡 6", "tap 确定", "wait 2", "show tagParent"));
+
+            string[] strips = screen.Split("\n> ").Where(s => s.StartsWith("show tagParent"))
+                .Select(s => string.Join(",", Regex.Matches(s, "levelText: \"(\\d+)\"").Select(m => m.Groups[1].Value))).ToArray();
+            // Stage 4 of chapter 1 (1-5); then stage 6, the first of chapter 2 (6-10).
+            Assert.Equal(new[] { "3,4,5", "6,7" }, strips);
+        }
+    }
+
+    [Fact]
+    public void ASecondTipIsNotHiddenByTheFirstOnesFade()
+    {
+        using (var run = new GameRun())
+        {
+            string screen = run.Play(GameRun.OnTheMap("tap buyBtn", "drag Plate0/Turret(Clone) Slot0", "wait 1.5",
+                "drag Plate0/Turret(Clone) Slot0", "wait 1.2", "show tipText"));
+
+            // The first tip's 2.5 s have passed, the second's not.
+            Assert.Contains("tipText: \"请跟随引导操作！\"", screen.Substring(screen.LastIndexOf("> show tipText")));
         }
     }
 
