@@ -241,12 +241,15 @@ public class Hero : MonoBehaviour
     IEnumerator FrozenEnemy(Enemy enemy, HeroSkillClips skillClips)
     {
         var time = skillClips.frozenDuration.GetValue(item.Lv);
-        // Stores the rate before freezing. If two freezes overlap, the later one can restore the
-        // frozen value of 1.
+        // Stores the rate before freezing. A freeze that starts on a frozen enemy leaves the rate
+        // to the earlier one, so overlapping freezes never restore the frozen value of 1.
         var originRate = enemy.SlowDownRate;
         enemy.SlowDownRate = 1;
         yield return new WaitForSeconds(time);
-        enemy.SlowDownRate = originRate;
+        if (originRate < 1)
+        {
+            enemy.SlowDownRate = originRate;
+        }
         yield return 0;
     }
 
