@@ -127,7 +127,7 @@ public class PVEModeController : MonoBehaviour
         BuilderUpgradeProcess = 1f * (Score % score) / score;
         BuilderLv = PVEConfig.Instance.builderStartLv + Score / score;
         // Boss kills give 35 mana and others 3, scaled by the mana buff.
-        HeroMp += (e.IsBoss ? 35 : 3) * (1f + pv.hMpSpeed);
+        HeroMp = Mathf.Min(HeroMp + (e.IsBoss ? 35 : 3) * (1f + pv.hMpSpeed), 100f);
     }
 
     private void OnEnemyMoveEnd(Enemy e)
@@ -466,10 +466,7 @@ public class PVEModeController : MonoBehaviour
             return;
         }
 
-        // Coins are spent before the free-plate check, so a purchase with no empty plate only
-        // shows the full warning.
-        Coins -= BuyTurretCost;
-
+        // With no empty plate the purchase only shows the full warning and spends nothing.
         if (GetEmptyPlate() == null)
         {
             foreach (TurretMergePlate plate in GameManager.inst.platesContainer.plates)
@@ -484,6 +481,7 @@ public class PVEModeController : MonoBehaviour
         }
         else
         {
+            Coins -= BuyTurretCost;
             CreateTurret();
         }
     }
