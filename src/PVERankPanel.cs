@@ -66,8 +66,7 @@ public class PVERankPanel : PanelBase
 
     void SettleReward()
     {
-        // Only the first unpaid settlement is taken here, but a paid settlement clears the whole
-        // list, so other unpaid entries are dropped without payment.
+        // Only the first unpaid settlement is taken here; the others stay for the next opening.
         var settle = UserDataManager.GameData.pveData.settles.Find(x => x.isGetReward == false);
         if (settle != null)
         {
@@ -107,6 +106,8 @@ public class PVERankPanel : PanelBase
                 rewards.Add(itemCount);
                 TrackingManager.GetInstance().PveGetReward(itemCount.item.displayName,reward.count,"排行榜结算");
             }
+            // Marked paid with the grant, so closing the panel during the wait cannot pay it again.
+            settle.isGetReward = true;
 
             if (settle.isUpgrade)
             {
@@ -116,7 +117,7 @@ public class PVERankPanel : PanelBase
             }
 
             DialogManager.Inst.ShowGetItemDialog(rewards);
-            UserDataManager.GameData.pveData.settles.Clear();
+            UserDataManager.GameData.pveData.settles.RemoveAll(x => x.isGetReward);
         }
     }
     void RefreshLeaderborad()
