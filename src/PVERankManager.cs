@@ -148,7 +148,7 @@ public class PVERankManager : SerializedMonoBehaviour
         }
         
         // On the first build of a day, rivals are fast-forwarded from 01:00. Before 01:00 the
-        // count is zero or negative and nothing runs.
+        // count is zero or negative and nothing runs, and Update's catch-up starts from 01:00.
         if (AIUpdateTime.Date != DateTime.Today)
         {
             var ts = DateTime.Now - DateTime.Today.AddHours(1);
@@ -160,6 +160,10 @@ public class PVERankManager : SerializedMonoBehaviour
                     UpdateAi();
                 }
                 AIUpdateTime = DateTime.Now;
+            }
+            else
+            {
+                AIUpdateTime = DateTime.Today.AddHours(1);
             }
         }
         SortData();
