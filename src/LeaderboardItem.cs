@@ -17,6 +17,13 @@ public class LeaderboardItem : MonoBehaviour
     public Text stageText;
 
     private URankData _data;
+    private Sprite _rowSprite;
+
+    private void Awake()
+    {
+        // The row's own background, shown for rivals below rank 3.
+        _rowSprite = bg.sprite;
+    }
     
     private void OnEnable()
     {
@@ -52,10 +59,13 @@ public class LeaderboardItem : MonoBehaviour
             if (rank <= 3)
             {
                 // bgSprites index 0 is reserved for the player's row, so ranks 1 to 3 use indices
-                // 1 to 3 and the array needs at least four entries. Rivals below rank 3 keep
-                // whatever background the row already had.
+                // 1 to 3 and the array needs at least four entries.
                 bg.sprite = bgSprites[rank];
                 rankImage.sprite = rankSprites[rank - 1];
+            }
+            else
+            {
+                bg.sprite = _rowSprite;
             }
         }
         else

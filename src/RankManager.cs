@@ -140,7 +140,7 @@ public class RankManager : MonoBehaviour
         }
         
         // Returns the first position the player beats. If the player only ties entries all the way
-        // down, the result is 0.
+        // down, or is below a last entry with a fractional stage, the player is last.
         for (var i = 0; i < _rankDatas.Count; i++)
         {
             if (UserDataManager.BestStage > _rankDatas[i].stage)
@@ -149,7 +149,7 @@ public class RankManager : MonoBehaviour
             }
         }
 
-        return 0;
+        return _rankDatas.Count + 1;
     }
 
     private void Update()
