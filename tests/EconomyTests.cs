@@ -387,4 +387,18 @@ public class EconomyTests
             Assert.Contains("rankText: \"4\"", screen);
         }
     }
+
+    /// <summary>A best stage equal to the whole part of the last rival's stage is below him: last, not first.</summary>
+    [Fact]
+    public void APlayerJustBelowTheLastRivalIsRankedLast()
+    {
+        using (var run = new GameRun())
+        {
+            Seed(run, 40, data => data.gameData.rank.datas = Enumerable.Range(0, 100)
+                .Select(i => new URankData { name = "rival" + i, stage = 139.5f - i }).ToList());
+            string screen = run.Play(Login(Adult, "tap leaderboardBtn", "wait 1", "show playerLeaderboardItem"));
+
+            Assert.Contains("rankText: \"101\"", screen.Substring(screen.IndexOf("> show playerLeaderboardItem", StringComparison.Ordinal)));
+        }
+    }
 }

@@ -1,5 +1,7 @@
 using System;
+using System.IO;
 using System.Linq;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -59,6 +61,48 @@ public class PveTests
             Assert.Empty(Pve(run)["settles"]);
             Assert.Contains("tapped ruleDialog/CloseBtnClick", screen);
             Assert.Contains("ruleDialog is not there", screen);
+        }
+    }
+
+    /// <summary>A player with no gems and these settlements (league Bronze: rank 1 pays 100 gems, 2 pays 80).</summary>
+    private static void Settles(UserData data, params UPveSettle[] settles)
+    {
+        PveOpen(data);
+        data.inventory.consumable.gem.id = "id_gem";
+        data.inventory.consumable.gem.amount = 0;
+        data.gameData.pveData.settles.AddRange(settles);
+    }
+
+    private static int Gems(GameRun run)
+    {
+        return (int)JObject.Parse(run.Save("100001.es3"))["UserData"]["inventory"]["consumable"]["gem"]["amount"];
+    }
+
+    [Fact]
+    public void ClosingTheRankScreenDuringThePromotionDoesNotPayTheSettlementAgain()
+    {
+        using (var run = new GameRun())
+        {
+            run.Seed(data => Settles(data, new UPveSettle { league = PVELeague.Bronze, index = 1, isUpgrade = true }));
+            run.Play(OnTheMap("tap pveButton", "wait 1", "tap pveRankPanel/ReturnClick", "wait 1", "tap pveButton", "wait 4", "quit"));
+
+            Assert.Equal(100, Gems(run));
+        }
+    }
+
+    [Fact]
+    public void ASecondPendingSettlementIsPaidAtTheNextOpening()
+    {
+        using (var run = new GameRun())
+        {
+            run.Seed(data => Settles(data, new UPveSettle { league = PVELeague.Bronze, index = 1 },
+                new UPveSettle { league = PVELeague.Bronze, index = 2 }));
+            string screen = run.Play(OnTheMap("tap pveButton", "wait 2", "tap getItemDialog/CloseBtnClick", "wait 1", "tap pveRankPanel/ReturnClick",
+                "wait 1", "tap pveButton", "wait 2", "show getItemDialog", "quit"));
+
+            Assert.Contains("countText: \"X80\"", screen.Substring(screen.LastIndexOf("> show getItemDialog", StringComparison.Ordinal)));
+            Assert.Equal(180, Gems(run));
+            Assert.Empty(Pve(run)["settles"]);
         }
     }
 
@@ -258,6 +302,33 @@ public class PveTests
             JToken settle = Assert.Single(pve["settles"]);
             Assert.Equal(1, (int)settle["index"]);
             Assert.True((bool)settle["isUpgrade"]);
+        }
+    }
+
+    /// <summary>
+    /// A board rebuilt between midnight and 01:00 (the host in a zone where it is that hour now) starts
+    /// the rivals' clock today, so Update catches them up from 01:00 on.
+    /// </summary>
+    [Fact]
+    public void ABoardRebuiltBeforeOneOClockStartsTheRivalsClockToday()
+    {
+        int hour = DateTime.UtcNow.Hour;
+        DateTime today = DateTime.UtcNow.AddHours(hour <= 12 ? -hour : 24 - hour).Date;
+        using (var run = new GameRun())
+        {
+            run.Settings["TZ"] = hour <= 12 ? "Etc/GMT+" + hour : "Etc/GMT-" + (24 - hour);
+            run.Seed(data =>
+            {
+                PveOpen(data);
+                data.gameData.pveData.rank.leaderboardUpdateTime = default;
+                data.gameData.pveData.rank.rankDatas = null;
+                data.gameData.pveData.rank.aiUpdateTime = DateTime.Now.AddDays(-1);
+            });
+            run.Play(OnTheMap("quit"));
+
+            var reader = new JsonTextReader(new StringReader(run.Save("100001.es3"))) { DateParseHandling = DateParseHandling.None };
+            string aiUpdateTime = (string)JObject.Load(reader)["UserData"]["gameData"]["pveData"]["rank"]["aiUpdateTime"];
+            Assert.StartsWith(today.ToString("yyyy-MM-dd"), aiUpdateTime);
         }
     }
 
