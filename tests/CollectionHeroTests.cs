@@ -8,6 +8,7 @@ using Xunit;
 /// (pick, place, upgrade, skins, active skill, passive buffs), chaser tasks, the stage reward offer
 /// and the map panel.
 /// </summary>
+[Collection("Game statics")]
 public class CollectionHeroTests
 {
     /// <summary>A seeded player's way onto the map: log in, then confirm the slot-unlock panel the seeded stage brings.</summary>

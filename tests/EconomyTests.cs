@@ -13,6 +13,7 @@ using Xunit;
 /// slot early), 51 (rune pages), 52 (rune bonuses in play) and 53 (stage leaderboard), and the
 /// change callback of a saved value (GameVal).
 /// </summary>
+[Collection("Game statics")]
 public class EconomyTests
 {
     private const string Adult = GameRun.Adult;

@@ -9,6 +9,7 @@ using Xunit;
 /// winning (new slot, boss chest, next chapter), losing (no-escape rescue, failed dialog, restart)
 /// and boss stages (warning, fight-boss button, key).
 /// </summary>
+[Collection("Game statics")]
 public class StageCombatTests
 {
     /// <summary>A save at the given stage with open slots and turrets (slot, type, level) on them.</summary>

@@ -6,6 +6,7 @@ using Xunit;
 /// The timed boosts (x2 damage, x2 income, auto-merge, auto-buy) keep their start and end in the
 /// save's UTimeData, under "ST_" and "ET_" plus the boost's name.
 /// </summary>
+[Collection("Game statics")]
 public class TimeRulesTests
 {
     [Fact]
