@@ -21,7 +21,7 @@ public class PVERankManager : SerializedMonoBehaviour
     /// Starting at 1 makes the first Update run its checks at once instead of waiting a second.
     /// </summary>
     private float _timer = 1;
-    private DateTime LeaderboradUpdateTime
+    private DateTime LeaderboardUpdateTime
     {
         get { return UserDataManager.GameData.pveData.rank.leaderboardUpdateTime; }
         set { UserDataManager.GameData.pveData.rank.leaderboardUpdateTime = value; }
@@ -53,7 +53,7 @@ public class PVERankManager : SerializedMonoBehaviour
 
         // A new calendar day or an empty board triggers a rebuild; the empty check also covers a
         // first launch with no saved board.
-        if (LeaderboradUpdateTime != DateTime.Today || _rankDatas == null || _rankDatas.Count == 0)
+        if (LeaderboardUpdateTime != DateTime.Today || _rankDatas == null || _rankDatas.Count == 0)
         {
             InitRankData();
         }
@@ -88,9 +88,9 @@ public class PVERankManager : SerializedMonoBehaviour
     {
         // Settlement runs only when the stored day differs from today, and must happen before
         // _rankDatas is replaced, because GetPlayerRanking reads yesterday's board.
-        if (LeaderboradUpdateTime != DateTime.Today)
+        if (LeaderboardUpdateTime != DateTime.Today)
         {
-            print("----Pve Rank：" + LeaderboradUpdateTime);
+            print("----Pve Rank：" + LeaderboardUpdateTime);
             UserDataManager.GameData.pveData.leftTimes = PVEConfig.Instance.maxGameTimes;
             if (_rankDatas != null && _rankDatas.Count > 0)
             {
@@ -168,7 +168,7 @@ public class PVERankManager : SerializedMonoBehaviour
         }
         SortData();
 
-        LeaderboradUpdateTime = DateTime.Today;
+        LeaderboardUpdateTime = DateTime.Today;
         UserDataManager.GameData.pveData.rank.rankDatas = _rankDatas;
     }
 
@@ -231,12 +231,12 @@ public class PVERankManager : SerializedMonoBehaviour
 
     /// <summary>
     /// Looks up the score for the board's day, not today; the indexer runs against the day key
-    /// stored in LeaderboradUpdateTime. Ties go below the rival, and a player below everyone ranks
+    /// stored in LeaderboardUpdateTime. Ties go below the rival, and a player below everyone ranks
     /// Count + 1.
     /// </summary>
     public int GetPlayerRanking()
     {
-        var score = UserDataManager.GameData.pveData.score[LeaderboradUpdateTime];
+        var score = UserDataManager.GameData.pveData.score[LeaderboardUpdateTime];
         for (int i = 0; i < _rankDatas.Count && i >= 0; i++)
         {
             if (score > _rankDatas[i].score)

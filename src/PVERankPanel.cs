@@ -53,7 +53,7 @@ public class PVERankPanel : PanelBase
     {
         if (!_refresh)
         {
-            RefreshLeaderborad();
+            RefreshLeaderboard();
             _refresh = true;
         }
         _timer = Mathf.MoveTowards(_timer, 1, Time.unscaledDeltaTime);
@@ -120,7 +120,7 @@ public class PVERankPanel : PanelBase
             UserDataManager.GameData.pveData.settles.RemoveAll(x => x.isGetReward);
         }
     }
-    void RefreshLeaderborad()
+    void RefreshLeaderboard()
     {
         SettleReward();
 

@@ -72,14 +72,14 @@ public class RankManager : MonoBehaviour
         var times = (int)timespan.TotalSeconds / leaderboardUpdateInterval;
         if (times >= 1)
         {
-            UpdateLeaderborad(times);
+            UpdateLeaderboard(times);
         }
         
         var insertTimeSpan = DateTime.Now - LatestInsertAiTime;
-        var inertTimes = (int)insertTimeSpan.TotalSeconds / insertAiInterval;
-        if (inertTimes >= 1)
+        var insertTimes = (int)insertTimeSpan.TotalSeconds / insertAiInterval;
+        if (insertTimes >= 1)
         {
-            InsertAi(inertTimes);
+            InsertAi(insertTimes);
         }
     }
 
@@ -161,7 +161,7 @@ public class RankManager : MonoBehaviour
         _timer = Mathf.MoveTowards(_timer, leaderboardUpdateInterval, Time.unscaledDeltaTime);
         if (_timer >= leaderboardUpdateInterval)
         {
-            UpdateLeaderborad();
+            UpdateLeaderboard();
         }
         
         _insertAiTimer = Mathf.MoveTowards(_insertAiTimer, insertAiInterval, Time.unscaledDeltaTime);
@@ -175,7 +175,7 @@ public class RankManager : MonoBehaviour
     /// Each tick advances a random 30 to 69 distinct rivals. The draw loop needs at least that many
     /// entries in the list to finish.
     /// </summary>
-    private void UpdateLeaderborad(int times = 1)
+    private void UpdateLeaderboard(int times = 1)
     {
         for (int j = 0; j < times; j++)
         {
