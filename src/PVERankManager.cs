@@ -62,8 +62,8 @@ public class PVERankManager : SerializedMonoBehaviour
         // dropped because AIUpdateTime is reset to now.
         if (AIUpdateTime.Date == DateTime.Today)
         {
-            var ts = DateTime.Now - AIUpdateTime;
-            var times = (int)(ts.TotalSeconds / _aiUpdateInterval);
+            var elapsed = DateTime.Now - AIUpdateTime;
+            var times = (int)(elapsed.TotalSeconds / _aiUpdateInterval);
             if (times > 0)
             {
                 for (int i = 0; i < times; i++)
@@ -98,8 +98,8 @@ public class PVERankManager : SerializedMonoBehaviour
                 int selfRank = GetPlayerRanking();
                 var integral = UserDataManager.GameData.pveData.rank.playerIntegral;
                 // Same formula as GetIntegral; keep the two in step.
-                var addI = Mathf.CeilToInt((55 - selfRank) * 1f / 3 * 2f);
-                integral += addI;
+                var addedIntegral = Mathf.CeilToInt((55 - selfRank) * 1f / 3 * 2f);
+                integral += addedIntegral;
                 // A large negative award would otherwise push the total below zero, so it is
                 // clamped.
                 if (integral < 0)
@@ -114,14 +114,14 @@ public class PVERankManager : SerializedMonoBehaviour
                 // order. If no threshold is reached the player falls back to Bronze.
                 for (int i = 0; i < PVEConfig.Instance.rankConfig.rankIntegrals.Count; i++)
                 {
-                    var k = PVEConfig.Instance.rankConfig.rankIntegrals[i];
-                    if (integral >= k.value && k.key >= newLeague)
+                    var rankIntegral = PVEConfig.Instance.rankConfig.rankIntegrals[i];
+                    if (integral >= rankIntegral.value && rankIntegral.key >= newLeague)
                     {
-                        newLeague = k.key;
+                        newLeague = rankIntegral.key;
                     }
                 }
                 UserDataManager.GameData.pveData.rank.playerLeague = newLeague;
-                TrackingManager.GetInstance().PveGetRankIntegral(addI,preLeague.ToString(),newLeague.ToString());
+                TrackingManager.GetInstance().PveGetRankIntegral(addedIntegral,preLeague.ToString(),newLeague.ToString());
                 var list = GetRankRewards(preLeague, selfRank);
                 // A settlement is recorded only when the old league has a reward band covering the
                 // final rank, and it is paid later by PVERankPanel.
@@ -151,8 +151,8 @@ public class PVERankManager : SerializedMonoBehaviour
         // count is zero or negative and nothing runs, and Update's catch-up starts from 01:00.
         if (AIUpdateTime.Date != DateTime.Today)
         {
-            var ts = DateTime.Now - DateTime.Today.AddHours(1);
-            var times = (int)(ts.TotalSeconds / _aiUpdateInterval);
+            var elapsed = DateTime.Now - DateTime.Today.AddHours(1);
+            var times = (int)(elapsed.TotalSeconds / _aiUpdateInterval);
             if (times > 0)
             {
                 for (int i = 0; i < times; i++)
@@ -174,28 +174,28 @@ public class PVERankManager : SerializedMonoBehaviour
 
     void UpdateAi()
     {
-        var rank = UserDataManager.GameData.pveData.rank.playerLeague;
+        var league = UserDataManager.GameData.pveData.rank.playerLeague;
         // Growth parameters follow the player's league; if a league has no entry, Find returns
         // null and .value throws.
-        float a = PVEConfig.Instance.rankConfig.paramAList.Find(x => x.key == rank).value;
-        float c = PVEConfig.Instance.rankConfig.paramCList.Find(x => x.key == rank).value;
+        float a = PVEConfig.Instance.rankConfig.paramAList.Find(x => x.key == league).value;
+        float c = PVEConfig.Instance.rankConfig.paramCList.Find(x => x.key == league).value;
         var amount = _rankDatas.Count;
 
-        var random = UnityEngine.Random.Range((int)0, amount);
-        var r = (1f + UnityEngine.Random.Range(-0.1f, 0.1f));
+        var slot = UnityEngine.Random.Range(0, amount);
+        var variation = (1f + UnityEngine.Random.Range(-0.1f, 0.1f));
         // Rivals later in the board get a larger cap. At slot 0 the factor is 0.2³ = 0.008 of a;
         // near the end it approaches 1.0 of a; the result then varies by ±10%. Results below c are
         // zeroed, and scores only ever rise.
-        var score = a * Mathf.Pow((0.8f / amount * random + 0.2f),3) * r;
+        var score = a * Mathf.Pow((0.8f / amount * slot + 0.2f),3) * variation;
 
         if (score < c)
         {
             score = 0;
         }
 
-        if (score > _rankDatas[random].score)
+        if (score > _rankDatas[slot].score)
         {
-            _rankDatas[random].score = score;
+            _rankDatas[slot].score = score;
         }
 
         // Re-sorting after each step changes which rival a slot index refers to on the next step.

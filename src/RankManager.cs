@@ -94,26 +94,26 @@ public class RankManager : MonoBehaviour
         
         for (int i = 0; i < 50; i++)
         {
-            var a = UnityEngine.Random.Range(-0.07f, 0.07f);
-            var s = 300f * (0.002f * i + 1f) * (1f + a);
+            var variation = UnityEngine.Random.Range(-0.07f, 0.07f);
+            var stage = 300f * (0.002f * i + 1f) * (1f + variation);
             var name = GetAiName();
-            _rankDatas.Add(new URankData(){stage = s, name = name});
+            _rankDatas.Add(new URankData(){stage = stage, name = name});
         }
         
         for (int i = 0; i < 35; i++)
         {
-            var a = UnityEngine.Random.Range(-0.07f, 0.07f);
-            var s = 331f * (0.006f * i + 1f) * (1f + a);
+            var variation = UnityEngine.Random.Range(-0.07f, 0.07f);
+            var stage = 331f * (0.006f * i + 1f) * (1f + variation);
             var name = GetAiName();
-            _rankDatas.Add(new URankData(){stage = s, name = name});
+            _rankDatas.Add(new URankData(){stage = stage, name = name});
         }
         
         for (int i = 0; i < 15; i++)
         {
-            var a = UnityEngine.Random.Range(-0.07f, 0.07f);
-            var s = 400f * (0.016666668f * i + 1f) * (1f + a);
+            var variation = UnityEngine.Random.Range(-0.07f, 0.07f);
+            var stage = 400f * (0.016666668f * i + 1f) * (1f + variation);
             var name = GetAiName();
-            _rankDatas.Add(new URankData(){stage = s, name = name});
+            _rankDatas.Add(new URankData(){stage = stage, name = name});
         }
 
         // The bands overlap once the variation is applied, so sorting is needed to restore
@@ -195,9 +195,9 @@ public class RankManager : MonoBehaviour
             // Spreads about 35 stages per day across the ticks in a day. Example: a 600 s interval
             // gives 144 ticks, about 0.24 stages per tick.
             var updateTimes = (86400 / leaderboardUpdateInterval);
-            foreach (var o in chooseDatas)
+            foreach (var rival in chooseDatas)
             {
-                o.stage += (35f + UnityEngine.Random.Range(-0.4f, 0.4f)) / updateTimes;
+                rival.stage += (35f + UnityEngine.Random.Range(-0.4f, 0.4f)) / updateTimes;
             }
         }
 
@@ -206,9 +206,9 @@ public class RankManager : MonoBehaviour
         // Moves the saved timestamp back by the leftover seconds, so the part of an interval
         // already elapsed counts toward the next tick.
         var timespan = DateTime.Now - LatestUpdateTime;
-        var time = (int)timespan.TotalSeconds % leaderboardUpdateInterval;
-        LatestUpdateTime = DateTime.Now.AddSeconds(-time);
-        _timer = time;
+        var leftover = (int)timespan.TotalSeconds % leaderboardUpdateInterval;
+        LatestUpdateTime = DateTime.Now.AddSeconds(-leftover);
+        _timer = leftover;
     }
 
     /// <summary>
@@ -236,9 +236,9 @@ public class RankManager : MonoBehaviour
         UserDataManager.GameData.rank.datas = _rankDatas;
 
         var timespan = DateTime.Now - LatestInsertAiTime;
-        var time = (int)timespan.TotalSeconds % insertAiInterval;
-        LatestInsertAiTime = DateTime.Now.AddSeconds(-time);
-        _insertAiTimer = time;
+        var leftover = (int)timespan.TotalSeconds % insertAiInterval;
+        LatestInsertAiTime = DateTime.Now.AddSeconds(-leftover);
+        _insertAiTimer = leftover;
     }
 
     private void SortData()
