@@ -109,28 +109,28 @@ public class PVEModeController : MonoBehaviour
         Enemy.MoveEndEvent -= OnEnemyMoveEnd;
     }
 
-    private void OnTurretRecycle(Turret t)
+    private void OnTurretRecycle(Turret turret)
     {
         // Refund is 70% of the level-scaled price: a turret one level above the builder returns
         // 2*cost*0.7, one below returns half that, truncated to int.
-        Coins += (int) (BuyTurretCost * Math.Pow(2, t.Lv - BuilderLv) * 0.7f);
+        Coins += (int) (BuyTurretCost * Math.Pow(2, turret.Lv - BuilderLv) * 0.7f);
     }
 
-    private void OnEnemyDead(Enemy e)
+    private void OnEnemyDead(Enemy enemy)
     {
-        var data = (PVEEnemy) e.Data;
+        var data = (PVEEnemy) enemy.Data;
         Score += data.score;
-        Coins += (int) (e.Data.award * (1 + pv.eAward));
-        var score = PVEConfig.Instance.builderUpgradeScore;
+        Coins += (int) (enemy.Data.award * (1 + pv.eAward));
+        var upgradeScore = PVEConfig.Instance.builderUpgradeScore;
         // Progress is the fraction toward the next threshold; with threshold 100 and score 250 it
         // is 0.5 and the level is start level + 2.
-        BuilderUpgradeProcess = 1f * (Score % score) / score;
-        BuilderLv = PVEConfig.Instance.builderStartLv + Score / score;
+        BuilderUpgradeProcess = 1f * (Score % upgradeScore) / upgradeScore;
+        BuilderLv = PVEConfig.Instance.builderStartLv + Score / upgradeScore;
         // Boss kills give 35 mana and others 3, scaled by the mana buff.
-        HeroMp = Mathf.Min(HeroMp + (e.IsBoss ? 35 : 3) * (1f + pv.hMpSpeed), 100f);
+        HeroMp = Mathf.Min(HeroMp + (enemy.IsBoss ? 35 : 3) * (1f + pv.hMpSpeed), 100f);
     }
 
-    private void OnEnemyMoveEnd(Enemy e)
+    private void OnEnemyMoveEnd(Enemy enemy)
     {
         Defeat();
     }
@@ -284,9 +284,9 @@ public class PVEModeController : MonoBehaviour
     private int SpawnedAmount()
     {
         var amount = 0;
-        foreach (var t in StageData.waves)
+        foreach (var wave in StageData.waves)
         {
-            amount += t.SpawnedCnt;
+            amount += wave.SpawnedCnt;
         }
 
         return amount;
