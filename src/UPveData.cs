@@ -79,7 +79,7 @@ public class UPveRank
     [LabelText("排行榜数据")]
     public List<UPveRankData> rankDatas;
     [NonSerialized]
-    private DateTime _tempTime;
+    private DateTime _leaderboardUpdateTime;
 
     public DateTime leaderboardUpdateTime
     {
@@ -88,13 +88,13 @@ public class UPveRank
             // Same text-backed caching as the sign-in day: empty text gives the default DateTime
             // and is parsed once.
             if (string.IsNullOrEmpty(leaderboardUpdateTimeStr)) return new DateTime();
-            if (_tempTime == new DateTime())
-                _tempTime = DateTime.Parse(leaderboardUpdateTimeStr);
-            return _tempTime;
+            if (_leaderboardUpdateTime == new DateTime())
+                _leaderboardUpdateTime = DateTime.Parse(leaderboardUpdateTimeStr);
+            return _leaderboardUpdateTime;
         }
         set
         {
-            _tempTime = value;
+            _leaderboardUpdateTime = value;
             leaderboardUpdateTimeStr = value.ToString();
         }
     }
