@@ -38,11 +38,11 @@ public class LeaderboardItem : MonoBehaviour
     /// <summary>
     /// Only the player's own row changes name on a rename.
     /// </summary>
-    void OnRename(string str)
+    void OnRename(string newName)
     {
         if (_data != null && _data.isMine)
         {
-            nameText.text = str;
+            nameText.text = newName;
         }
     }
     public void Init(int rank, URankData data)

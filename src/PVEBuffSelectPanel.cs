@@ -53,12 +53,12 @@ public class PVEBuffSelectPanel : PanelBase
 
         foreach (var buff in buffs)
         {
-            var obj = Instantiate(buffItemPrefab, buffParent);
-            obj.transform.localPosition = Vector3.zero;
-            obj.transform.localRotation = Quaternion.identity;
-            obj.transform.localScale = Vector3.one;
+            var go = Instantiate(buffItemPrefab, buffParent);
+            go.transform.localPosition = Vector3.zero;
+            go.transform.localRotation = Quaternion.identity;
+            go.transform.localScale = Vector3.one;
              // The prefab must carry a PVEBuffItem component, or Init below throws.
-             var buffItem = obj.GetComponent<PVEBuffItem>();
+             var buffItem = go.GetComponent<PVEBuffItem>();
             buffItem.Init(buff);
             buffItem.SetListener(OnBuffItemSelected);
             _items.Add(buffItem);

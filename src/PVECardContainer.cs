@@ -11,11 +11,11 @@ public class PVECardContainer : MonoBehaviour
     public Transform cardParent;
     public GameObject cardPrefab;
 
-    public void Init(TurretType t)
+    public void Init(TurretType type)
     {
-        titleText.text = TurretManager.Instance.typeDatas.Find(x => x.type == t).displayName;
+        titleText.text = TurretManager.Instance.typeDatas.Find(x => x.type == type).displayName;
 
-        var items = ItemManager.Instance.Turrets[t];
+        var items = ItemManager.Instance.Turrets[type];
         // Sorts the shared turret list in place in ascending rarity, which also reorders it for
         // other users of that list.
         items.Sort((x, y) => x.rarity - y.rarity);
@@ -26,19 +26,19 @@ public class PVECardContainer : MonoBehaviour
         {
             if (items[i].Unlocked)
             {
-                UserDataManager.pveSelectedTurrets[t] = items[i].id;
+                UserDataManager.pveSelectedTurrets[type] = items[i].id;
                 break;
             }
         }
 
-        foreach (var s in items)
+        foreach (var turretItem in items)
         {
-            var item = Instantiate(cardPrefab, cardParent);
-            item.transform.localPosition = Vector3.zero;
-            item.transform.localScale = Vector3.one;
-            item.transform.localRotation = Quaternion.identity;
-            var card = item.GetComponent<PVETurretCard>();
-            card.InitWithProfile(s);
+            var go = Instantiate(cardPrefab, cardParent);
+            go.transform.localPosition = Vector3.zero;
+            go.transform.localScale = Vector3.one;
+            go.transform.localRotation = Quaternion.identity;
+            var card = go.GetComponent<PVETurretCard>();
+            card.InitWithProfile(turretItem);
         }
     }
 }

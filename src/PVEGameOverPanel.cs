@@ -52,8 +52,8 @@ public class PVEGameOverPanel : PanelBase
                 i == 2 ? PVEModeController.inst.ExtraScore : PVEModeController.inst.Score + PVEModeController.inst.ExtraScore;
             // Step is one twentieth of the target, at least 1, so a count takes about 20 ticks;
             // e.g. 1000 steps by 50.
-            int temp = target / 20;
-            temp = temp > 0 ? temp : 1;
+            int step = target / 20;
+            step = step > 0 ? step : 1;
             int current = 0;
             // A target of 0 or below skips the loop and leaves the label at "0".
             while (current < target)
@@ -62,7 +62,7 @@ public class PVEGameOverPanel : PanelBase
                 DOTween.Sequence().Append(label.transform.DOScale(1.1f, 0.025f))
                     .Append(label.transform.DOScale(1f, 0.025f)).SetEase(Ease.Linear).SetUpdate(true).SetAutoKill();
 
-                current += temp;
+                current += step;
                 // Clamps the last step so the label ends exactly on the target.
                 if (current > target)
                 {

@@ -33,11 +33,11 @@ public class PVELeaderboardCell : MonoBehaviour
     /// Only the player's own row follows a rename; the event is unhooked in OnDisable so hidden
     /// cells ignore it.
     /// </summary>
-    private void OnRename(string str)
+    private void OnRename(string newName)
     {
         if(_data != null && _data.isMine)
         {
-            nameText.text = str;
+            nameText.text = newName;
         }
     }
 

@@ -52,7 +52,7 @@ public class PVEMainPanel : MonoBehaviour
         PVEModeController.BuilderUpgradeEvent -= OnBuilderUpgrade;
     }
 
-    private void OnEnemyDead(Enemy data)
+    private void OnEnemyDead(Enemy enemy)
     {
         SoundManager.PlayAudioClip("countAdd_2");
         coinAnim.SetActive(true);
@@ -61,13 +61,13 @@ public class PVEMainPanel : MonoBehaviour
         // rest value instead of compounding.
         earningText.transform.DORewind();
         earningText.transform.DOScale(1.2f, 0.2f).SetLoops(2, LoopType.Yoyo);
-        earningAddText.text = "+" + Utils.ConvertToSymbol(data.Data.award, 2);
+        earningAddText.text = "+" + Utils.ConvertToSymbol(enemy.Data.award, 2);
         earningAddText.gameObject.SetActive(true);
         // Alpha is forced to zero so the yoyo fade always runs 0 to 1 and back, ending invisible
         // before the object is hidden.
-        var c = earningAddText.color;
-        c.a = 0;
-        earningAddText.color = c;
+        var color = earningAddText.color;
+        color.a = 0;
+        earningAddText.color = color;
         earningAddText.DOFade(1f, 0.3f).SetLoops(2, LoopType.Yoyo).OnComplete(() =>
         {
             earningAddText.gameObject.SetActive(false);

@@ -148,11 +148,11 @@ public class PVERankPanel : PanelBase
             }
             else
             {
-                var t = Instantiate(cellPrefab, scrollView.content);
-                t.transform.localPosition = Vector3.zero;
-                t.transform.localRotation = Quaternion.identity;
-                t.transform.localScale = Vector3.one;
-                PVELeaderboardCell cell = t.GetComponent<PVELeaderboardCell>();
+                var go = Instantiate(cellPrefab, scrollView.content);
+                go.transform.localPosition = Vector3.zero;
+                go.transform.localRotation = Quaternion.identity;
+                go.transform.localScale = Vector3.one;
+                PVELeaderboardCell cell = go.GetComponent<PVELeaderboardCell>();
                 cell.InitCell(i + 1, all[i]);
                 _cells.Add(cell);
             }

@@ -33,11 +33,11 @@ public class PVERewardCell : MonoBehaviour
 
         for (var i = 0; i < cfg.rewards.Count; i++)
         {
-            var t = Instantiate(rewardPrefab, rewardContent);
-            t.transform.localPosition = Vector3.zero;
-            t.transform.localRotation = Quaternion.identity;
-            t.transform.localScale = Vector3.one;
-            t.GetComponent<GameItemDisplay>().Init(cfg.rewards[i].item,cfg.rewards[i].count);
+            var go = Instantiate(rewardPrefab, rewardContent);
+            go.transform.localPosition = Vector3.zero;
+            go.transform.localRotation = Quaternion.identity;
+            go.transform.localScale = Vector3.one;
+            go.GetComponent<GameItemDisplay>().Init(cfg.rewards[i].item,cfg.rewards[i].count);
             // A plus sign goes between rewards but not after the last one.
             if (i != cfg.rewards.Count - 1)
             {
@@ -69,11 +69,11 @@ public class PVERewardCell : MonoBehaviour
 
         for (var i = 0; i < cfg.rewards.Count; i++)
         {
-            var t = Instantiate(rewardPrefab, rewardContent);
-            t.transform.localPosition = Vector3.zero;
-            t.transform.localRotation = Quaternion.identity;
-            t.transform.localScale = Vector3.one;
-            t.GetComponent<GameItemDisplay>().Init(cfg.rewards[i].item,cfg.rewards[i].count);
+            var go = Instantiate(rewardPrefab, rewardContent);
+            go.transform.localPosition = Vector3.zero;
+            go.transform.localRotation = Quaternion.identity;
+            go.transform.localScale = Vector3.one;
+            go.GetComponent<GameItemDisplay>().Init(cfg.rewards[i].item,cfg.rewards[i].count);
             if (i != cfg.rewards.Count - 1)
             {
                 Image add = new GameObject("plus").AddComponent<Image>();

@@ -35,29 +35,29 @@ public class PVERewardOverviewDialog : DialogBase
     void ShowRewards(PVELeague league)
     {
         var cfg = PVEConfig.Instance.rankConfig.rankRewards.Find(x => x.league == league);
-        List<PVERankRewardConfig> rfgs = cfg.rewardConfigs;
-        if (rfgs != null)
+        List<PVERankRewardConfig> rewardConfigs = cfg.rewardConfigs;
+        if (rewardConfigs != null)
         {
             if (!_cellDic.ContainsKey(league))
             {
-                List<GameObject> ga = new List<GameObject>();
-                foreach (var rfg in rfgs)
+                List<GameObject> cells = new List<GameObject>();
+                foreach (var rewardConfig in rewardConfigs)
                 {
                     var go = Instantiate(cellPrefab, scrollRect.content);
                     go.transform.localPosition = Vector3.zero;
                     go.transform.localRotation = Quaternion.identity;
                     go.transform.localScale = Vector3.one;
-                    ga.Add(go);
-                    var pRewardCell = go.GetComponent<PVERewardCell>();
-                    pRewardCell.InitCell(rfg);
+                    cells.Add(go);
+                    var rewardCell = go.GetComponent<PVERewardCell>();
+                    rewardCell.InitCell(rewardConfig);
                 }
-                _cellDic.Add(league,ga);
+                _cellDic.Add(league,cells);
             }
             
             // Exactly one league's cells are visible at a time.
-            foreach (var k in _cellDic)
+            foreach (var pair in _cellDic)
             {
-                _cellDic[k.Key].ForEach(x => x.SetActive(k.Key == league));
+                _cellDic[pair.Key].ForEach(x => x.SetActive(pair.Key == league));
             }
         }
 

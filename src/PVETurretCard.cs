@@ -46,7 +46,7 @@ public class PVETurretCard : MonoBehaviour
 	    Refresh();
     }
 
-    void OnSelectTurretEvent(TurretType t)
+    void OnSelectTurretEvent(TurretType type)
     {
         if (selectedTag != null)
         {
