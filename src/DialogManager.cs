@@ -25,10 +25,10 @@ public class DialogManager : MonoBehaviour
         {
             if ( inst == null && !applicationQuit )
             {
-                GameObject db = Instantiate( Resources.Load( "Dialogs", typeof(GameObject) ), 50 * Vector3.right, Quaternion.identity ) as GameObject;
+                GameObject dialogs = Instantiate( Resources.Load( "Dialogs", typeof(GameObject) ), 50 * Vector3.right, Quaternion.identity ) as GameObject;
                 // Awake on the new instance has already set inst by this point; this assignment
                 // reads the same component.
-                inst = db.GetComponent<DialogManager>();
+                inst = dialogs.GetComponent<DialogManager>();
             }
             return inst;
         }
@@ -131,8 +131,7 @@ public class DialogManager : MonoBehaviour
             return;
         }
         unlockSlotPanel.SetActive( true );
-        UnlockNewSlotPanel p = unlockSlotPanel.GetComponent<UnlockNewSlotPanel>();
-        p.Init( slot );
+        unlockSlotPanel.GetComponent<UnlockNewSlotPanel>().Init( slot );
     }
 
     /// <summary>
@@ -214,8 +213,7 @@ public class DialogManager : MonoBehaviour
         }
         BlurBackground();
         turretInfoDialog.SetActive( true );
-        TurretInfoDialog p = turretInfoDialog.GetComponent<TurretInfoDialog>();
-        p.InitWithProfile( item );
+        turretInfoDialog.GetComponent<TurretInfoDialog>().InitWithProfile( item );
     }
 
     public void ShowTurretFusionDialog( TurretItem item )
@@ -226,8 +224,7 @@ public class DialogManager : MonoBehaviour
         }
         BlurBackground();
         turretFusionDialog.SetActive( true );
-        TurretFusionDialog p = turretFusionDialog.GetComponent<TurretFusionDialog>();
-        p.InitWithTurret( item );
+        turretFusionDialog.GetComponent<TurretFusionDialog>().InitWithTurret( item );
     }
 
     public void ShowToolDialog( ToolItemType t )
@@ -302,8 +299,7 @@ public class DialogManager : MonoBehaviour
         {
             return;
         }
-        OpenChestPanel p = openChestPanel.GetComponent<OpenChestPanel>();
-        p.InitWithChestType( t, call );
+        openChestPanel.GetComponent<OpenChestPanel>().InitWithChestType( t, call );
         openChestPanel.SetActive( true );
     }
 
@@ -313,8 +309,7 @@ public class DialogManager : MonoBehaviour
         {
             return;
         }
-        OpenChestPanel p = openChestPanel.GetComponent<OpenChestPanel>();
-        p.InitWithChestContent( t, content, call );
+        openChestPanel.GetComponent<OpenChestPanel>().InitWithChestContent( t, content, call );
         openChestPanel.SetActive( true );
     }
 
@@ -340,8 +335,7 @@ public class DialogManager : MonoBehaviour
             return;
         }
         BlurBackground();
-        var p = offlineDialog.GetComponent<OfflineDialog>();
-        p.InitWithCoinNum( num );
+        offlineDialog.GetComponent<OfflineDialog>().InitWithCoinNum( num );
         offlineDialog.SetActive( true );
     }
 
@@ -351,8 +345,7 @@ public class DialogManager : MonoBehaviour
         {
             return;
         }
-        var p = unlockTurretPanel.GetComponent<UnlockNewTurretPanel>();
-        p.Init( turretId );
+        unlockTurretPanel.GetComponent<UnlockNewTurretPanel>().Init( turretId );
         unlockTurretPanel.SetActive( true );
     }
 
@@ -374,8 +367,7 @@ public class DialogManager : MonoBehaviour
         }
         BlurBackground();
         getItemDialog.SetActive( true );
-        var p = getItemDialog.GetComponent<GetItemDialog>();
-        p.InitWithItem( item, num );
+        getItemDialog.GetComponent<GetItemDialog>().InitWithItem( item, num );
     }
 
     public void ShowGetItemDialog( List<GameItemCount> items )
@@ -386,8 +378,7 @@ public class DialogManager : MonoBehaviour
         }
         BlurBackground();
         getItemDialog.SetActive( true );
-        var p = getItemDialog.GetComponent<GetItemDialog>();
-        p.InitWithItems( items );
+        getItemDialog.GetComponent<GetItemDialog>().InitWithItems( items );
     }
 
     public void ShowGetItemDialog( List<ChestContentDetail> items )
@@ -398,8 +389,7 @@ public class DialogManager : MonoBehaviour
         }
         BlurBackground();
         getItemDialog.SetActive( true );
-        var p = getItemDialog.GetComponent<GetItemDialog>();
-        p.InitFromChest( items );
+        getItemDialog.GetComponent<GetItemDialog>().InitFromChest( items );
     }
 
     public void ShowSignInDialog()
@@ -470,8 +460,7 @@ public class DialogManager : MonoBehaviour
             return;
         }
         BlurBackground();
-        StageRewardPanel srp = stageRewardPanel.GetComponent<StageRewardPanel>();
-        srp.Init( reward );
+        stageRewardPanel.GetComponent<StageRewardPanel>().Init( reward );
         stageRewardPanel.SetActive( true );
     }
 
@@ -505,8 +494,7 @@ public class DialogManager : MonoBehaviour
             return;
         }
         getTurretDialog.SetActive( true );
-        var p = getTurretDialog.GetComponent<GetTurretDialog>();
-        p.Init( sp, lv );
+        getTurretDialog.GetComponent<GetTurretDialog>().Init( sp, lv );
     }
 
     public void ShowLeaderboardDialog()
@@ -527,8 +515,7 @@ public class DialogManager : MonoBehaviour
         }
         BlurBackground();
         upgradeSkinDialog.SetActive( true );
-        var p = upgradeSkinDialog.GetComponent<HeroUpgradeSkinDialog>();
-        p.Init( item );
+        upgradeSkinDialog.GetComponent<HeroUpgradeSkinDialog>().Init( item );
     }
 
     public void ShowFireSupportDialog( TurretType t )
@@ -539,8 +526,7 @@ public class DialogManager : MonoBehaviour
         }
         BlurBackground();
         fireSupportDialog.SetActive( true );
-        var p = fireSupportDialog.GetComponent<FireSupportDialog>();
-        p.InitWithType( t );
+        fireSupportDialog.GetComponent<FireSupportDialog>().InitWithType( t );
     }
 
     public void ShowVideoDialog( string title, string desc, string btnStr, string eventName, Action callback )
@@ -551,8 +537,7 @@ public class DialogManager : MonoBehaviour
         }
         BlurBackground();
         videoDialog.SetActive( true );
-        var p = videoDialog.GetComponent<VideoDialog>();
-        p.InitDialog( title, desc, btnStr, eventName, callback );
+        videoDialog.GetComponent<VideoDialog>().InitDialog( title, desc, btnStr, eventName, callback );
     }
 
     public void ShowRenameDialog( string originalText, bool isAd, Action<string> callback )
@@ -563,7 +548,6 @@ public class DialogManager : MonoBehaviour
         }
         BlurBackground();
         renameDialog.SetActive( true );
-        var p = renameDialog.GetComponent<RenameDialog>();
-        p.InitDialog( originalText, isAd, callback );
+        renameDialog.GetComponent<RenameDialog>().InitDialog( originalText, isAd, callback );
     }
 }
