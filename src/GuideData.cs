@@ -30,7 +30,7 @@ public class GuideData
         }
     }
 
-    #region Date
+    #region Data
     public int TextIndex
     {
         get => Data.textIndex;
@@ -55,15 +55,15 @@ public class GuideData
         {
             // Lazily creates and registers a save record on first access, so reading any progress
             // property adds an entry to the saved guide list.
-            UGuideData d = UserDataManager.GameData.guide.GetData(guideId);
-            if (d == null)
+            UGuideData data = UserDataManager.GameData.guide.GetData(guideId);
+            if (data == null)
             {
-                d = new UGuideData();
-                d.guideId = guideId;
+                data = new UGuideData();
+                data.guideId = guideId;
                 
-                UserDataManager.GameData.guide.datas.Add(d);
+                UserDataManager.GameData.guide.datas.Add(data);
             }
-            return d;
+            return data;
         }
     }
     #endregion

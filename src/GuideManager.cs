@@ -135,10 +135,10 @@ public class GuideManager : MonoBehaviour
         }
         else if (!GameManager.inst.IsCanMerge())
         {
-            var d = guides.Find(x => x.type == GuideType.RecycleTurret);
-            if (d != null && !d.Finished)
+            var recycleGuide = guides.Find(x => x.type == GuideType.RecycleTurret);
+            if (recycleGuide != null && !recycleGuide.Finished)
             {
-                _guideData = d;
+                _guideData = recycleGuide;
                 if (_coroutine != null)
                 {
                     StopCoroutine(_coroutine);
@@ -308,13 +308,13 @@ public class GuideManager : MonoBehaviour
             var turretOnPlates = GameManager.inst.GetTurretOnPlates();
             var count = 0;
             foreach (var turret in turretOnPlates) count += turret.Lv;
-            var t = turretOnPlates.Find(x => x.Lv == 3);
-            if (t != null)
+            var lv3Turret = turretOnPlates.Find(x => x.Lv == 3);
+            if (lv3Turret != null)
             {
                 _mask.FadeOut();
                 _mask.ShowTip(_guideData.guideTexts[7], UIController.share.buyBtn.transform.position, GuideMask.DialogAlignment.LowerCenter, 50);
-                var slot = GameManager.inst.slotsContainer.plates;
-                GuidePutSlot(t.transform, slot[0].transform);
+                var slots = GameManager.inst.slotsContainer.plates;
+                GuidePutSlot(lv3Turret.transform, slots[0].transform);
                 // A Lv 3 turret on the plates jumps straight to step 8, the put-in-slot step,
                 // whatever step was current.
                 _guideData.Step = 8;
@@ -755,11 +755,11 @@ public class GuideManager : MonoBehaviour
         }
     }
 
-    public void Guide(GuideType t, int step)
+    public void Guide(GuideType type, int step)
     {
         // Advances only when the caller names the current guide type and its exact current step,
         // so a repeated or late call for a step already passed does nothing.
-        if (_guideData == null || _guideData.type != t || _guideData.Step != step) return;
+        if (_guideData == null || _guideData.type != type || _guideData.Step != step) return;
         _guideData.Step++;
     }
 
@@ -887,17 +887,17 @@ public class GuideManager : MonoBehaviour
         yield return new WaitForEndOfFrame();
         var parent = UIController.share.mainCanvas.transform;
         CreateMask(parent);
-        var t1 = TechPanel.inst.firstTech.transform;
-        _mask.ShowTip(_guideData.guideTexts[2], t1.position,  GuideMask.DialogAlignment.UpperCenter, 70);
+        var firstTech = TechPanel.inst.firstTech.transform;
+        _mask.ShowTip(_guideData.guideTexts[2], firstTech.position,  GuideMask.DialogAlignment.UpperCenter, 70);
         // Both the dragged tech icon and the target bag slot are lifted above the mask so the drag
         // can start and end on them.
         var canvas1 = TechPanel.inst.firstTech.icon.gameObject.AddComponent<Canvas>();
-        var r1 = TechPanel.inst.firstTech.icon.gameObject.AddComponent<GraphicRaycaster>();
+        TechPanel.inst.firstTech.icon.gameObject.AddComponent<GraphicRaycaster>();
         canvas1.overrideSorting = true;
         canvas1.sortingOrder = 2;
         _highlightTargets.Add(canvas1.gameObject);
         var canvas2 = TechPanel.inst.firstBagSlot.techIcon.transform.parent.gameObject.AddComponent<Canvas>();
-        var r2 = TechPanel.inst.firstBagSlot.techIcon.transform.parent.gameObject.AddComponent<GraphicRaycaster>();
+        TechPanel.inst.firstBagSlot.techIcon.transform.parent.gameObject.AddComponent<GraphicRaycaster>();
         canvas2.overrideSorting = true;
         canvas2.sortingOrder = 2;
         _highlightTargets.Add(canvas2.gameObject);
@@ -917,16 +917,16 @@ public class GuideManager : MonoBehaviour
         Turret lowestTurret = null;
         foreach (var plate in GameManager.inst.platesContainer.plates)
         {
-            var t = plate.Target;
-            if (t)
+            var turret = plate.Target;
+            if (turret)
             {
                 if (lowestTurret == null)
                 {
-                    lowestTurret = t;
+                    lowestTurret = turret;
                 }
-                else if (t.Lv < lowestTurret.Lv)
+                else if (turret.Lv < lowestTurret.Lv)
                 {
-                    lowestTurret = t;
+                    lowestTurret = turret;
                 }
             }
         }
@@ -942,7 +942,7 @@ public class GuideManager : MonoBehaviour
     public void GuideMerge()
     {
         var mainCanvasTransform = UIController.share.mainCanvas.transform;
-        Transform f = null, t = null;
+        Transform fromTurret = null, toTurret = null;
         var plates = GameManager.inst.platesContainer.plates;
         // Finds the first pair of plates, in plate order, holding equal turrets, and uses that
         // pair as the drag start and end.
@@ -954,8 +954,8 @@ public class GuideManager : MonoBehaviour
                 {
                     if (plates[j].Target && plates[i].Target.Equal(plates[j].Target))
                     {
-                        f = plates[i].Target.transform;
-                        t = plates[j].Target.transform;
+                        fromTurret = plates[i].Target.transform;
+                        toTurret = plates[j].Target.transform;
                         break;
                     }
                 }
@@ -963,40 +963,40 @@ public class GuideManager : MonoBehaviour
 
             // Leaves the outer loop once a pair is found. The inner break alone would carry on to
             // the next i.
-            if (f && t)
+            if (fromTurret && toTurret)
             {
                 break;
             }
         }
 
-        var screenPos1 = Camera.main.WorldToScreenPoint(f.transform.position);
+        var screenPos1 = Camera.main.WorldToScreenPoint(fromTurret.transform.position);
         RectTransformUtility.ScreenPointToLocalPointInRectangle(_mask.transform as RectTransform, screenPos1, Camera.main, out var localPos1);
-        var screenPos2 = Camera.main.WorldToScreenPoint(t.transform.position);
+        var screenPos2 = Camera.main.WorldToScreenPoint(toTurret.transform.position);
         RectTransformUtility.ScreenPointToLocalPointInRectangle(_mask.transform as RectTransform, screenPos2, Camera.main, out var localPos2);
         GuideMove(mainCanvasTransform, localPos1, localPos2);
     }
 
-    public void GuidePutSlot(Transform t1, Transform toSlot)
+    public void GuidePutSlot(Transform turret, Transform toSlot)
     {
         var mainCanvasTransform = UIController.share.mainCanvas.transform;
-        if (t1 == null)
+        if (turret == null)
         {
             // With no turret given, the first plate holding a turret is used. If no turret is on
             // the plates at all the guide ends, because there is nothing to drag.
             var plate = Plates.Find(x => x.Target != null);
             if (plate != null)
             {
-                t1 = plate.Target.transform;
+                turret = plate.Target.transform;
             }
         }
 
-        if (t1 == null)
+        if (turret == null)
         {
             FinishGuide();
             return;
         }
 
-        var screenPos1 = Camera.main.WorldToScreenPoint(t1.transform.position);
+        var screenPos1 = Camera.main.WorldToScreenPoint(turret.transform.position);
         RectTransformUtility.ScreenPointToLocalPointInRectangle(_mask.transform as RectTransform, screenPos1, Camera.main, out var localPos1);
         var screenPos2 = Camera.main.WorldToScreenPoint(toSlot.transform.position);
         RectTransformUtility.ScreenPointToLocalPointInRectangle(_mask.transform as RectTransform, screenPos2, Camera.main, out var localPos2);
@@ -1007,12 +1007,12 @@ public class GuideManager : MonoBehaviour
     {
         var turretOnPlates = GameManager.inst.GetTurretOnPlates();
         var coins = ItemManager.Coins;
-        foreach (var t in turretOnPlates)
+        foreach (var turret in turretOnPlates)
         {
             // Values each placed turret at BuyTurretCosts * 2^(Lv-1), as if it had been built by
             // merging bought turrets: with a cost of 10, a Lv 3 turret counts as 40 and a Lv 1 as
             // 10. Coins on hand are added on top.
-            coins += StageManager.BuyTurretCosts * (int)Math.Pow(2, t.Lv - 1);
+            coins += StageManager.BuyTurretCosts * (int)Math.Pow(2, turret.Lv - 1);
         }
 
         return coins;
@@ -1022,8 +1022,8 @@ public class GuideManager : MonoBehaviour
     {
         // Uses the same rule as stage start: a guide is pending when the current stage has one
         // that is not finished.
-        var b = guides.Find(x => x.targetLevel == UserDataManager.CurrentStage);
-        if (b != null && !b.Finished)
+        var guide = guides.Find(x => x.targetLevel == UserDataManager.CurrentStage);
+        if (guide != null && !guide.Finished)
         {
             return true;
         }
