@@ -30,7 +30,7 @@ public class DialogBase : PanelBase
 
         if (_dialog != null)
         {
-            _dialog.localScale = Vector3.one;;
+            _dialog.localScale = Vector3.one;
         }
 
     }

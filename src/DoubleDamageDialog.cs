@@ -116,31 +116,31 @@ public class DoubleDamageDialog : DialogBase
     /// </summary>
     private DateTime GetAddTime()
     {
-        var eTime = TimeManager.Inst.tsDoubleDamage.EndTime;
-        if ( eTime < DateTime.Now )
+        var endTime = TimeManager.Inst.tsDoubleDamage.EndTime;
+        if ( endTime < DateTime.Now )
         {
-            eTime = DateTime.Now;
+            endTime = DateTime.Now;
         }
-        return eTime.AddSeconds( _cfg.dtSingle );
+        return endTime.AddSeconds( _cfg.dtSingle );
     }
 
-    private void AddTime( DateTime dt )
+    private void AddTime( DateTime endTime )
     {
         // Forces a refresh on the next frame so the new time and progress show up immediately.
         _timer = 1;
         effect2.SetActive( true );
-        TimeManager.Inst.tsDoubleDamage.EndTime = dt;
+        TimeManager.Inst.tsDoubleDamage.EndTime = endTime;
 
-        var p = UserDataManager.DoubleDamageProcess;
-        ++p;
+        var process = UserDataManager.DoubleDamageProcess;
+        ++process;
         // When the counter reaches bonusVt it wraps to 0 and pays out. For example, with bonusVt
         // 3, the third grant gives gemBonus and the counter restarts.
-        if ( p >= _cfg.bonusVt )
+        if ( process >= _cfg.bonusVt )
         {
-            p = 0;
+            process = 0;
             ItemManager.Gems += _cfg.gemBonus;
             DialogManager.Inst.ShowGetItemDialog( ItemManager.GemItem, _cfg.gemBonus );
         }
-        UserDataManager.DoubleDamageProcess = p;
+        UserDataManager.DoubleDamageProcess = process;
     }
 }

@@ -89,32 +89,32 @@ public class DoubleIncomeDialog : DialogBase
 
     private DateTime GetAddTime()
     {
-        var eTime = TimeManager.Inst.tsDoubleIncome.EndTime;
-        if (eTime < DateTime.Now)
+        var endTime = TimeManager.Inst.tsDoubleIncome.EndTime;
+        if (endTime < DateTime.Now)
         {
-            eTime = DateTime.Now;
+            endTime = DateTime.Now;
         }
-        return eTime.AddSeconds(_cfg.dtSingle);
+        return endTime.AddSeconds(_cfg.dtSingle);
     }
 
     /// <summary>
     /// Public so other code can grant income time directly. Every call still advances the gem-bonus
     /// counter.
     /// </summary>
-    public void AddTime( DateTime dt )
+    public void AddTime( DateTime endTime )
     {
         _timer = 1;
         effect2.SetActive( true );
-        TimeManager.Inst.tsDoubleIncome.EndTime = dt;
+        TimeManager.Inst.tsDoubleIncome.EndTime = endTime;
 
-        var p = UserDataManager.DoubleIncomeProcess;
-        ++p;
-        if ( p >= _cfg.bonusVt )
+        var process = UserDataManager.DoubleIncomeProcess;
+        ++process;
+        if ( process >= _cfg.bonusVt )
         {
-            p = 0;
+            process = 0;
             ItemManager.Gems += _cfg.gemBonus;
             DialogManager.Inst.ShowGetItemDialog( ItemManager.GemItem, _cfg.gemBonus );
         }
-        UserDataManager.DoubleIncomeProcess = p;
+        UserDataManager.DoubleIncomeProcess = process;
     }
 }

@@ -116,30 +116,30 @@ public class FailedDialog : DialogBase
         // finishes, so the watched ad grants nothing if the cap is already reached.
         AdManager.GetInstance().ShowVideo( "攻击 x2", delegate
         {
-            var eTime = TimeManager.Inst.tsDoubleDamage.EndTime;
-            if ( eTime < DateTime.Now )
+            var endTime = TimeManager.Inst.tsDoubleDamage.EndTime;
+            if ( endTime < DateTime.Now )
             {
-                eTime = DateTime.Now;
+                endTime = DateTime.Now;
             }
-            var tmp = eTime.AddSeconds( GameConfig.Instance.dm.dtSingle );
-            var diff = tmp - DateTime.Now;
+            var newEndTime = endTime.AddSeconds( GameConfig.Instance.dm.dtSingle );
+            var diff = newEndTime - DateTime.Now;
             if ( diff.TotalSeconds > GameConfig.Instance.dm.dtMax )
             {
                 return;
             }
 
-            TimeManager.Inst.tsDoubleDamage.EndTime = tmp;
+            TimeManager.Inst.tsDoubleDamage.EndTime = newEndTime;
 
-            var p = UserDataManager.DoubleDamageProcess;
-            ++p;
-            if ( p >= GameConfig.Instance.dm.bonusVt )
+            var process = UserDataManager.DoubleDamageProcess;
+            ++process;
+            if ( process >= GameConfig.Instance.dm.bonusVt )
             {
-                p = 0;
+                process = 0;
                 ItemManager.Gems += GameConfig.Instance.dm.gemBonus;
                 DialogManager.Inst.ShowGetItemDialog( ItemManager.GemItem, GameConfig.Instance.dm.gemBonus );
             }
 
-            UserDataManager.DoubleDamageProcess = p;
+            UserDataManager.DoubleDamageProcess = process;
         } );
     }
 
@@ -149,30 +149,30 @@ public class FailedDialog : DialogBase
         // Income version of the handler above, sharing the same dtMax cap and bonus counter logic.
         AdManager.GetInstance().ShowVideo( "收益 x2", delegate
         {
-            var eTime = TimeManager.Inst.tsDoubleIncome.EndTime;
-            if ( eTime < DateTime.Now )
+            var endTime = TimeManager.Inst.tsDoubleIncome.EndTime;
+            if ( endTime < DateTime.Now )
             {
-                eTime = DateTime.Now;
+                endTime = DateTime.Now;
             }
-            var tmp = eTime.AddSeconds( GameConfig.Instance.dm.dtSingle );
-            var diff = tmp - DateTime.Now;
+            var newEndTime = endTime.AddSeconds( GameConfig.Instance.dm.dtSingle );
+            var diff = newEndTime - DateTime.Now;
             if ( diff.TotalSeconds > GameConfig.Instance.dm.dtMax )
             {
                 return;
             }
 
-            TimeManager.Inst.tsDoubleIncome.EndTime = tmp;
+            TimeManager.Inst.tsDoubleIncome.EndTime = newEndTime;
 
-            var p = UserDataManager.DoubleIncomeProcess;
-            ++p;
-            if ( p >= GameConfig.Instance.dm.bonusVt )
+            var process = UserDataManager.DoubleIncomeProcess;
+            ++process;
+            if ( process >= GameConfig.Instance.dm.bonusVt )
             {
-                p = 0;
+                process = 0;
                 ItemManager.Gems += GameConfig.Instance.dm.gemBonus;
                 DialogManager.Inst.ShowGetItemDialog( ItemManager.GemItem, GameConfig.Instance.dm.gemBonus );
             }
 
-            UserDataManager.DoubleIncomeProcess = p;
+            UserDataManager.DoubleIncomeProcess = process;
         } );
     }
 
