@@ -31,11 +31,9 @@ public class ChaserTaskButton : MonoBehaviour
         {
             _task = TaskManager.inst.GetNewestChaserTask();
         }
-        string process = "";
         // Reaching the condition exactly counts as finished.
         bool isFinish = TaskManager.inst.KilledEnemies >= _task.condition;
-        process = isFinish ? "可领取" : string.Format("{0}/{1}", TaskManager.inst.KilledEnemies, _task.condition);
-        processText.text = process;
+        processText.text = isFinish ? "可领取" : string.Format("{0}/{1}", TaskManager.inst.KilledEnemies, _task.condition);
         tag.SetActive(isFinish);
     }
 

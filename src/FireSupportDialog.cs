@@ -32,8 +32,7 @@ public class FireSupportDialog : DialogBase
                 cell.transform.localPosition = Vector3.zero;
                 cell.transform.localRotation = Quaternion.identity;
                 cell.transform.localScale = Vector3.one;
-                var p = cell.GetComponent<FireSupportPropertyCell>();
-                p.InitWithData( t, fireSupport );
+                cell.GetComponent<FireSupportPropertyCell>().InitWithData( t, fireSupport );
             }
         }
     }

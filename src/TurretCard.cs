@@ -89,7 +89,7 @@ public class TurretCard : CardBase
         }
 
         // Legendary turrets stay masked until fusion is open; other rarities stay masked until
-        // unlocked. Line 88 and Click follow the same split.
+        // unlocked. The button below and Click follow the same split.
         if (lockMask != null) lockMask.SetActive(_item.rarity == TurretRarity.Legendary ? !_item.IsOpenFusion : !_item.Unlocked);
         // Half lock marks a turret whose fusion is open but which is not yet unlocked.
         if (halfLock != null) halfLock.SetActive(!_item.Unlocked && _item.IsOpenFusion);

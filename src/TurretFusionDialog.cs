@@ -80,10 +80,10 @@ public class TurretFusionDialog : DialogBase
         {
             Destroy(scrollRect.content.GetChild(i).gameObject);
         }
-        // Only rarities below 3 with cards in stock are offered as fusion material. Sorting by
-        // rarity puts the cheapest cards first, which QuickAddClick relies on when it fills in
-        // order.
-        var items = ItemManager.Instance.Turrets[_turret.type].Where(x => (int)x.rarity < 3 && x.Amount > 0).ToList();
+        // Only rarities below Legendary with cards in stock are offered as fusion material.
+        // Sorting by rarity puts the cheapest cards first, which QuickAddClick relies on when it
+        // fills in order.
+        var items = ItemManager.Instance.Turrets[_turret.type].Where(x => x.rarity < TurretRarity.Legendary && x.Amount > 0).ToList();
         items.Sort((x, y) =>
         {
             return x.rarity.CompareTo(y.rarity);
@@ -171,8 +171,8 @@ public class TurretFusionDialog : DialogBase
             var item = _fusionItems[i];
             if (item.selected && item.SelectedNum > 0)
             {
-                var result = item.Fusion();
-                if (result)
+                var isUsedUp = item.Fusion();
+                if (isUsedUp)
                 {
                     _fusionItems.RemoveAt(i);
                     Destroy(item.gameObject);
