@@ -5,7 +5,7 @@ public class CardBase : MonoBehaviour
     /// <summary>
     /// Each card type overrides this to fill itself from a chest entry.
     /// </summary>
-    public virtual void Init(ChestContentDetail delDetail)
+    public virtual void Init(ChestContentDetail detail)
     {
         
     }

@@ -18,14 +18,14 @@ public class ChaserTaskItem : MonoBehaviour {
         _task = TaskManager.inst.GetChaserTask(idx);
         // Reached once kills equal the goal; fillAmount may exceed 1 past the goal and is clamped
         // by the Image.
-        var flag = TaskManager.inst.KilledEnemies >= _task.condition;
+        var isDone = TaskManager.inst.KilledEnemies >= _task.condition;
         bonusText.text = $"X{_task.bonus}";
         processImage.fillAmount = 1f * TaskManager.inst.KilledEnemies / _task.condition;
-        processImage.sprite = flag ? bar2 : bar1;
-        processText.text = flag ? "已完成" : $"{TaskManager.inst.KilledEnemies}/{_task.condition}";
-        getButton.SetActive(flag);
-        disableTag.SetActive(!flag);
-        enableTag.SetActive(flag && !_task.IsGetBonus);
+        processImage.sprite = isDone ? bar2 : bar1;
+        processText.text = isDone ? "已完成" : $"{TaskManager.inst.KilledEnemies}/{_task.condition}";
+        getButton.SetActive(isDone);
+        disableTag.SetActive(!isDone);
+        enableTag.SetActive(isDone && !_task.IsGetBonus);
     }
 
     public void VideoClick() {

@@ -48,13 +48,13 @@ public class GetItemDialog : DialogBase
     public void InitFromChest(List<ChestContentDetail> content)
     {
         var items = new List<GameItemCount>();
-        foreach (var t in content)
+        foreach (var detail in content)
         {
             items.Add(new GameItemCount()
             {
-                item = ItemManager.Instance.GetItem(t.itemId),
-                count = t.count,
-                lv = t.lv
+                item = ItemManager.Instance.GetItem(detail.itemId),
+                count = detail.count,
+                lv = detail.lv
             });
         }
 

@@ -62,12 +62,12 @@ public class StageRewardPanel : PanelBase {
             Destroy(itemParent.GetChild(i).gameObject);
         }
 
-        foreach(GameItemCount ic in reward.rewards) {
+        foreach(GameItemCount itemCount in reward.rewards) {
             GameObject obj = Instantiate(itemPrefab, itemParent);
             obj.transform.localPosition = Vector3.zero;
             obj.transform.localScale = Vector3.one;
             obj.transform.localRotation = Quaternion.identity;
-            obj.GetComponent<GameItemDisplay>().Init(ic.item, ic.count);
+            obj.GetComponent<GameItemDisplay>().Init(itemCount.item, itemCount.count);
         }
     }
 
@@ -78,8 +78,8 @@ public class StageRewardPanel : PanelBase {
         AdManager.GetInstance().ShowVideo(_reward.displayName, () => {
             gameObject.SetActive(false);
             _reward.IsGet = true;
-            foreach(GameItemCount ic in _reward.rewards) {
-                ic.item.Amount += ic.count;
+            foreach(GameItemCount itemCount in _reward.rewards) {
+                itemCount.item.Amount += itemCount.count;
             }
 
             DialogManager.Inst.ShowGetItemDialog(_reward.rewards);

@@ -39,20 +39,20 @@ public class TurretExtraPropertyBar : MonoBehaviour
         }
     }
 
-    public void Init(TurretExtraProperty p, int lv)
+    public void Init(TurretExtraProperty property, int lv)
     {
-        var icon = iconList.Find(x => x.type == p.type);
+        var icon = iconList.Find(x => x.type == property.type);
         if (icon != null)
         {
             // The icon is coloured once lv reaches unlockLv and grey below it. A type with no icon
             // entry keeps the previous sprite.
-            propertyIcon.sprite = p.unlockLv <= lv ? icon.icon : icon.grayIcon;
+            propertyIcon.sprite = property.unlockLv <= lv ? icon.icon : icon.grayIcon;
             propertyIcon.SetNativeSize();
         }
-        lvText.text = p.unlockLv.ToString();
+        lvText.text = property.unlockLv.ToString();
         // The cast truncates, so 0.155 is shown as 15%.
-        var v = (int)(p.value * 100);
-        descText.text = TurretItem.GetPropertyName(p.type) + "+" + v + "%";
+        var percent = (int)(property.value * 100);
+        descText.text = TurretItem.GetPropertyName(property.type) + "+" + percent + "%";
     }
 
     public void Click()

@@ -83,9 +83,9 @@ public class TurretInfoDialog : DialogBase
         // cards. Otherwise they show fusion, the way to obtain more cards.
         if (_item.rarity == TurretRarity.Legendary)
         {
-            var show = _item.IsMax || _item.Amount >= _item.UpgradeConsume.cards;
-            upgradeBtn.gameObject.SetActive(show);
-            fusionBtn.gameObject.SetActive(!show);
+            var showUpgrade = _item.IsMax || _item.Amount >= _item.UpgradeConsume.cards;
+            upgradeBtn.gameObject.SetActive(showUpgrade);
+            fusionBtn.gameObject.SetActive(!showUpgrade);
             fusionRedTag.SetActive(_item.IsCanFusion());
         }
         else

@@ -38,8 +38,8 @@ public class TurretLocationDialog : DialogBase
     /// </summary>
     private void UpdateCard()
     {
-        var num = ItemManager.Location.Lv + 7;
-        currentLvText.text = "当前合成区域位置数：" + num;
+        var slotCount = ItemManager.Location.Lv + 7;
+        currentLvText.text = "当前合成区域位置数：" + slotCount;
         if (descriptionText != null)
         {
             descriptionText.text = ItemManager.Location.description;
