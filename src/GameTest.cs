@@ -57,9 +57,9 @@ public class GameTest : MonoBehaviour
         {
             // Only applies the stage on an explicit confirm; text that does not parse as an int is
             // ignored.
-            if (int.TryParse(_stageStr,out var iStage))
+            if (int.TryParse(_stageStr,out var stage))
             {
-                StageModeController.inst.GoStage(iStage);
+                StageModeController.inst.GoStage(stage);
             }
         }
         x += 90f;

@@ -26,15 +26,15 @@ public class LoadingScene : MonoBehaviour {
     /// <summary>
     /// Target scene and mode are static so they survive the switch into the Loading scene.
     /// </summary>
-    public static void Load(string scene, GameMode m = GameMode.STAGE)
+    public static void Load(string scene, GameMode mode = GameMode.STAGE)
     {
         goScene = scene;
-        gameMode = m;
+        gameMode = mode;
         SceneManager.LoadScene("Loading");
     }
-    public static void LoadStage(UIController.PanelType t = UIController.PanelType.Main)
+    public static void LoadStage(UIController.PanelType panel = UIController.PanelType.Main)
     {
-        UIController.startPanel = t;
+        UIController.startPanel = panel;
         Load(StageManager.GetCurrentChapter().map);
     }
     public static void LoadPVE()
@@ -61,9 +61,9 @@ public class LoadingScene : MonoBehaviour {
                 // Images start transparent so the routine can fade each one in.
                 foreach (Image image in story.images)
                 {
-                    Color c = image.color;
-                    c.a = 0;
-                    image.color = c;
+                    Color color = image.color;
+                    color.a = 0;
+                    image.color = color;
                 }
 
                 StartCoroutine(DoStoryRoutine(story.images));

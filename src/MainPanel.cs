@@ -107,20 +107,20 @@ public class MainPanel : MonoBehaviour
     /// Each kill restarts the coin pulse. DORewind resets any scale tween still running, so quick
     /// kills don't stack the growth.
     /// </summary>
-    private void OnEnemyDead(Enemy data)
+    private void OnEnemyDead(Enemy enemy)
     {
         coinAnim.SetActive(true);
         coinsAmountText.transform.DORewind();
         coinsAmountText.transform.DOScale(1.2f, 0.2f).SetLoops(2, LoopType.Yoyo);
         // Shows the reward after the income multiplier, e.g. award 50 at multiple 2 shows "+100"
         // (before symbol formatting).
-        addCoinText.text = "+" + Utils.ConvertToSymbol(data.Data.award * GameManager.IncomeMultiple, 2);
+        addCoinText.text = "+" + Utils.ConvertToSymbol(enemy.Data.award * GameManager.IncomeMultiple, 2);
         addCoinText.gameObject.SetActive(true);
-        var c = addCoinText.color;
+        var color = addCoinText.color;
         // Alpha starts at 0 so the yoyo fades in and back out to invisible over 0.6s before the
         // text is hidden.
-        c.a = 0;
-        addCoinText.color = c;
+        color.a = 0;
+        addCoinText.color = color;
         // Kills the previous fade, so its completion cannot hide this reward early.
         addCoinText.DOKill();
         addCoinText.DOFade(1.0f, 0.3f).SetLoops(2, LoopType.Yoyo).OnComplete(() => { addCoinText.gameObject.SetActive(false); });
@@ -162,10 +162,10 @@ public class MainPanel : MonoBehaviour
     {
         var currentLevel = UserDataManager.CurrentStage;
 
-        var a = StageManager.GetCurrentChapter();
+        var chapter = StageManager.GetCurrentChapter();
         for (int i = currentLevel - 1; i <= currentLevel + 1; i++)
         {
-            if (i < a.from||i > a.to)
+            if (i < chapter.from||i > chapter.to)
             {
                 continue;
             }
@@ -193,7 +193,7 @@ public class MainPanel : MonoBehaviour
         foreach (var levelTagScript in _levelTags.ToList())
         {
             if (levelTagScript.levelId < currentLevel - 1 || levelTagScript.levelId > currentLevel + 1
-                || levelTagScript.levelId < a.from || levelTagScript.levelId > a.to)
+                || levelTagScript.levelId < chapter.from || levelTagScript.levelId > chapter.to)
             {
                 _levelTags.Remove(levelTagScript);
                 levelTagScript.Disappear();

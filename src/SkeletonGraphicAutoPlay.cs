@@ -26,10 +26,10 @@ public class SkeletonGraphicAutoPlay : SkeletonGraphic
             }
 
             var rectTransform = MainCanvas.share.GetComponent<RectTransform>();
-            var r = rectTransform.rect;
+            var rect = rectTransform.rect;
             // Scales from the 720x1280 design size; a 1080x1920 canvas gives a scale of 1.5 on
             // both axes.
-            transform.localScale = new Vector3(1 * r.width / 720, 1 * r.height / 1280, 1);
+            transform.localScale = new Vector3(1 * rect.width / 720, 1 * rect.height / 1280, 1);
         }
         
     }

@@ -18,11 +18,11 @@ public class TipText : MonoBehaviour
         gameObject.SetActive(true);
         // Kills the previous tip's sequence, so its fade-out and completion cannot hide this one.
         _sequence?.Kill();
-        var tween = DOTween.Sequence();
-        _sequence = tween;
+        var sequence = DOTween.Sequence();
+        _sequence = sequence;
         var inTween = group.DOFade(1, 0.5f).SetUpdate(true);
         var outTween = group.DOFade(0, 1f).SetUpdate(true);
-        tween.Append(inTween).AppendInterval(1).Append(outTween).OnComplete(() => { gameObject.SetActive(false); })
+        sequence.Append(inTween).AppendInterval(1).Append(outTween).OnComplete(() => { gameObject.SetActive(false); })
             .SetAutoKill(true).SetUpdate(true);
     }
 }

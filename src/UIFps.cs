@@ -14,8 +14,8 @@ public class UIFps : MonoBehaviour {
     private string textData;
     private Rect posSize;
 
-	private bool already_Tip;
-    private int low_cout;
+	private bool alreadyTip;
+    private int lowCount;
 	// Use this for initialization
 	void Start () {
         leftTimer = timerInterval;

@@ -44,12 +44,12 @@ public class UnlockNewSlotPanel : PanelBase
             // Converts the slot's world position to screen space, then into the parent's local
             // space as seen by the dialog camera, which is the space DOLocalMove uses.
             var screenPos = Camera.main.WorldToScreenPoint(_slot.transform.position);
-            Vector2 pos2;
-            RectTransformUtility.ScreenPointToLocalPointInRectangle(transform.parent as RectTransform, screenPos, DialogManager.Inst.dialogCamera, out pos2);
+            Vector2 localPos;
+            RectTransformUtility.ScreenPointToLocalPointInRectangle(transform.parent as RectTransform, screenPos, DialogManager.Inst.dialogCamera, out localPos);
             // SetUpdate(true) makes the tweens ignore timeScale, so they still finish if the game
             // is paused.
             slotImage.DOScale(0.1f, 0.5f).SetUpdate(true).SetAutoKill(true);
-            slotImage.DOLocalMove(pos2, 0.5f).SetUpdate(true).SetAutoKill(true).OnComplete(() =>
+            slotImage.DOLocalMove(localPos, 0.5f).SetUpdate(true).SetAutoKill(true).OnComplete(() =>
             {
                 gameObject.SetActive(false);
                 _slot.CheckStatus();

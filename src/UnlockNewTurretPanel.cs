@@ -46,10 +46,10 @@ public class UnlockNewTurretPanel : PanelBase
         confirmButton.interactable = false;
         var pos = UIController.share.turretBtn.transform.position;
         var screenPos = Camera.main.WorldToScreenPoint(pos);
-        Vector2 pos2;
-        RectTransformUtility.ScreenPointToLocalPointInRectangle(transform as RectTransform, screenPos, DialogManager.Inst.dialogCamera, out pos2);
+        Vector2 localPos;
+        RectTransformUtility.ScreenPointToLocalPointInRectangle(transform as RectTransform, screenPos, DialogManager.Inst.dialogCamera, out localPos);
         turretImage.transform.DOScale(0.1f, 0.5f).SetUpdate(true).SetAutoKill(true);
-        turretImage.transform.DOLocalMove(pos2, 0.5f).SetUpdate(true).SetAutoKill(true).OnComplete(() =>
+        turretImage.transform.DOLocalMove(localPos, 0.5f).SetUpdate(true).SetAutoKill(true).OnComplete(() =>
         {
             gameObject.SetActive(false);
             ChestManager.inst.NextNewTurret();
