@@ -18,22 +18,22 @@ public class PlatformAssistant
     /// </summary>
     private static AndroidJavaObject ToJavaHashMap(Dictionary<string, string> dic)
     {
-        AndroidJavaObject jo = new AndroidJavaObject("java.util.HashMap");
-        IntPtr method_Put = AndroidJNIHelper.GetMethodID(jo.GetRawClass(), "put",
+        AndroidJavaObject hashMap = new AndroidJavaObject("java.util.HashMap");
+        IntPtr putMethod = AndroidJNIHelper.GetMethodID(hashMap.GetRawClass(), "put",
             "(Ljava/lang/Object;Ljava/lang/Object;)Ljava/lang/Object;");
         object[] args = new object[2];
         foreach (KeyValuePair<string, string> kvp in dic)
         {
-            using (AndroidJavaObject k = new AndroidJavaObject("java.lang.String", kvp.Key))
-            using (AndroidJavaObject v = new AndroidJavaObject("java.lang.String", kvp.Value))
+            using (AndroidJavaObject javaKey = new AndroidJavaObject("java.lang.String", kvp.Key))
+            using (AndroidJavaObject javaValue = new AndroidJavaObject("java.lang.String", kvp.Value))
             {
-                args[0] = k;
-                args[1] = v;
-                IntPtr ret = AndroidJNI.CallObjectMethod(jo.GetRawObject(), method_Put,
+                args[0] = javaKey;
+                args[1] = javaValue;
+                AndroidJNI.CallObjectMethod(hashMap.GetRawObject(), putMethod,
                 AndroidJNIHelper.CreateJNIArgArray(args));
             }
         }
-        return jo;
+        return hashMap;
     }
 
     public static void UnityCallAndroid(string method, params object[] args)
