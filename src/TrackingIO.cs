@@ -44,12 +44,12 @@ public class TrackingIO {
     /// <summary>
     /// Forwards the raw long unchanged; its unit is whatever the native side expects.
     /// </summary>
-    public static void SetGameTime(long dt) {
+    public static void SetGameTime(long gameTime) {
         if (Application.platform == RuntimePlatform.WindowsEditor
             || Application.platform == RuntimePlatform.OSXEditor) {
             return;
         }
-        PlatformAssistant.CallAndroidStatic(ANDROID_CLASS, SET_GAME_TIME, dt);
+        PlatformAssistant.CallAndroidStatic(ANDROID_CLASS, SET_GAME_TIME, gameTime);
     }
 }
 /// <summary>
@@ -83,16 +83,16 @@ public class TrackingManager {
     private const string level_end = "gt_end_play";
 
     // 广告 点击打开
-    private const string click_vedio = "gt_ad_button_click";
+    private const string click_video = "gt_ad_button_click";
     // 广告 开始展示
-    private const string show_vedio = "gt_ad_show";
+    private const string show_video = "gt_ad_show";
     // 广告 结束展示
-    private const string show_vedio_end = "gt_ad_show_end";
+    private const string show_video_end = "gt_ad_show_end";
 
     // 应得资源统计
-    private const string get_currecy = "gt_get_coins";
+    private const string get_currency = "gt_get_coins";
     // 资源使用
-    private const string cost_currecy = "gt_cost_coins";
+    private const string cost_currency = "gt_cost_coins";
     // 升级
     private const string level_up = "gt_pt_levelup";
 
@@ -251,7 +251,7 @@ public class TrackingManager {
     public void VideoBtnClick(string videoType) {
         // 基础版本写死
         JSONArray jarray = new JSONArray();
-        jarray[0] = new JSONData(click_vedio);
+        jarray[0] = new JSONData(click_video);
         jarray[1] = new JSONClass();
         jarray[1].Add("ad_type", new JSONData(videoType));
         jarray[1].Add("ad_position_type", new JSONData(videoType));
@@ -278,7 +278,7 @@ public class TrackingManager {
     /// <param name="videoType"></param>
     public void PlayVideoStart(string videoType) {
         JSONArray jarray = new JSONArray();
-        jarray[0] = new JSONData(show_vedio);
+        jarray[0] = new JSONData(show_video);
         jarray[1] = new JSONClass();
         jarray[1].Add("ad_type", new JSONData(videoType));
         jarray[1].Add("ad_position_type", new JSONData(videoType));
@@ -296,7 +296,7 @@ public class TrackingManager {
     /// <param name="videoType"></param>
     public void PlayVideoEnd(string videoType, int state = 1) {
         JSONArray jarray = new JSONArray();
-        jarray[0] = new JSONData(show_vedio_end);
+        jarray[0] = new JSONData(show_video_end);
         jarray[1] = new JSONClass();
         jarray[1].Add("ad_type", new JSONData(videoType));
         jarray[1].Add("ad_position_type", new JSONData(videoType));
@@ -322,7 +322,7 @@ public class TrackingManager {
         StringBuilder jsb = new StringBuilder();
         JsonWriter writer = new JsonWriter(jsb);
         writer.WriteArrayStart();
-        writer.Write(get_currecy);
+        writer.Write(get_currency);
         writer.WriteObjectStart();
         writer.WritePropertyName("coin_type");
         writer.Write(itemType);
@@ -337,7 +337,7 @@ public class TrackingManager {
         writer.Reset();
 
         writer.WriteArrayStart();
-        writer.Write(get_currecy);
+        writer.Write(get_currency);
         writer.WriteObjectStart();
         writer.WritePropertyName("coin_type");
         writer.Write(itemType);
@@ -355,7 +355,7 @@ public class TrackingManager {
         StringBuilder jsb = new StringBuilder();
         JsonWriter writer = new JsonWriter(jsb);
         writer.WriteArrayStart();
-        writer.Write(cost_currecy);
+        writer.Write(cost_currency);
         writer.WriteObjectStart();
         writer.WritePropertyName("coin_type");
         writer.Write(itemType);
@@ -370,7 +370,7 @@ public class TrackingManager {
         writer.Reset();
 
         writer.WriteArrayStart();
-        writer.Write(cost_currecy);
+        writer.Write(cost_currency);
         writer.WriteObjectStart();
         writer.WritePropertyName("coin_type");
         writer.Write(itemType);
@@ -447,15 +447,15 @@ public class TrackingManager {
     /// 燃爆积分转换成经验
     /// </summary>
     /// <param name="integral">积分</param>
-    /// <param name="l1">转换前级数</param>
-    /// <param name="l2">转换后级数</param>
-    public void PveGetRankIntegral(int integral, string l1, string l2) {
+    /// <param name="levelBefore">转换前级数</param>
+    /// <param name="levelAfter">转换后级数</param>
+    public void PveGetRankIntegral(int integral, string levelBefore, string levelAfter) {
         JSONArray jarray = new JSONArray();
         jarray[0] = new JSONData("gt_duanwei");
         jarray[1] = new JSONClass();
         jarray[1].Add("get_exp", new JSONData(integral));
-        jarray[1].Add("nowlev", new JSONData(l1));
-        jarray[1].Add("aflev", new JSONData(l2));
+        jarray[1].Add("nowlev", new JSONData(levelBefore));
+        jarray[1].Add("aflev", new JSONData(levelAfter));
         TrackHelper.EventTrack(jarray.ToString());
         UmengTrack.EventTrack(jarray.ToString());
     }
@@ -476,8 +476,8 @@ public class TrackingManager {
     /// PVE 成功结束
     /// </summary>
     /// <param name="id">第几关</param>
-    /// <param name="dt">用时</param>
-    public void PveStageSuccess(int id, int dt) {
+    /// <param name="duration">用时</param>
+    public void PveStageSuccess(int id, int duration) {
         // PVE stages use the "Stage_" prefix, so they stay separate from "Level_" names in
         // PlayLevelTrack.
         string stagename = "Stage_" + id;
@@ -486,7 +486,7 @@ public class TrackingManager {
         jarray[1] = new JSONClass();
         jarray[1].Add("ID", new JSONData(stagename));
         jarray[1].Add("result", new JSONData("success"));
-        jarray[1].Add("duration", new JSONData(dt));
+        jarray[1].Add("duration", new JSONData(duration));
         TrackHelper.EventTrack(jarray.ToString());
         UmengTrack.EventTrack(jarray.ToString());
         UmengTrack.PlayLevelTrack(2, stagename);
@@ -496,15 +496,15 @@ public class TrackingManager {
     /// PVE 失败结束
     /// </summary>
     /// <param name="id">第几关</param>
-    /// <param name="dt">用时</param>
-    public void PveStageFailed(int id, int dt) {
+    /// <param name="duration">用时</param>
+    public void PveStageFailed(int id, int duration) {
         string stagename = "Stage_" + id;
         JSONArray jarray = new JSONArray();
         jarray[0] = new JSONData(pve_stage_end);
         jarray[1] = new JSONClass();
         jarray[1].Add("ID", new JSONData(stagename));
         jarray[1].Add("result", new JSONData("fail"));
-        jarray[1].Add("duration", new JSONData(dt));
+        jarray[1].Add("duration", new JSONData(duration));
         TrackHelper.EventTrack(jarray.ToString());
         UmengTrack.EventTrack(jarray.ToString());
         UmengTrack.PlayLevelTrack(3, stagename);

@@ -14,7 +14,7 @@ public class UmengTrack
     /// <summary>
     /// Value must match the plugin's method name exactly, spelling included.
     /// </summary>
-    private const string TRACK_PALY_LEVEL = "TrackPlayLevel";
+    private const string TRACK_PLAY_LEVEL = "TrackPlayLevel";
     private const string TRACK_LEVEL_UP = "TrackLevelUp";
 
     public static void LevelUpTrack(int level)
@@ -32,16 +32,16 @@ public class UmengTrack
         {
             return;
         }
-        PlatformAssistant.CallAndroidStatic(ANDROID_CLASS, TRACK_PALY_LEVEL, state, levelname);
+        PlatformAssistant.CallAndroidStatic(ANDROID_CLASS, TRACK_PLAY_LEVEL, state, levelname);
     }
 
-    public static void PayTrack(float price, string item, int chanal, int value)
+    public static void PayTrack(float price, string item, int channel, int value)
     {
         if (Application.platform == RuntimePlatform.WindowsEditor || Application.platform == RuntimePlatform.OSXEditor)
         {
             return;
         }
-        PlatformAssistant.CallAndroidStatic(ANDROID_CLASS, TRACK_PAY, price, item, chanal, value);
+        PlatformAssistant.CallAndroidStatic(ANDROID_CLASS, TRACK_PAY, price, item, channel, value);
     }
 
     /// <summary>
