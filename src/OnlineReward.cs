@@ -123,10 +123,10 @@ public class HeavenlyWelfare
                     var dt = new DataTable();
                     // The current level's earnings fill the {0} placeholder, and DataTable
                     // evaluates the result. Example: "{0}*2" with earnings of 50 gives 100.
-                    var s = dt.Compute(string.Format(expression, StageManager.CurrentLevelData.Earning), "");
-                    if(float.TryParse(s.ToString(), out float v))
+                    var computed = dt.Compute(string.Format(expression, StageManager.CurrentLevelData.Earning), "");
+                    if(float.TryParse(computed.ToString(), out float amount))
                     {
-                        count.count = (int)v;
+                        count.count = (int)amount;
                     }
                 }           
             }            

@@ -15,15 +15,15 @@ public class OnlineRewardDialog : DialogBase
 
     private int GetAvailableCount()
     {
-        var n = 0;
+        var count = 0;
         foreach (var onlineReward in RewardManager.inst.OnlineRewards)
         {
             if (onlineReward.IsAvailable)
             {
-                n++;
+                count++;
             }
         }
-        return n;
+        return count;
     }
     
     void Update()

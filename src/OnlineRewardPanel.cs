@@ -19,15 +19,15 @@ public class OnlineRewardPanel : MonoBehaviour
 
     private int GetAvailableCount()
     {
-        var n = 0;
+        var count = 0;
         foreach (var onlineReward in RewardManager.inst.OnlineRewards)
         {
             if (onlineReward.IsAvailable)
             {
-                n++;
+                count++;
             }
         }
-        return n;
+        return count;
     }
 
     // Update is called once per frame

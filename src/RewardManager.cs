@@ -52,12 +52,12 @@ public class RewardManager : MonoBehaviour
     {
         if (!GuideManager.inst.HasGuide())
         {
-            var sr = GetCurrentStageReward();
-            if (sr != null && !sr.IsGet && !sr.autoShow)
+            var stageReward = GetCurrentStageReward();
+            if (stageReward != null && !stageReward.IsGet && !stageReward.autoShow)
             {
-                sr.autoShow = true;
+                stageReward.autoShow = true;
                 
-                DialogManager.Inst.ShowStageRewardPanel(sr);
+                DialogManager.Inst.ShowStageRewardPanel(stageReward);
             }
         }
     }
@@ -125,10 +125,10 @@ public class RewardManager : MonoBehaviour
                 rewardIndex = 0;
             }
 
-            var n = 0;
-            while (!IsRewardAvailable(rule.rewards[rewardIndex].type) && n < rule.rewards.Count)
+            var tries = 0;
+            while (!IsRewardAvailable(rule.rewards[rewardIndex].type) && tries < rule.rewards.Count)
             {
-                n++;
+                tries++;
                 rewardIndex++;
                 if (rewardIndex > rule.rewards.Count - 1)
                 {
@@ -145,9 +145,9 @@ public class RewardManager : MonoBehaviour
 
     public bool CanGetOnlineReward()
     {
-        foreach (var r in OnlineRewards)
+        foreach (var reward in OnlineRewards)
         {
-            if (r.CanGet)
+            if (reward.CanGet)
             {
                 return true;
             }
@@ -170,9 +170,9 @@ public class RewardManager : MonoBehaviour
         return null;
     }
 
-    private bool IsRewardAvailable(RewardType t)
+    private bool IsRewardAvailable(RewardType type)
     {
-        switch (t)
+        switch (type)
         {
             case RewardType.Gems:
             case RewardType.Units:
@@ -191,9 +191,9 @@ public class RewardManager : MonoBehaviour
         return false;
     }
 
-    private string GetItemId(RewardType t)
+    private string GetItemId(RewardType type)
     {
-        switch (t)
+        switch (type)
         {
             case RewardType.Gems:
                 return ItemManager.GemItem.id;

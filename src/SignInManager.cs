@@ -155,8 +155,8 @@ public class SignInManager : MonoBehaviour {
         item.rewardIndex = index;
     }
 
-    bool IsRewardAvailable(SignInRewardType t) {
-        switch(t) {
+    bool IsRewardAvailable(SignInRewardType type) {
+        switch(type) {
             case SignInRewardType.Gems:
             case SignInRewardType.Units:
             case SignInRewardType.TurretCards:
@@ -173,8 +173,8 @@ public class SignInManager : MonoBehaviour {
         }
     }
 
-    private string GetItemId(SignInRewardType t) {
-        switch(t) {
+    private string GetItemId(SignInRewardType type) {
+        switch(type) {
             case SignInRewardType.Gems:
                 return ItemManager.GemItem.id;
 
@@ -234,6 +234,6 @@ public class SignInManager : MonoBehaviour {
     }
 
     #region 事件
-    public static Action SignInEvent = () => {; };
+    public static Action SignInEvent = () => { };
     #endregion
 }
