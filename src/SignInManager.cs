@@ -206,9 +206,9 @@ public class SignInManager : MonoBehaviour {
 
     // 寻找已解锁的炮塔，降序优先解锁稀有度高的
     private string FindUnlockedTurret() {
-        // Tries rarity 2, then 1, then 0; the first rarity with an unlocked turret supplies a
+        // Tries Epic, then Rare, then Common; the first rarity with an unlocked turret supplies a
         // random pick.
-        for(int i = 2; i >= 0; i--) {
+        for(int i = (int)TurretRarity.Epic; i >= (int)TurretRarity.Common; i--) {
             TurretRarity rarity = (TurretRarity)i;
             List<TurretItem> items = ItemManager.Instance.GetTurretsWithRarity(rarity).Where(x => x.Unlocked).ToList();
             TurretItem turret = Utils.GetRandom(items);
