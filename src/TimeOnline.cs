@@ -177,19 +177,17 @@ public class TimeManager : MonoBehaviour
 
     public static void RemoveOfflineTime()
     {
-        var sv = Data.keyPairs.Find(x => x.key == KeyOfflineTime);
-        if (sv != null)
+        var pair = Data.keyPairs.Find(x => x.key == KeyOfflineTime);
+        if (pair != null)
         {
-            Data.keyPairs.Remove(sv);
+            Data.keyPairs.Remove(pair);
         }
     }
 
     public static DateTime GetToday()
     {
         //今天
-        DateTime now = DateTime.Today;
-
-        return now;
+        return DateTime.Today;
     }
 
     public static DateTime GetMondayDate()
@@ -205,10 +203,10 @@ public class TimeManager : MonoBehaviour
     public static DateTime GetMondayDate(DateTime someDate)
     {
         // DayOfWeek counts Sunday as 0, so Sunday maps to 6 days back. The time of day is kept.
-        int i = (int)someDate.DayOfWeek - 1;
-        if (i == -1)
-            i = 6;
-        TimeSpan ts = new TimeSpan(i, 0, 0, 0);
+        int days = (int)someDate.DayOfWeek - 1;
+        if (days == -1)
+            days = 6;
+        TimeSpan ts = new TimeSpan(days, 0, 0, 0);
         return someDate.Subtract(ts);
     }
 
@@ -216,10 +214,10 @@ public class TimeManager : MonoBehaviour
     {
         // Sunday itself gives 0 days. Any other day moves forward to the coming Sunday, keeping
         // the time of day.
-        int i = (int)someDate.DayOfWeek - 0;
-        if (i != 0)
-            i = 7 - i;
-        TimeSpan ts = new TimeSpan(i, 0, 0, 0);
+        int days = (int)someDate.DayOfWeek - 0;
+        if (days != 0)
+            days = 7 - days;
+        TimeSpan ts = new TimeSpan(days, 0, 0, 0);
         return someDate.Add(ts);
     }
 
@@ -243,12 +241,12 @@ public class TimeManager : MonoBehaviour
         return time;
     }
 
-    public static string ConvertSecondsToHmsTimeString(int s)
+    public static string ConvertSecondsToHmsTimeString(int seconds)
     {
         // 3725 seconds gives 01:02:05. Under an hour the hours are dropped, so 125 gives 02:05.
-        var hour = (s / 3600);
-        var min = (s % 3600 / 60);
-        var sec = ((s % 3600) % 60);
+        var hour = (seconds / 3600);
+        var min = (seconds % 3600 / 60);
+        var sec = ((seconds % 3600) % 60);
         if (hour > 0)
         {
             return string.Format("{0:D2}:{1:D2}:{2:D2}", hour, min, sec);
@@ -259,12 +257,12 @@ public class TimeManager : MonoBehaviour
         }
     }
 
-    public static string ConvertSecondsToHms(int s)
+    public static string ConvertSecondsToHms(int seconds)
     {
 
-        var hour = (s / 3600);
-        var min = (s % 3600 / 60);
-        var sec = ((s % 3600) % 60);
+        var hour = (seconds / 3600);
+        var min = (seconds % 3600 / 60);
+        var sec = ((seconds % 3600) % 60);
 
         return string.Format("{0:D2}:{1:D2}:{2:D2}", hour, min, sec);
     }
@@ -319,14 +317,14 @@ public class TimeSaved
 
     public int RemainingTime {
         get {
-            int t = 0;
+            int seconds = 0;
             // Both bounds are exclusive, so the boost is active only strictly after the start and
             // before the end.
             if (DateTime.Now > StartTime && DateTime.Now < EndTime)
             {
-                t = (int)(EndTime - DateTime.Now).TotalSeconds;
+                seconds = (int)(EndTime - DateTime.Now).TotalSeconds;
             }
-            return t;
+            return seconds;
         }
     }
 
