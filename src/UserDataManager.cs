@@ -197,54 +197,54 @@ public class UserDataManager : MonoBehaviour
 public class PVESelectedTurrets
 {
     public static Action<TurretType> SelectTurretEvent = a => { };
-    Dictionary<TurretType, string> _dic = new Dictionary<TurretType, string>();
+    Dictionary<TurretType, string> _selectedIds = new Dictionary<TurretType, string>();
 
-    public string this[TurretType t]
+    public string this[TurretType type]
     {
         get
         {
-            if (!_dic.ContainsKey(t))
+            if (!_selectedIds.ContainsKey(type))
             {
                 // The first read for a type copies the saved id, creating a default entry if none
                 // exists.
-                _dic.Add(t, TurretSelected(t).id);
+                _selectedIds.Add(type, TurretSelected(type).id);
             }
-            return _dic[t];
+            return _selectedIds[type];
         }
         set
         {
-            if (_dic.ContainsKey(t))
+            if (_selectedIds.ContainsKey(type))
             {
                 // Setting the current value again skips the save and the event.
-                if (_dic[t] == value) return;
+                if (_selectedIds[type] == value) return;
             }
 
-            if (!_dic.ContainsKey(t))
+            if (!_selectedIds.ContainsKey(type))
             {
-                _dic.Add(t, value);
+                _selectedIds.Add(type, value);
             }
             else
             {
-                _dic[t] = value;
+                _selectedIds[type] = value;
             }
 
             // Writes through to the saved entry so the choice persists, then notifies listeners.
-            TurretSelected(t).id = value;
-            SelectTurretEvent(t);
+            TurretSelected(type).id = value;
+            SelectTurretEvent(type);
         }
     }
-    public UTurretSelected TurretSelected(TurretType t)
+    public UTurretSelected TurretSelected(TurretType type)
     {
-        var temp = UserDataManager.Inventory.turret.pveSelectedTurrets.Find(x => x.type == t);
-        if (temp == null)
+        var selected = UserDataManager.Inventory.turret.pveSelectedTurrets.Find(x => x.type == type);
+        if (selected == null)
         {
-            temp = new UTurretSelected();
-            temp.type = t;
+            selected = new UTurretSelected();
+            selected.type = type;
             // The default is the first Common-rarity turret of that type; Find returns null if
             // none exists, and .id would then throw.
-            temp.id = ItemManager.Instance.Turrets[t].Find(x=>x.rarity == TurretRarity.Common).id;
-            UserDataManager.Inventory.turret.pveSelectedTurrets.Add(temp);
+            selected.id = ItemManager.Instance.Turrets[type].Find(x=>x.rarity == TurretRarity.Common).id;
+            UserDataManager.Inventory.turret.pveSelectedTurrets.Add(selected);
         }
-        return temp;
+        return selected;
     }
 }

@@ -16,13 +16,13 @@ public static class Utils
         // Suffix table: empty string, K, M, B, T, then AA through ZZ, for 5 + 676 = 681 entries,
         // each one a factor of 1000.
         string[] symbols = new string[] { "", "K", "M", "B", "T" };
-        List<string> sList = new List<string>();
+        List<string> letterPairs = new List<string>();
         for (char first = 'A'; first <= 'Z'; first++) {
             for (char second = 'A'; second <= 'Z'; second++) {
-                sList.Add(first.ToString()+second.ToString());
+                letterPairs.Add(first.ToString()+second.ToString());
             }
         }
-        symbols = symbols.Concat(sList).ToArray();
+        symbols = symbols.Concat(letterPairs).ToArray();
         return symbols;
     }
 
@@ -32,8 +32,8 @@ public static class Utils
     /// </summary>
     public static string ConvertToSymbol(double data,int decimalPlaces = 2)
     {
-        int count = 1000;
-        if (System.Math.Abs(data) < count)
+        int unitBase = 1000;
+        if (System.Math.Abs(data) < unitBase)
         {
             decimalPlaces = 0;   //整数不保留小数
         }
@@ -42,9 +42,9 @@ public static class Utils
         {
             // Past the last suffix, or for NaN, indexing throws; NaN never satisfies the
             // comparison, so the loop runs until that happens.
-            if(System.Math.Abs(data) < System.Math.Pow(count,index))
+            if(System.Math.Abs(data) < System.Math.Pow(unitBase,index))
             {
-                return System.Math.Round((data / System.Math.Pow(count, index- 1)), decimalPlaces) + numberSymbols[index - 1];
+                return System.Math.Round((data / System.Math.Pow(unitBase, index- 1)), decimalPlaces) + numberSymbols[index - 1];
             }
             index++;
         }
@@ -79,33 +79,33 @@ public static class Utils
 
         if (comp != null) return comp;
 
-        Transform t = go.transform.parent;
-        while (t != null && comp == null)
+        Transform parent = go.transform.parent;
+        while (parent != null && comp == null)
         {
-            comp = t.gameObject.GetComponent<T>();
-            t = t.parent;
+            comp = parent.gameObject.GetComponent<T>();
+            parent = parent.parent;
         }
         return comp;
     }
 
     /// <summary>
-    /// Integer power by repeated multiplication; p of 0 or less gives 1.
+    /// Integer power by repeated multiplication; an exponent of 0 or less gives 1.
     /// </summary>
-    public static double Pow(double f, int p)
+    public static double Pow(double value, int exponent)
     {
         double result = 1;
-        for (int i = 0; i < p; i++)
+        for (int i = 0; i < exponent; i++)
         {
-            result *= f;
+            result *= value;
         }
         return result;
     }
-    public static T GFind<T>(this List<T> list,System.Predicate<T> item)
+    public static T GFind<T>(this List<T> list,System.Predicate<T> match)
     {
         int count = list.Count;
         for(int i = 0; i < count; i++)
         {
-            if (item(list[i]))
+            if (match(list[i]))
             {
                 return list[i];
             }
