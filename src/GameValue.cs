@@ -88,9 +88,9 @@ public class GameFloatValue : GameValue<float>
         
         // The level replaces {0} before evaluation, so "{0}*2+1" at lv 3 becomes "3*2+1", which
         // gives 7. Literal braces in an expression must be doubled for string.Format.
-        if (getMethod == GameValueGetMethod.Expression && float.TryParse(dt.Compute(string.Format(this.expression, lv), "").ToString(), out float t1))
+        if (getMethod == GameValueGetMethod.Expression && float.TryParse(dt.Compute(string.Format(this.expression, lv), "").ToString(), out float computed))
         {
-            return t1;
+            return computed;
         }
         if (getMethod == GameValueGetMethod.DependLv)
         {
@@ -129,9 +129,9 @@ public class GameIntValue : GameValue<int>
         {
             return fixedValue;
         }
-        if (getMethod == GameValueGetMethod.Expression && int.TryParse(dt.Compute(string.Format(this.expression, lv), "").ToString(), out int t1))
+        if (getMethod == GameValueGetMethod.Expression && int.TryParse(dt.Compute(string.Format(this.expression, lv), "").ToString(), out int computed))
         {
-            return t1;
+            return computed;
         }
         if (getMethod == GameValueGetMethod.DependLv)
         {
@@ -168,9 +168,9 @@ public class GameDoubleValue : GameValue<double>
         {
             return fixedValue;
         }
-        if (getMethod == GameValueGetMethod.Expression && double.TryParse(dt.Compute(string.Format(this.expression, lv), "").ToString(), out double t1))
+        if (getMethod == GameValueGetMethod.Expression && double.TryParse(dt.Compute(string.Format(this.expression, lv), "").ToString(), out double computed))
         {
-            return t1;
+            return computed;
         }
         if (getMethod == GameValueGetMethod.DependLv)
         {
@@ -217,15 +217,15 @@ public class RInt
     [ShowIf("isRandom")]
     public GameIntValue max;
 
-    public int GetValue(int t = 0)
+    public int GetValue(int lv = 0)
     {
         if (isRandom)
         {
             // Random.Range on ints excludes its upper bound, and the +1 makes max inclusive. For
             // example, min 2 and max 5 give 2 to 5.
-            return UnityEngine.Random.Range(min.GetValue(t), max.GetValue(t) + 1);
+            return UnityEngine.Random.Range(min.GetValue(lv), max.GetValue(lv) + 1);
         }
-        return value.GetValue(t);
+        return value.GetValue(lv);
     }
 }
 

@@ -74,19 +74,19 @@ public class StringValue
     /// </summary>
     public static string GetValueString(StringValue stringValue, params object[] param)
     {
-        string v = "";
+        string result = "";
         if (stringValue != null)
         {
             if (stringValue.type == StringValueType.Expression)
             {
-                v = new DataTable().Compute(string.Format(stringValue.value, param), "").ToString();
+                result = new DataTable().Compute(string.Format(stringValue.value, param), "").ToString();
             }
             else
             {
-                v = stringValue.value;
+                result = stringValue.value;
             }
         }
-        return v;
+        return result;
     }
 
     /// <summary>
@@ -103,18 +103,18 @@ public class StringValue
     /// </summary>
     public string GetValue(params object[] param)
     {
-        string v = "";
+        string result = "";
         if (value != null)
         {
             if (type == StringValueType.Expression)
             {
-                v = new DataTable().Compute(string.Format(value, param), "").ToString();
+                result = new DataTable().Compute(string.Format(value, param), "").ToString();
             }
             else
             {
-                v = value;
+                result = value;
             }
         }
-        return v;
+        return result;
     }
 }

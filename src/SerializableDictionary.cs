@@ -35,8 +35,8 @@ public class SerializableDictionary<TKey, TValue> : Dictionary<TKey, TValue>, IS
         int i = 0;
         // If the lists differ in length, the extra tail entries are dropped; a duplicate key makes
         // Add throw.
-        int n = Mathf.Min(_keys.Count, _values.Count);
-        while (i < n)
+        int count = Mathf.Min(_keys.Count, _values.Count);
+        while (i < count)
         {
             this.Add(_keys[i], _values[i]);
             ++i;
