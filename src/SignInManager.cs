@@ -155,8 +155,8 @@ public class SignInManager : MonoBehaviour {
         item.rewardIndex = index;
     }
 
-    bool IsRewardAvailable(SignInRewardType t) {
-        switch(t) {
+    bool IsRewardAvailable(SignInRewardType type) {
+        switch(type) {
             case SignInRewardType.Gems:
             case SignInRewardType.Units:
             case SignInRewardType.TurretCards:
@@ -173,8 +173,8 @@ public class SignInManager : MonoBehaviour {
         }
     }
 
-    private string GetItemId(SignInRewardType t) {
-        switch(t) {
+    private string GetItemId(SignInRewardType type) {
+        switch(type) {
             case SignInRewardType.Gems:
                 return ItemManager.GemItem.id;
 
@@ -206,9 +206,9 @@ public class SignInManager : MonoBehaviour {
 
     // 寻找已解锁的炮塔，降序优先解锁稀有度高的
     private string FindUnlockedTurret() {
-        // Tries rarity 2, then 1, then 0; the first rarity with an unlocked turret supplies a
+        // Tries Epic, then Rare, then Common; the first rarity with an unlocked turret supplies a
         // random pick.
-        for(int i = 2; i >= 0; i--) {
+        for(int i = (int)TurretRarity.Epic; i >= (int)TurretRarity.Common; i--) {
             TurretRarity rarity = (TurretRarity)i;
             List<TurretItem> items = ItemManager.Instance.GetTurretsWithRarity(rarity).Where(x => x.Unlocked).ToList();
             TurretItem turret = Utils.GetRandom(items);
@@ -234,6 +234,6 @@ public class SignInManager : MonoBehaviour {
     }
 
     #region 事件
-    public static Action SignInEvent = () => {; };
+    public static Action SignInEvent = () => { };
     #endregion
 }
