@@ -146,10 +146,10 @@ public class ChestConsumableContent
                 string value = StringValue.GetValueString(limit.valueMin, UserDataManager.BestStage);
                 // Integer text is tried first; float text such as "12.7" is truncated toward zero
                 // to 12. Unparseable text falls through to 0.
-                if (int.TryParse(value, out var result_i))
-                    return result_i;
-                else if (float.TryParse(value, out var result_f))
-                    return (int)result_f;
+                if (int.TryParse(value, out var intValue))
+                    return intValue;
+                else if (float.TryParse(value, out var floatValue))
+                    return (int)floatValue;
             }
             // No matching limit, or a value that parses as neither number, gives 0.
             return 0;
@@ -166,10 +166,10 @@ public class ChestConsumableContent
                 // Max is derived from Min, so each read of Max re-resolves the limit and
                 // recomputes Min first.
                 string value = StringValue.GetValueString(limit.valueMax, Min);
-                if (int.TryParse(value, out var result_i))
-                    return result_i;
-                else if (float.TryParse(value, out var result_f))
-                    return (int)result_f;
+                if (int.TryParse(value, out var intValue))
+                    return intValue;
+                else if (float.TryParse(value, out var floatValue))
+                    return (int)floatValue;
             }
             return 0;
         }
@@ -377,8 +377,8 @@ public class ChestTurretConfig
                     break;
             }
         }
-        if (float.TryParse(prob, out var result_f))
-            return result_f;
+        if (float.TryParse(prob, out var value))
+            return value;
         return 0f;
     }
     public int GetKindMax(TurretRarity rarity)

@@ -18,11 +18,11 @@ public class AdditionWeight
     /// </summary>
     static IEnumerable ItemType = new ValueDropdownList<int>
     {
-        {"元素",(int)0 },
-        {"钻石",(int)1 },
-        {"符文",(int)2 },
-        {"炮塔",(int)3 },
-        {"英雄",(int)4 },
+        {"元素",0 },
+        {"钻石",1 },
+        {"符文",2 },
+        {"炮塔",3 },
+        {"英雄",4 },
     };
 }
 
