@@ -23,10 +23,10 @@ public class GameItemDisplay : MonoBehaviour
             if (item.itemType == ItemType.Technology)
             {
                 lvImage.gameObject.SetActive(true);
-                // A Technology item is assumed to be a TechItem; a mismatch makes tec null and the
-                // next line throws.
-                TechItem tec = item as TechItem;
-                lvImage.sprite = TechManager.inst.techLvIcons[tec.group][lv];
+                // A Technology item is assumed to be a TechItem; a mismatch makes techItem null and
+                // the next line throws.
+                TechItem techItem = item as TechItem;
+                lvImage.sprite = TechManager.inst.techLvIcons[techItem.group][lv];
                 lvImage.SetNativeSize();
             }
             else

@@ -39,8 +39,8 @@ public class TechBagSlot : MonoBehaviour {
         TechManager.PageDataUpdateEvent -= Refresh;
     }
 
-    public void Init(TechGroup g, TechSlotSetting setting) {
-        group = g;
+    public void Init(TechGroup techGroup, TechSlotSetting setting) {
+        group = techGroup;
         index = setting.index;
         Refresh();
     }
@@ -56,12 +56,12 @@ public class TechBagSlot : MonoBehaviour {
             lvIcon.SetNativeSize();
             techNameText.text = ItemData.displayName;
             propertyNameText.text = ItemData.description;
-            var isSceond = ItemData.property == TechPropertyType.AutoBuyTime ||
+            var inSeconds = ItemData.property == TechPropertyType.AutoBuyTime ||
                            ItemData.property == TechPropertyType.AutoMergeTime;
             // Level data is indexed from 0 while levels start at 1. Times show as seconds; other
             // values are fractions shown as percent, e.g. 0.05 → 5%.
-            var value = ItemData.lvDatas[SlotData.techLv - 1].propertyValue * (isSceond ? 1 : 100);
-            propertyValueText.text = $"{value}" + (isSceond ? "秒" : "%");
+            var value = ItemData.lvDatas[SlotData.techLv - 1].propertyValue * (inSeconds ? 1 : 100);
+            propertyValueText.text = $"{value}" + (inSeconds ? "秒" : "%");
         }
 
         addTag.SetActive(SlotSetting.Unlocked && ItemData==null);
@@ -141,8 +141,7 @@ public class TechBagSlot : MonoBehaviour {
         if (originalObj == null)
             return null;
 
-        var tech = originalObj.GetComponentInParent<Technology>();
-        return tech;
+        return originalObj.GetComponentInParent<Technology>();
     }
 
     public void OnBeginDrag(BaseEventData eventData) {
@@ -160,17 +159,16 @@ public class TechBagSlot : MonoBehaviour {
         image.sprite = techIcon.sprite;
         image.SetNativeSize();
 
-        var group = _dragIcon.AddComponent<CanvasGroup>();
+        var canvasGroup = _dragIcon.AddComponent<CanvasGroup>();
         // Without this the icon would catch the raycast and hide the target under the pointer.
-        group.blocksRaycasts = false;
+        canvasGroup.blocksRaycasts = false;
 
         SetDraggedPosition(eventData as PointerEventData);
     }
 
     public void OnDrag(BaseEventData data) {
         if (_dragIcon != null) {
-            var pointerData = data as PointerEventData;
-            SetDraggedPosition(pointerData);
+            SetDraggedPosition(data as PointerEventData);
         }
     }
 

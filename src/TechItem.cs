@@ -45,12 +45,12 @@ public class TechItem : GameItem
     {
         get
         {
-            int s = 0;
+            int sum = 0;
             for (int i = 1; i <= maxLv; ++i)
             {
-                s += this[i];
+                sum += this[i];
             }
-            return s;
+            return sum;
         }
     }
 
@@ -92,10 +92,10 @@ public class TechItem : GameItem
     /// </summary>
     public TechLvData GetLvData(int lv)
     {
-        foreach (TechLvData l in lvDatas)
+        foreach (TechLvData lvData in lvDatas)
         {
-            if (lv == l.lv)
-                return l;
+            if (lv == lvData.lv)
+                return lvData;
         }
         return null;
     }

@@ -41,7 +41,7 @@ public class TechUpgradeDialog : DialogBase
     private TechItem _item;
     private int _lv;
     private UTechSlotData _slotData;
-    private int _cnt;
+    private int _count;
     /// <summary>
     /// Total fragments to go from _lv to level 5, times Count. For example, from level 3 it sums
     /// lvDatas[3] and lvDatas[4]. lvDatas[i] holds the cost of upgrading from level i to i+1.
@@ -81,16 +81,16 @@ public class TechUpgradeDialog : DialogBase
     }
     private int Count
     {
-        get { return _cnt; }
+        get { return _count; }
         // Clamped to at least 1, then to at most the copies it moves: from a slot that slot's one
         // copy, else the unequipped copies at this level.
         set
         {
-            _cnt = value;
-            if (_cnt < 1) { _cnt = 1; }
+            _count = value;
+            if (_count < 1) { _count = 1; }
             int max = _slotData != null ? 1 : _item[_lv] - TechManager.inst.GetEquippedTechNum(_item.id, _lv);
-            if (_cnt > max) { _cnt = max; }
-            countText.text = _cnt.ToString();
+            if (_count > max) { _count = max; }
+            countText.text = _count.ToString();
 
             if (_lv < 5)
             {
@@ -138,9 +138,9 @@ public class TechUpgradeDialog : DialogBase
             }
         }
 
-        bool kv = (_item.property == TechPropertyType.AutoBuyTime || _item.property == TechPropertyType.AutoMergeTime);
-        string unit = kv ? "秒" : "%";
-        int propMultiple = kv ? 1 : 100;
+        bool inSeconds = (_item.property == TechPropertyType.AutoBuyTime || _item.property == TechPropertyType.AutoMergeTime);
+        string unit = inSeconds ? "秒" : "%";
+        int propMultiple = inSeconds ? 1 : 100;
         propertyNameText.text = _item.description;
         propertyValueText.text = $"{_item.lvDatas.Find(x => x.lv == _lv).propertyValue * propMultiple}" + unit;
         propertyValueAddText.gameObject.SetActive(_lv < 5);

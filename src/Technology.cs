@@ -31,11 +31,11 @@ public class Technology : MonoBehaviour
         lvIcon.SetNativeSize();
         nameText.text = item.displayName;
         propertyDesText.text = item.description;
-        bool kv = (ItemData.property == TechPropertyType.AutoBuyTime || ItemData.property == TechPropertyType.AutoMergeTime);
+        bool inSeconds = (ItemData.property == TechPropertyType.AutoBuyTime || ItemData.property == TechPropertyType.AutoMergeTime);
         // Level data is zero-based, so level lv reads lvDatas[lv - 1]. Time properties show as
         // seconds. Everything else is a fraction shown as a percent, so 0.05 displays as "5%".
-        float realValue = ItemData.lvDatas[lv - 1].propertyValue * (kv ? 1 : 100);
-        propertyValueText.text = $"{realValue}" + (kv ? "秒" : "%");
+        float realValue = ItemData.lvDatas[lv - 1].propertyValue * (inSeconds ? 1 : 100);
+        propertyValueText.text = $"{realValue}" + (inSeconds ? "秒" : "%");
         numText.text = num.ToString();
     }
 
@@ -53,11 +53,11 @@ public class Technology : MonoBehaviour
         icon.sprite = item.icon;
         icon.SetNativeSize();
         propertyDesText.text = item.description;
-        bool kv = (ItemData.property == TechPropertyType.AutoBuyTime || ItemData.property == TechPropertyType.AutoMergeTime);
-        string unit = kv ? "秒" : "%";
-        float realValue0 = ItemData.lvDatas[0].propertyValue * (kv ? 1 : 100);
-        float realValue1 = ItemData.lvDatas[_item.maxLv - 1].propertyValue * (kv ? 1 : 100);
-        propertyValueText.text = $"{realValue0}{unit} - {realValue1}{unit}";
+        bool inSeconds = (ItemData.property == TechPropertyType.AutoBuyTime || ItemData.property == TechPropertyType.AutoMergeTime);
+        string unit = inSeconds ? "秒" : "%";
+        float firstLvValue = ItemData.lvDatas[0].propertyValue * (inSeconds ? 1 : 100);
+        float maxLvValue = ItemData.lvDatas[_item.maxLv - 1].propertyValue * (inSeconds ? 1 : 100);
+        propertyValueText.text = $"{firstLvValue}{unit} - {maxLvValue}{unit}";
     }
 
     public void OnBeginDrag(BaseEventData eventData)
@@ -80,13 +80,13 @@ public class Technology : MonoBehaviour
         _dragIcon.transform.SetAsLastSibling();
         _dragIcon.gameObject.AddComponent<CanvasGroup>().blocksRaycasts = false;
 
-        Canvas canvas1 = _dragIcon.gameObject.GetComponent<Canvas>();
-        if (canvas1 == null)
+        Canvas dragCanvas = _dragIcon.gameObject.GetComponent<Canvas>();
+        if (dragCanvas == null)
         {
-            canvas1 = _dragIcon.gameObject.AddComponent<Canvas>();
+            dragCanvas = _dragIcon.gameObject.AddComponent<Canvas>();
         }
-        canvas1.overrideSorting = true;
-        canvas1.sortingOrder = 3;
+        dragCanvas.overrideSorting = true;
+        dragCanvas.sortingOrder = 3;
 
         SetDraggedPosition(eventData as PointerEventData);
     }
@@ -98,8 +98,7 @@ public class Technology : MonoBehaviour
 
         if (_dragIcon != null)
         {
-            PointerEventData pointerData = data as PointerEventData;
-            SetDraggedPosition(pointerData);
+            SetDraggedPosition(data as PointerEventData);
         }
     }
 
