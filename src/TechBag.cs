@@ -39,16 +39,16 @@ public class TechBag : SerializedMonoBehaviour {
     /// <summary>
     /// Nothing is drawn until Init; the refreshes from OnEnable before then return early.
     /// </summary>
-    public void Init(TechGroup g) {
+    public void Init(TechGroup techGroup) {
         _init = true;
-        group = g;
-        var settings = TechManager.inst.GetTechSlotSettingList(g);
+        group = techGroup;
+        var settings = TechManager.inst.GetTechSlotSettingList(techGroup);
         foreach (var setting in settings) {
-            var obj = Instantiate(slotPrefabs[group], slotParent.transform) as GameObject;
-            obj.transform.localScale = Vector3.one;
-            obj.transform.localPosition = Vector3.zero;
-            obj.transform.localRotation = Quaternion.identity;
-            var slot = obj.GetComponent<TechBagSlot>();
+            var slotObject = Instantiate(slotPrefabs[group], slotParent.transform);
+            slotObject.transform.localScale = Vector3.one;
+            slotObject.transform.localPosition = Vector3.zero;
+            slotObject.transform.localRotation = Quaternion.identity;
+            var slot = slotObject.GetComponent<TechBagSlot>();
             slot.Init(group, setting);
             // The first energy slot is handed to the panel for outside use.
             if (group == TechGroup.Group_4 && setting.index == 0) {
@@ -78,11 +78,11 @@ public class TechBag : SerializedMonoBehaviour {
                 // level holding the spare count.
                 var remainNum = amount - equippedNum;
                 if (remainNum > 0) {
-                    var obj = Instantiate(techPrefab, unlockedParent) as GameObject;
-                    obj.transform.localScale = Vector3.one;
-                    obj.transform.localPosition = Vector3.zero;
-                    obj.transform.localRotation = Quaternion.identity;
-                    var tech = obj.GetComponent<Technology>();
+                    var techObject = Instantiate(techPrefab, unlockedParent);
+                    techObject.transform.localScale = Vector3.one;
+                    techObject.transform.localPosition = Vector3.zero;
+                    techObject.transform.localRotation = Quaternion.identity;
+                    var tech = techObject.GetComponent<Technology>();
                     tech.Init(item, lv, remainNum);
                     _unlockedTechs.Add(tech);
                 }
@@ -96,11 +96,11 @@ public class TechBag : SerializedMonoBehaviour {
         _lockedTechs.Clear();
         foreach (var item in groupTechs) {
             if (item.Amount == 0) {
-                var obj = Instantiate(techPrefab, lockedParent) as GameObject;
-                obj.transform.localScale = Vector3.one;
-                obj.transform.localPosition = Vector3.zero;
-                obj.transform.localRotation = Quaternion.identity;
-                var tech = obj.GetComponent<Technology>();
+                var techObject = Instantiate(techPrefab, lockedParent);
+                techObject.transform.localScale = Vector3.one;
+                techObject.transform.localPosition = Vector3.zero;
+                techObject.transform.localRotation = Quaternion.identity;
+                var tech = techObject.GetComponent<Technology>();
                 tech.Init(item);
                 _lockedTechs.Add(tech);
             }
@@ -169,8 +169,7 @@ public class TechBag : SerializedMonoBehaviour {
         if (originalObj == null)
             return null;
 
-        var slot = originalObj.GetComponentInParent<TechBagSlot>();
-        return slot;
+        return originalObj.GetComponentInParent<TechBagSlot>();
     }
 
     public void GoTechShop() {

@@ -17,11 +17,11 @@ public class TechBagPanel : SerializedMonoBehaviour {
 
     private void FilterGroup(TechGroup group) {
         if (!_bags.ContainsKey(group)) {
-            var obj = Instantiate(techBagPrefab, bagParent) as GameObject;
-            obj.transform.localPosition = Vector3.zero;
-            obj.transform.localScale = Vector3.one;
-            obj.transform.localRotation = Quaternion.identity;
-            var bag = obj.GetComponent<TechBag>();
+            var bagObject = Instantiate(techBagPrefab, bagParent);
+            bagObject.transform.localPosition = Vector3.zero;
+            bagObject.transform.localScale = Vector3.one;
+            bagObject.transform.localRotation = Quaternion.identity;
+            var bag = bagObject.GetComponent<TechBag>();
             bag.Init(group);
             _bags.Add(group, bag);
         }

@@ -85,10 +85,10 @@ public class TechManager : SerializedMonoBehaviour {
     }
     
     public bool CanUnlockInAdvance(TechGroup group,int idx) {
-        var s = GetTechSlotSetting(group, idx);
-        var num = s.unlockStage;
+        var slotSetting = GetTechSlotSetting(group, idx);
+        var unlockStage = slotSetting.unlockStage;
         foreach (var setting in slotSettings) {
-            if (!setting.Unlocked && setting.unlockStage < num) {
+            if (!setting.Unlocked && setting.unlockStage < unlockStage) {
                 return false;
             }
         }
@@ -109,34 +109,34 @@ public class TechManager : SerializedMonoBehaviour {
     /// → 0.15.
     /// </summary>
     Dictionary<string, float> GetEquippedTechs() {
-        Dictionary<string, float> dic = new Dictionary<string, float>();
+        Dictionary<string, float> techValues = new Dictionary<string, float>();
         foreach (var data in CurrentPageData.techSlotDatas) {
             if (!string.IsNullOrEmpty(data.techId)) {
-                var v = ItemManager.Instance.GetTechItem(data.techId).GetLvData(data.techLv);
-                if (v != null) {
-                    if (!dic.ContainsKey(data.techId))
-                        dic.Add(data.techId, v.propertyValue);
+                var lvData = ItemManager.Instance.GetTechItem(data.techId).GetLvData(data.techLv);
+                if (lvData != null) {
+                    if (!techValues.ContainsKey(data.techId))
+                        techValues.Add(data.techId, lvData.propertyValue);
                     else
-                        dic[data.techId] += v.propertyValue;
+                        techValues[data.techId] += lvData.propertyValue;
                 }
             }
         }
 
-        return dic;
+        return techValues;
     }
 
-    public float GetPropertyValue(TechPropertyType t) {
+    public float GetPropertyValue(TechPropertyType property) {
         // Rune bonuses never apply in PVE.
         if (GameManager.mode == GameMode.PVE) {
             return 0;
         }
         // The first rune id with a matching property wins; the values of different ids with the
         // same property are not combined.
-        foreach (var kv in EquippedTechs) {
-            var tech = ItemManager.Instance.GetTechItem(kv.Key);
+        foreach (var pair in EquippedTechs) {
+            var tech = ItemManager.Instance.GetTechItem(pair.Key);
             if (tech) {
-                if (t == tech.property) {
-                    return kv.Value;
+                if (property == tech.property) {
+                    return pair.Value;
                 }
             }
         }
@@ -170,9 +170,9 @@ public class TechManager : SerializedMonoBehaviour {
         return sum;
     }
 
-    public bool HasAvailableTech(TechGroup g) {
-        var settings = ItemManager.Instance.Techs[g];
-        foreach (var item in settings) {
+    public bool HasAvailableTech(TechGroup group) {
+        var techs = ItemManager.Instance.Techs[group];
+        foreach (var item in techs) {
             if (item.Amount > 0) {
                 for (int lv = 1; lv <= 5; lv++) {
                     if (item[lv] - GetEquippedTechNum(item.id, lv) > 0) {
@@ -198,8 +198,7 @@ public class TechManager : SerializedMonoBehaviour {
         // lvDatas[techLv] is the next level's data, since levels start at 1; at max level there is
         // none to upgrade to.
         if (item && slotData.techLv < item.lvDatas.Count) {
-            var num = item.lvDatas[slotData.techLv].upgradeFrag;
-            return ItemManager.TechFragments >= num;
+            return ItemManager.TechFragments >= item.lvDatas[slotData.techLv].upgradeFrag;
         }
 
         return false;
