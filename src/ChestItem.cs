@@ -207,11 +207,11 @@ public class ChestTurretItem
          ExcludeExistingValuesInList = true)]
     public List<ChestTurretWeights> turretsWeights = new List<ChestTurretWeights>();
 
-    private TurretRarity _type;
+    private TurretRarity _rarity;
 
-    public ChestTurretItem(TurretRarity t)
+    public ChestTurretItem(TurretRarity rarity)
     {
-        _type = t;
+        _rarity = rarity;
     }
 
     private System.Collections.IEnumerable CustomAddTurret()
@@ -219,7 +219,7 @@ public class ChestTurretItem
         // Editor dropdown: turrets of this rarity that are not yet listed become new entries, and
         // the entries already listed are added so they stay selectable.
         return UnityEngine.Object.FindObjectsOfType<TurretItem>()
-            .Where(x => x.rarity == _type).Select(x => x.id).Except(
+            .Where(x => x.rarity == _rarity).Select(x => x.id).Except(
                 turretsWeights.Select(x => x.turretId))
             .Select(x => new ChestTurretWeights
             {

@@ -23,23 +23,23 @@ public class ChestManager : MonoBehaviour
     /// each call grants a fresh roll. Details whose item id does not resolve are still returned but
     /// grant nothing.
     /// </summary>
-    public List<ChestContentDetail> OpenChest(ChestType t)
+    public List<ChestContentDetail> OpenChest(ChestType chestType)
     {
-        List<ChestContentDetail> details = CalculateChestContent(t);
-        foreach (var d in details)
+        List<ChestContentDetail> details = CalculateChestContent(chestType);
+        foreach (var detail in details)
         {
-            GameItem item = ItemManager.Instance.GetItem(d.itemId);
+            GameItem item = ItemManager.Instance.GetItem(detail.itemId);
             if (item)
             {
                 // Technology items keep a separate count per level, so the grant goes to the slot
-                // at d.lv instead of the plain Amount.
+                // at detail.lv instead of the plain Amount.
                 if (item.itemType == ItemType.Technology)
                 {
-                    (item as TechItem)[d.lv] += d.count;
+                    (item as TechItem)[detail.lv] += detail.count;
                 }
                 else
                 {
-                    item.Amount += d.count;
+                    item.Amount += detail.count;
                 }
             }
         }
@@ -53,12 +53,12 @@ public class ChestManager : MonoBehaviour
     public List<ChestContentDetail> OpenPveChest(int stage)
     {
         List<ChestContentDetail> details = CalculatePveChestContent(stage);
-        foreach (var d in details)
+        foreach (var detail in details)
         {
-            GameItem item = ItemManager.Instance.GetItem(d.itemId);
+            GameItem item = ItemManager.Instance.GetItem(detail.itemId);
             if (item)
             {
-                item.Amount += d.count;
+                item.Amount += detail.count;
             }
         }
 
@@ -69,11 +69,11 @@ public class ChestManager : MonoBehaviour
     /// Builds the detail list in a fixed order: consumables, tools, turrets sorted by rarity,
     /// heroes, then techs. Callers that display the list rely on this grouping.
     /// </summary>
-    public List<ChestContentDetail> CalculateChestContent(ChestType t)
+    public List<ChestContentDetail> CalculateChestContent(ChestType chestType)
     {
         int stage = UserDataManager.BestStage;
 
-        ChestContent content = ItemManager.Instance.Chests[t].contentSetting;
+        ChestContent content = ItemManager.Instance.Chests[chestType].contentSetting;
 
         List<ChestContentDetail> details = new List<ChestContentDetail>();
 
@@ -125,12 +125,12 @@ public class ChestManager : MonoBehaviour
             foreach (var fixedTurret in content.turretConfig.FixedTurrets)
             {
                 TurretItem fixedTurretItem = ItemManager.Instance.GetTurretItem(fixedTurret.type, fixedTurret.rarity);
-                int val = UnityEngine.Random.Range(fixedTurret.valueMin, fixedTurret.valueMax + 1);
+                int count = UnityEngine.Random.Range(fixedTurret.valueMin, fixedTurret.valueMax + 1);
 
                 turretDetails.Add(new ChestContentDetail()
                 {
                     itemId = fixedTurretItem.id,
-                    count = val
+                    count = count
                 });
                 // Unlock is only queued here, for display later. The Contains check keeps a turret
                 // from being queued twice across several chests before the display runs.
@@ -141,14 +141,14 @@ public class ChestManager : MonoBehaviour
 
                 // Fixed cards count toward CardAmount, so random cards only fill the remainder. If
                 // the fixed cards already reach CardAmount, no random cards are added.
-                totalAmount += val;
+                totalAmount += count;
             }
         }
 
         // 普通卡牌
         for (int i = 0; i < content.turretConfig.CardAmount - totalAmount; i++)
         {
-            ChestTurretProb prob = GetTurretFromChest(t);
+            ChestTurretProb prob = GetTurretFromChest(chestType);
             if (prob != null)
             {
                 AddTurretContentToList(prob.rarity, prob.kindMax, turretDetails);
@@ -170,13 +170,13 @@ public class ChestManager : MonoBehaviour
             foreach (var hero in content.heroConfig.FixedHeroes)
             {
                 HeroItem heroItem = ItemManager.Instance.GetHeroItem(hero.type);
-                int val = hero.amount.GetValue();
+                int count = hero.amount.GetValue();
                 heroDetails.Add(new ChestContentDetail()
                 {
                     itemId = heroItem.id,
-                    count = val
+                    count = count
                 });
-                totalHero += val;
+                totalHero += count;
             }
         }
 
@@ -194,11 +194,11 @@ public class ChestManager : MonoBehaviour
                 // random rolls.
                 for (int i = 0; i < limit - totalHero; i++)
                 {
-                    int val = content.heroConfig.AmountLimit.kind.GetValue();
+                    int kind = content.heroConfig.AmountLimit.kind.GetValue();
                     // Once the number of distinct hero entries reaches kind, extra rolls go into
                     // an existing entry rather than adding a new hero. This includes the fixed
                     // entries.
-                    if (val > 0 && heroDetails.Count >= val)
+                    if (kind > 0 && heroDetails.Count >= kind)
                     {
                         Utils.GetRandom(heroDetails).count += 1;
                         continue;
@@ -214,11 +214,11 @@ public class ChestManager : MonoBehaviour
                         // locked heroes. For example, 5 probabilities and 2 locked heroes use
                         // probs[3]. If more heroes are locked than there are entries, there is no
                         // chance of a new hero.
-                        var costomProbs = probs.Count - heroLocked.Count;
-                        if (costomProbs >= 0)
+                        var probIndex = probs.Count - heroLocked.Count;
+                        if (probIndex >= 0)
                         {
-                            var p = probs[costomProbs];
-                            if (UnityEngine.Random.Range(0f, 1f) <= p)
+                            var newHeroProb = probs[probIndex];
+                            if (UnityEngine.Random.Range(0f, 1f) <= newHeroProb)
                             {
                                 hero = Utils.GetRandom(heroLocked);
                             }
@@ -255,12 +255,12 @@ public class ChestManager : MonoBehaviour
         {
             foreach (var item in content.techConfig.FixedTechs)
             {
-                int val = item.amount.GetValue();
+                int count = item.amount.GetValue();
 
                 // Fixed techs carry their own level. Random techs below are merged only when both
                 // the id and the level match.
-                techDetails.Add(new ChestContentDetail() { itemId = item.item.id, count = val, lv = item.lv.GetValue() });
-                totalTech += val;
+                techDetails.Add(new ChestContentDetail() { itemId = item.item.id, count = count, lv = item.lv.GetValue() });
+                totalTech += count;
             }
         }
 
@@ -284,18 +284,18 @@ public class ChestManager : MonoBehaviour
                     if (content.techConfig.GroupLimit != null)
                     {
                         // 权重集合
-                        float val = UnityEngine.Random.Range(0f, 1f);
+                        float roll = UnityEngine.Random.Range(0f, 1f);
                         float min = 0f;
-                        foreach (var g in content.techConfig.GroupLimit.probs)
+                        foreach (var groupProb in content.techConfig.GroupLimit.probs)
                         {
                             float probVal;    
                             // Entries whose expression does not parse as a float are skipped and
                             // do not widen the bands.
-                            if (float.TryParse(g.prob.GetValue(UserDataManager.BestStage), out probVal))
+                            if (float.TryParse(groupProb.prob.GetValue(UserDataManager.BestStage), out probVal))
                             {
-                                if (val > min && val <= min + probVal)
+                                if (roll > min && roll <= min + probVal)
                                 {
-                                    group = g.group;
+                                    group = groupProb.group;
                                     break;
                                 }
                                 min += probVal;
@@ -306,16 +306,16 @@ public class ChestManager : MonoBehaviour
                     if (content.techConfig.LvLimit != null)
                     {
                         // 权重集合
-                        float val = UnityEngine.Random.Range(0f, 1f);
+                        float roll = UnityEngine.Random.Range(0f, 1f);
                         float min = 0f;
-                        foreach (var l in content.techConfig.LvLimit.probs)
+                        foreach (var lvProb in content.techConfig.LvLimit.probs)
                         {
                             float probVal;    
-                            if (float.TryParse(l.prob.GetValue(UserDataManager.BestStage), out probVal))
+                            if (float.TryParse(lvProb.prob.GetValue(UserDataManager.BestStage), out probVal))
                             {
-                                if (val > min && val <= min + probVal)
+                                if (roll > min && roll <= min + probVal)
                                 {
-                                    lv = l.lv;
+                                    lv = lvProb.lv;
                                     break;
                                 }
                                 min += probVal;
@@ -324,10 +324,10 @@ public class ChestManager : MonoBehaviour
                     }
 
                     var tech = Utils.GetRandom(ItemManager.Instance.Techs[group]);
-                    var d = techDetails.Find(x => x.itemId == tech.id && x.lv == lv);
-                    if (d != null)
+                    var detail = techDetails.Find(x => x.itemId == tech.id && x.lv == lv);
+                    if (detail != null)
                     {
-                       d.count++;
+                       detail.count++;
                     }
                     else
                     {
@@ -347,13 +347,13 @@ public class ChestManager : MonoBehaviour
     /// hero that is locked at this stage becomes units, and a fragment that is unavailable becomes
     /// a turret. The returned detail may still have a null itemId.
     /// </summary>
-    public ChestContentDetail GetAdditionCard(ChestType t)
+    public ChestContentDetail GetAdditionCard(ChestType chestType)
     {
         int stage = UserDataManager.BestStage;
 
         ChestContentDetail detail = new ChestContentDetail();
 
-        ChestContent content = ItemManager.Instance.Chests[t].contentSetting;
+        ChestContent content = ItemManager.Instance.Chests[chestType].contentSetting;
         float total = 0f;
         foreach (var w in content.additionContent)
         {
@@ -361,18 +361,18 @@ public class ChestManager : MonoBehaviour
         }
         // The float Range includes total, and a roll of exactly 0 matches no weight, so result
         // then stays 0, which means units.
-        var item = UnityEngine.Random.Range(0f, total);
-        var p = 0f;
+        var roll = UnityEngine.Random.Range(0f, total);
+        var min = 0f;
 
         int result = 0; // 0 - unit, 1 - gem, 2 - fragment, 3 - turret, 4 - hero
         foreach (var w in content.additionContent)
         {
-            if (item > p && item <= p + w.weight)
+            if (roll > min && roll <= min + w.weight)
             {
                 result = w.itemType;
                 break;
             }
-            p += w.weight;
+            min += w.weight;
         }
 
         // required type is unlocked
@@ -380,8 +380,8 @@ public class ChestManager : MonoBehaviour
         {
             if (GameConfig.Instance.heroStage <= UserDataManager.BestStage)
             {
-                var heros = ItemManager.Instance.Heroes.Where(x => x.Unlocked).ToList();
-                HeroItem hero = Utils.GetRandom(heros);
+                var heroes = ItemManager.Instance.Heroes.Where(x => x.Unlocked).ToList();
+                HeroItem hero = Utils.GetRandom(heroes);
                 if (hero != null)
                 {
                     detail.itemId = hero.id;
@@ -433,7 +433,7 @@ public class ChestManager : MonoBehaviour
 
         if (result == 3) // turret
         {
-            ChestTurretProb prob = GetTurretFromChest(t);
+            ChestTurretProb prob = GetTurretFromChest(chestType);
             if (prob != null)
             {
                 TurretItem turret = ItemManager.Instance.GetRandomTurret(prob.rarity);
@@ -449,23 +449,23 @@ public class ChestManager : MonoBehaviour
     /// Returns null when no stage range covers the best stage or when the roll misses every band.
     /// Callers then add nothing.
     /// </summary>
-    private ChestTurretProb GetTurretFromChest(ChestType t)
+    private ChestTurretProb GetTurretFromChest(ChestType chestType)
     {
         ChestTurretProb prob = null;
 
         int stage = UserDataManager.BestStage;
-        var limits = ItemManager.Instance.Chests[t].contentSetting.turretConfig.probLimits;
+        var limits = ItemManager.Instance.Chests[chestType].contentSetting.turretConfig.probLimits;
         TurretProbLimit limit = limits.Find(x => stage >= x.stageFrom && stage <= x.stageTo);
         if (limit != null)
         {
-            float val = UnityEngine.Random.Range(0f, 1f);
+            float roll = UnityEngine.Random.Range(0f, 1f);
             float min = 0f;
             foreach (var p in limit.rarityProbs)
             {
                 // float.Parse throws on an expression that is not numeric, unlike the TryParse
                 // used for tech bands.
                 float probVal = float.Parse(p.prob.GetValue(stage));
-                if (val > min && val <= min + probVal)
+                if (roll > min && roll <= min + probVal)
                 {
                     prob = p;
                     break;
@@ -491,14 +491,14 @@ public class ChestManager : MonoBehaviour
         // 道具
         foreach (var item in content.consumables)
         {
-            PveChestConsumableLimit l = item.limits.Find(x => x.league == league);
-            if (l != null)
+            PveChestConsumableLimit limit = item.limits.Find(x => x.league == league);
+            if (limit != null)
             {
-                if (l.prob >= UnityEngine.Random.Range(0f, 1f))
+                if (limit.prob >= UnityEngine.Random.Range(0f, 1f))
                 {
                     // Values are rounded up, so a formula giving 2.1 yields 3.
-                    int min = Mathf.CeilToInt(float.Parse(l.valueMin.GetValue(stage)));
-                    int max = Mathf.CeilToInt(float.Parse(l.valueMax.GetValue(stage)));
+                    int min = Mathf.CeilToInt(float.Parse(limit.valueMin.GetValue(stage)));
+                    int max = Mathf.CeilToInt(float.Parse(limit.valueMax.GetValue(stage)));
                     int count = UnityEngine.Random.Range(min, max + 1);
                     if (count > 0)
                     {
@@ -519,23 +519,23 @@ public class ChestManager : MonoBehaviour
             List<ChestContentDetail> turretDetails = new List<ChestContentDetail>();
             for (int i = 0; i < turret.count; i++)
             {
-                PveChestTurretLimit l = null;
-                float val = UnityEngine.Random.Range(0f, 1f);
+                PveChestTurretLimit chosenLimit = null;
+                float roll = UnityEngine.Random.Range(0f, 1f);
                 float min = 0f;
                 foreach (var limit in turret.limits)
                 {
                     float prob = float.Parse(limit.prob.GetValue(stage));
-                    if (val > min && val <= min + prob)
+                    if (roll > min && roll <= min + prob)
                     {
-                        l = limit;
+                        chosenLimit = limit;
                         break;
                     }
                     min += prob;
                 }
 
-                if (l != null)
+                if (chosenLimit != null)
                 {
-                    AddTurretContentToList(l.rarity, l.kind, turretDetails);
+                    AddTurretContentToList(chosenLimit.rarity, chosenLimit.kind, turretDetails);
                 }
             }
 
@@ -552,13 +552,13 @@ public class ChestManager : MonoBehaviour
                 List<ChestContentDetail> heroDetails = new List<ChestContentDetail>();
                 // Unlike PvP chests, the hero amount here is a formula of the stage, and there are
                 // no fixed heroes.
-                int val = Mathf.CeilToInt(float.Parse(hero.amount.GetValue(stage)));
+                int amount = Mathf.CeilToInt(float.Parse(hero.amount.GetValue(stage)));
                 int limit = hero.kind;
 
                 var heroGot = ItemManager.Instance.Heroes.Where(x => x.Unlocked).ToList();
                 var heroLocked = ItemManager.Instance.Heroes.Where(x => !x.Unlocked).ToList();
 
-                for (int i = 0; i < val; i++)
+                for (int i = 0; i < amount; i++)
                 {
                     if (limit > 0 && heroDetails.Count >= limit)
                     {
@@ -567,29 +567,29 @@ public class ChestManager : MonoBehaviour
                         continue;
                     }
 
-                    HeroItem hi = Utils.GetRandom(heroGot);
+                    HeroItem heroItem = Utils.GetRandom(heroGot);
                     // 增加新英雄概率
                     if (heroLocked.Count > 0)
                     {
                         var probs = hero.probList;
-                        var costomProbs = probs.Count - heroLocked.Count;
-                        if (costomProbs >= 0)
+                        var probIndex = probs.Count - heroLocked.Count;
+                        if (probIndex >= 0)
                         {
-                            var p = probs[costomProbs];
-                            if (UnityEngine.Random.Range(0f, 1f) <= p)
+                            var newHeroProb = probs[probIndex];
+                            if (UnityEngine.Random.Range(0f, 1f) <= newHeroProb)
                             {
-                                hi = Utils.GetRandom(heroLocked);
+                                heroItem = Utils.GetRandom(heroLocked);
                             }
                         }
                     }
-                    if (hi != null)
+                    if (heroItem != null)
                     {
-                        var detail = heroDetails.Find(x => x.itemId == hi.id);
+                        var detail = heroDetails.Find(x => x.itemId == heroItem.id);
                         if (detail == null)
                         {
                             heroDetails.Add(new ChestContentDetail()
                             {
-                                itemId = hi.id,
+                                itemId = heroItem.id,
                                 count = 1
                             });
                         }
@@ -616,16 +616,16 @@ public class ChestManager : MonoBehaviour
             total += w.weights;
         }
 
-        var r = UnityEngine.Random.Range(0f, total);
-        var p = 0f;
+        var roll = UnityEngine.Random.Range(0f, total);
+        var min = 0f;
 
         foreach (var w in content.turretsWeights)
         {
-            if (r > p && r <= p + w.weights)
+            if (roll > min && roll <= min + w.weights)
             {
                 return w.type;
             }
-            p += w.weights;
+            min += w.weights;
         }
 
         return TurretRarity.Common;
@@ -689,7 +689,7 @@ public class ChestManager : MonoBehaviour
 
     private List<string> GetTurretIds(TurretRarity rarity, List<ChestContentDetail> list)
     {
-        List<string> ret = new List<string>();
+        List<string> ids = new List<string>();
         foreach (var d in list)
         {
             TurretItem item = ItemManager.Instance.GetTurretItem(d.itemId);
@@ -697,12 +697,12 @@ public class ChestManager : MonoBehaviour
             {
                 if (item.rarity == rarity)
                 {
-                    ret.Add(d.itemId);
+                    ids.Add(d.itemId);
                 }
             }
         }
 
-        return ret;
+        return ids;
     }
 
     // 检查是否出现新建筑图鉴，在主界面调用

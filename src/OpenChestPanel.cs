@@ -64,19 +64,19 @@ public class OpenChestPanel : PanelBase
         }
     }
 
-    public void InitWithChestType(ChestType t, Action closeEvent = null)
+    public void InitWithChestType(ChestType chestType, Action closeEvent = null)
     {
         // Opening the chest through the manager decides the contents before any animation plays.
-        InitWithChestContent(t,ChestManager.inst.OpenChest(t), closeEvent);
+        InitWithChestContent(chestType,ChestManager.inst.OpenChest(chestType), closeEvent);
     }
 
-    public void InitWithChestContent(ChestType t, List<ChestContentDetail> content, Action closeEvent = null)
+    public void InitWithChestContent(ChestType chestType, List<ChestContentDetail> content, Action closeEvent = null)
     {
         SoundManager.share.PlaySound("ChestPopup");
         _onCloseEvent = closeEvent;
         _index = 0;
         _contents = content;
-        _type = t;
+        _type = chestType;
         // Resets per-chest state so a reused panel starts from the first card, with the bonus
         // available again.
         _getAddition = false;
@@ -87,10 +87,10 @@ public class OpenChestPanel : PanelBase
             _chest = null;
         }
 
-        var sp = Instantiate(ItemManager.Instance.GetChestItem(t).prefab, transform);
-        sp.transform.position = chestPivot.position;
-        sp.transform.localScale = Vector3.one;
-        _chest = sp.GetComponent<Chest>();
+        var chestObject = Instantiate(ItemManager.Instance.GetChestItem(chestType).prefab, transform);
+        chestObject.transform.position = chestPivot.position;
+        chestObject.transform.localScale = Vector3.one;
+        _chest = chestObject.GetComponent<Chest>();
         _chest.PopupEvent = OnChestPopupEvent;
         // The grid stays hidden until every card has been revealed one by one.
         cardGroup.transform.parent.gameObject.SetActive(false);
@@ -178,15 +178,15 @@ public class OpenChestPanel : PanelBase
             {
                 // Each card sits in a plain RectTransform holder, so the grid controls the holder
                 // and the card's own scale stays as set.
-                var group = new GameObject();
-                group.AddComponent<RectTransform>();
-                group.transform.SetParent(cardGroup.transform);
-                group.transform.localPosition = Vector3.zero;
-                group.transform.localScale = Vector3.one;
-                var sp = Instantiate(cardPrefabs.Find(x => x.type == item.itemType).prefab, group.transform);
-                sp.transform.localPosition = Vector3.zero;
-                sp.transform.localScale = scale * Vector3.one;
-                sp.GetComponent<CardBase>().Init(content);
+                var holder = new GameObject();
+                holder.AddComponent<RectTransform>();
+                holder.transform.SetParent(cardGroup.transform);
+                holder.transform.localPosition = Vector3.zero;
+                holder.transform.localScale = Vector3.one;
+                var card = Instantiate(cardPrefabs.Find(x => x.type == item.itemType).prefab, holder.transform);
+                card.transform.localPosition = Vector3.zero;
+                card.transform.localScale = scale * Vector3.one;
+                card.GetComponent<CardBase>().Init(content);
             }
         }
     }
@@ -210,15 +210,15 @@ public class OpenChestPanel : PanelBase
             // The counter is raised before the card is drawn, so the daily allowance counts even
             // if the item id is unknown.
             UserDataManager.AdditionCnt++;
-            var con = ChestManager.inst.GetAdditionCard(_type);
-            var item = ItemManager.Instance.GetItem(con.itemId);
+            var additionCard = ChestManager.inst.GetAdditionCard(_type);
+            var item = ItemManager.Instance.GetItem(additionCard.itemId);
             if (item)
             {
                 // The bonus card's amount is added here directly because it is not part of the
                 // chest's original opening.
-                item.Amount += con.count;
+                item.Amount += additionCard.count;
             }
-            _contents.Add(con);
+            _contents.Add(additionCard);
             cardGroup.transform.parent.gameObject.SetActive(false);
             InitCardGroup();
             // The chest is shown again only so that Click(), with every entry already revealed,
