@@ -17,9 +17,9 @@ public class GameCurrency
         num = 0;
     }
 
-    public GameCurrency(CurrencyType t, int n)
+    public GameCurrency(CurrencyType currencyType, int count)
     {
-        type = t;
-        num = n;
+        type = currencyType;
+        num = count;
     }
 }

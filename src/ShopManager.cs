@@ -28,13 +28,13 @@ public class FreeStoreSetting {
         foreach(TurretProbSetting p in probSettings) {
             total += p.prob;
         }
-        float rdm = UnityEngine.Random.Range(0, total);
-        float tmp = 0;
+        float roll = UnityEngine.Random.Range(0, total);
+        float min = 0;
         foreach(TurretProbSetting p in probSettings) {
-            if(rdm > tmp && rdm <= p.prob + tmp) {
+            if(roll > min && roll <= p.prob + min) {
                 return p.addLv;
             }
-            tmp += p.prob;
+            min += p.prob;
         }
         return probSettings[0].addLv;
     }
@@ -86,20 +86,20 @@ public class TurretCardStoreSetting {
                 total += prob;
             }
         }
-        float rdm = UnityEngine.Random.Range(0, total);
-        float tmp = 0;
+        float roll = UnityEngine.Random.Range(0, total);
+        float min = 0;
         TurretRarity rarity = TurretRarity.Common;
         // If nothing matches, for example when the total is 0, the result is a Common turret with
         // count 0.
         int num = 0;
         foreach(TurretCardStoreProb p in probs) {
             if(float.TryParse(p.prob.GetValue(UserDataManager.BestStage), out float prob)) {
-                if(rdm > tmp && rdm <= prob + tmp) {
+                if(roll > min && roll <= prob + min) {
                     rarity = p.rarity;
                     num = p.num.GetValue();
                     break;
                 }
-                tmp += prob;
+                min += prob;
             }
         }
         TurretItem turret = ItemManager.Instance.GetRandomTurret(rarity);
@@ -114,10 +114,10 @@ public class TurretCardStoreSetting {
         UserDataManager.GameData.shop.cardStoreDatas.Clear();
         for(int i = 0; i < 3; i++) {
             UCardStoreData data = new UCardStoreData();
-            GameItemCount ic = GetTurret();
+            GameItemCount itemCount = GetTurret();
             data.id = i;
-            data.turretId = ic.item.id;
-            data.num = ic.count;
+            data.turretId = itemCount.item.id;
+            data.num = itemCount.count;
             data.isGet = false;
             UserDataManager.GameData.shop.cardStoreDatas.Add(data);
         }
@@ -234,15 +234,15 @@ public class ShopManager : SerializedMonoBehaviour {
 
     // 是否有可免费领取的商品
     public bool HasFree() {
-        foreach(var k in storeDatas) {
-            foreach(var i in k.Value) {
-                if(i.FreeForVideoNow) {
+        foreach(var pair in storeDatas) {
+            foreach(var item in pair.Value) {
+                if(item.FreeForVideoNow) {
                     return true;
                 }
             }
         }
-        foreach(var k in ItemManager.Instance.Chests) {
-            if(k.Value.FreeForVideoNow) {
+        foreach(var pair in ItemManager.Instance.Chests) {
+            if(pair.Value.FreeForVideoNow) {
                 return true;
             }
         }

@@ -43,10 +43,10 @@ public class ShopPanel : PanelBase {
         gameObject.SetActive(false);
     }
 
-    public void ShowStore(StoreType t) {
+    public void ShowStore(StoreType storeType) {
         Rect viewRect = view.GetComponent<RectTransform>().rect;
         Rect contentRect = contentParent.GetComponent<RectTransform>().rect;
-        Vector2 pos = storeTransforms[(int)t].anchoredPosition;
+        Vector2 pos = storeTransforms[(int)storeType].anchoredPosition;
         // Content anchored at the top has y ≤ 0; for example, y = -400 with 2000 of content and a
         // 1000 view gives 1 - 0.4 = 0.6. Equal heights divide by zero, and the clamp turns that
         // result into 0 or 1.

@@ -116,7 +116,7 @@ public class StoreItem : MonoBehaviour
 
     public void GetForFree()
     {
-        GameItem g = null;
+        GameItem rewardItem = null;
         // The daily count is raised first; its setter also restarts the cooldown.
         _item.FreeTimesToday += 1;
         // Other store types fall through, so the dialog gets a null item.
@@ -124,18 +124,18 @@ public class StoreItem : MonoBehaviour
         {
             case StoreItemType.Gem:
                 ItemManager.Gems += _item.amount;
-                g = ItemManager.GemItem;
+                rewardItem = ItemManager.GemItem;
                 break;
             case StoreItemType.Unit:
                 ItemManager.Units += _item.amount;
-                g = ItemManager.UnitItem;
+                rewardItem = ItemManager.UnitItem;
                 break;
             case StoreItemType.TechFragment:
                 ItemManager.TechFragments += _item.amount;
-                g = ItemManager.TechFragmentsItem;
+                rewardItem = ItemManager.TechFragmentsItem;
                 break;
         }
-        DialogManager.Inst.ShowGetItemDialog(g, _item.amount);
+        DialogManager.Inst.ShowGetItemDialog(rewardItem, _item.amount);
         TrackingManager.GetInstance().GetCurrency(type.ToString(), "Free For Video", _item.amount);
     }
 
@@ -167,23 +167,23 @@ public class StoreItem : MonoBehaviour
             
             ItemManager.Gems -= _item.price;
             TrackingManager.GetInstance().CostCurrency(ConsumableItemType.Gem.ToString(), "Buy items " + type.ToString(), _item.price);
-            GameItem g = null;
+            GameItem rewardItem = null;
             switch (type)
             {
                 case StoreItemType.Gem:
                     ItemManager.Gems += _item.amount;
-                    g = ItemManager.GemItem;
+                    rewardItem = ItemManager.GemItem;
                     break;
                 case StoreItemType.Unit:
                     ItemManager.Units += _item.amount;
-                    g = ItemManager.UnitItem;
+                    rewardItem = ItemManager.UnitItem;
                     break;
                 case StoreItemType.TechFragment:
                     ItemManager.TechFragments += _item.amount;
-                    g = ItemManager.TechFragmentsItem;
+                    rewardItem = ItemManager.TechFragmentsItem;
                     break;
             }
-            DialogManager.Inst.ShowGetItemDialog(g, _item.amount);
+            DialogManager.Inst.ShowGetItemDialog(rewardItem, _item.amount);
             TrackingManager.GetInstance().GetCurrency(type.ToString(), "Get from store", _item.amount);
         }
     }

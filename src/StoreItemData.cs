@@ -98,10 +98,10 @@ public class StoreItemData : MonoBehaviour
             TimeSpan span = DateTime.Now - LastDateTime;
             // Example: interval 300 and 120 seconds since the last claim gives 180; once past the
             // interval it clamps to 0.
-            int t = freeInterval - (int)span.TotalSeconds;
-            if (t >= 0)
+            int left = freeInterval - (int)span.TotalSeconds;
+            if (left >= 0)
             {
-                return t;
+                return left;
             }
 
             return 0;
