@@ -91,12 +91,11 @@ public class HeroItem : GameItem
     {
         get
         {
-            var now = DateTime.Now;
-            var del = now - LastDateTime;
+            var elapsed = DateTime.Now - LastDateTime;
             // Remaining cooldown in whole seconds, clamped to 0; e.g. cd 300 and 120 s elapsed
             // gives 180.
-            var t = skin2UnlockCd - (int)del.TotalSeconds;
-            return t < 0 ? 0 : t;
+            var left = skin2UnlockCd - (int)elapsed.TotalSeconds;
+            return left < 0 ? 0 : left;
         }
     }
 
@@ -246,13 +245,13 @@ public class ActiveSkill : HeroSkill
     {
         string desc = description;
         var pList = new List<string>();
-        foreach (var h in clipsList)
+        foreach (var clip in clipsList)
         {
-            if (h.scope == HeroSkillClipsEnemyScope.Random)
+            if (clip.scope == HeroSkillClipsEnemyScope.Random)
             {
-                int curRandomNum = h.randomNum.GetValue(lv);
+                int curRandomNum = clip.randomNum.GetValue(lv);
                 string numString = curRandomNum.ToString();
-                int nextRandomNum = h.randomNum.GetValue(lv + 1);
+                int nextRandomNum = clip.randomNum.GetValue(lv + 1);
                 if (curRandomNum < nextRandomNum)
                 {
                     numString += string.Format("<color=#00ff00>(+{0:0.##})</color>", nextRandomNum - curRandomNum);
@@ -260,13 +259,13 @@ public class ActiveSkill : HeroSkill
                 pList.Add(numString);
             }
 
-            if (h.type == HeroSkillClipsType.Damage)
+            if (clip.type == HeroSkillClipsType.Damage)
             {
-                float curSkillDamageVal = h.damageValue.GetValue(lv);
+                float curSkillDamageVal = clip.damageValue.GetValue(lv);
                 // Damage is stored as a fraction and shown as a percent, e.g. 0.25 -> "25%", and
                 // 0.25 -> 0.3 adds "(+5%)".
                 string curDamageVal = string.Format("{0:0.##}%", curSkillDamageVal * 100);
-                float nextSkillDamageVal = h.damageValue.GetValue(lv + 1);
+                float nextSkillDamageVal = clip.damageValue.GetValue(lv + 1);
                 if (nextSkillDamageVal > curSkillDamageVal)
                 {
                     curDamageVal += string.Format("<color=#00ff00>(+{0:0.##}%)</color>",
@@ -276,13 +275,13 @@ public class ActiveSkill : HeroSkill
                 pList.Add(curDamageVal);
             }
 
-            if (h.type == HeroSkillClipsType.Frozen)
+            if (clip.type == HeroSkillClipsType.Frozen)
             {
-                float curClipsFdVal = h.frozenDuration.GetValue(lv);
+                float curClipsFdVal = clip.frozenDuration.GetValue(lv);
                 // Freeze time is formatted without rounding, unlike the delta which is capped at
                 // two decimals.
                 string valStr = string.Format("{0}", curClipsFdVal);
-                float nextClipsFdVal = h.frozenDuration.GetValue(lv + 1);
+                float nextClipsFdVal = clip.frozenDuration.GetValue(lv + 1);
                 if (nextClipsFdVal > curClipsFdVal)
                 {
                     float delta = (nextClipsFdVal - curClipsFdVal);
@@ -293,13 +292,13 @@ public class ActiveSkill : HeroSkill
             }
         }
 
-        foreach (var g in buffs)
+        foreach (var buffGroup in buffs)
         {
-            foreach (var c in g.buffs)
+            foreach (var buff in buffGroup.buffs)
             {
-                float curBuffVal = c.value.GetValue(lv);
+                float curBuffVal = buff.value.GetValue(lv);
                 string buffValStr = string.Format("{0:0.##}%", curBuffVal * 100);
-                float nextBuffVal = c.value.GetValue(lv + 1);
+                float nextBuffVal = buff.value.GetValue(lv + 1);
                 if (nextBuffVal > curBuffVal)
                 {
                     buffValStr += string.Format("<color=#00ff00>(+{0:0.##}%)</color>",
@@ -311,9 +310,9 @@ public class ActiveSkill : HeroSkill
 
             // Duration is pushed for every buff group regardless of its end method, so each group
             // always takes one placeholder slot.
-            float dur = g.duration.GetValue(lv);
+            float dur = buffGroup.duration.GetValue(lv);
             string durStr = dur.ToString();
-            float nextDur = g.duration.GetValue(lv + 1);
+            float nextDur = buffGroup.duration.GetValue(lv + 1);
             if (nextDur > dur)
             {
                 durStr += string.Format("<color=#00ff00>(+{0:0.##})</color>", nextDur - dur);
@@ -348,15 +347,15 @@ public class PassiveSkill : HeroSkill
     {
         string desc = description;
         var pList = new List<string>();
-        foreach (var h in skills)
+        foreach (var skill in skills)
         {
-            if (h.startMethod == HeroBuffStartMethod.CD || h.startMethod == HeroBuffStartMethod.Continued)
+            if (skill.startMethod == HeroBuffStartMethod.CD || skill.startMethod == HeroBuffStartMethod.Continued)
             {
-                foreach (var c in h.buffs)
+                foreach (var buff in skill.buffs)
                 {
-                    float curBuffVal = c.value.GetValue(lv);
+                    float curBuffVal = buff.value.GetValue(lv);
                     string buffValStr = string.Format("{0:0.##}%", curBuffVal * 100);
-                    float nextBuffVal = c.value.GetValue(lv + 1);
+                    float nextBuffVal = buff.value.GetValue(lv + 1);
                     if (nextBuffVal > curBuffVal)
                     {
                         buffValStr += string.Format("<color=#00ff00>(+{0:0.##}%)</color>",
@@ -366,11 +365,11 @@ public class PassiveSkill : HeroSkill
                     pList.Add(buffValStr);
                 }
 
-                if (h.endMethod == HeroBuffEndMethod.Duration)
+                if (skill.endMethod == HeroBuffEndMethod.Duration)
                 {
-                    float dur = h.duration.GetValue(lv);
+                    float dur = skill.duration.GetValue(lv);
                     string durStr = dur.ToString();
-                    float nextDur = h.duration.GetValue(lv + 1);
+                    float nextDur = skill.duration.GetValue(lv + 1);
                     if (nextDur > dur)
                     {
                         durStr += string.Format("<color=#00ff00>(+{0:0.##})</color>", nextDur - dur);
@@ -380,11 +379,11 @@ public class PassiveSkill : HeroSkill
                 }
             }
 
-            if (h.startMethod == HeroBuffStartMethod.ShootCnt)
+            if (skill.startMethod == HeroBuffStartMethod.ShootCnt)
             {
-                int cnt = h.shootCntStart.GetValue(lv);
+                int cnt = skill.shootCntStart.GetValue(lv);
                 string cntStr = cnt.ToString();
-                int nextCnt = h.shootCntStart.GetValue(lv + 1);
+                int nextCnt = skill.shootCntStart.GetValue(lv + 1);
                 // A shoot-count trigger counts down with level, so a gain is shown only when the
                 // next level needs fewer shots (and more than zero); the delta is negative and is
                 // printed without a plus sign, e.g. 5 -> 4 shows "5(-1)".
@@ -396,11 +395,11 @@ public class PassiveSkill : HeroSkill
                 pList.Add(cntStr);
             }
 
-            if (h.endMethod == HeroBuffEndMethod.ShootCnt)
+            if (skill.endMethod == HeroBuffEndMethod.ShootCnt)
             {
-                int cnt = h.shootCntEnd.GetValue(lv);
+                int cnt = skill.shootCntEnd.GetValue(lv);
                 string cntStr = cnt.ToString();
-                int nextCnt = h.shootCntEnd.GetValue(lv + 1);
+                int nextCnt = skill.shootCntEnd.GetValue(lv + 1);
                 if (nextCnt > cnt)
                 {
                     cntStr += string.Format("<color=#00ff00>(+{0:0.##})</color>", nextCnt - cnt);
@@ -412,15 +411,15 @@ public class PassiveSkill : HeroSkill
             // FinalDamageFactor is pushed a second time here as a raw multiplier, after its
             // percent form was already skipped for shot-count skills, so the description refers to
             // it with a later placeholder index.
-            if (h.startMethod == HeroBuffStartMethod.ShootCnt)
+            if (skill.startMethod == HeroBuffStartMethod.ShootCnt)
             {
-                foreach (var x in h.buffs)
+                foreach (var buff in skill.buffs)
                 {
-                    if (x.type == TurretPropertyType.FinalDamageFactor)
+                    if (buff.type == TurretPropertyType.FinalDamageFactor)
                     {
-                        float curVal = x.value.GetValue(lv);
+                        float curVal = buff.value.GetValue(lv);
                         string valStr = string.Format("{0}", curVal);
-                        float nextVal = x.value.GetValue(lv + 1);
+                        float nextVal = buff.value.GetValue(lv + 1);
                         if (nextVal > curVal)
                         {
                             valStr += string.Format("<color=#00ff00>(+{0:0.##})</color>", nextVal - curVal);
@@ -545,19 +544,19 @@ public class ItemManager : SerializedScriptableObject
     public TurretItem GetTurretItem(string id)
     {
         // Returns the first turret with this id across all types in dictionary order, or null.
-        TurretItem i = null;
+        TurretItem turret = null;
         foreach (var item in Turrets)
         {
-            i = item.Value.Find(x => x.id == id);
-            if (i) return i;
+            turret = item.Value.Find(x => x.id == id);
+            if (turret) return turret;
         }
 
-        return i;
+        return turret;
     }
 
-    public TurretItem GetTurretItem(TurretType t, TurretRarity rarity)
+    public TurretItem GetTurretItem(TurretType type, TurretRarity rarity)
     {
-        return Turrets[t].Find(x => x.rarity == rarity);
+        return Turrets[type].Find(x => x.rarity == rarity);
     }
 
     public List<TurretItem> GetTurretsWithRarity(TurretRarity rarity)
@@ -568,8 +567,8 @@ public class ItemManager : SerializedScriptableObject
         {
             // Only the first turret of each type with this rarity is taken, so a list holds at
             // most one per type.
-            var i = item.Value.Find(x => x.rarity == rarity);
-            if (i) list.Add(i);
+            var turret = item.Value.Find(x => x.rarity == rarity);
+            if (turret) list.Add(turret);
         }
 
         return list;
@@ -594,8 +593,7 @@ public class ItemManager : SerializedScriptableObject
         // unlocked.
         for (int i = 1; i < 5; i++)
         {
-            var t = (TurretType)i;
-            var item = selectedTurrets[t];
+            var item = selectedTurrets[(TurretType)i];
             if (item.Unlocked)
                 selectedList.Add(item);
         }
@@ -628,9 +626,9 @@ public class ItemManager : SerializedScriptableObject
     {
         foreach (var item in Techs)
         {
-            foreach (var t in item.Value)
+            foreach (var tech in item.Value)
             {
-                if (id == t.id) return t;
+                if (id == tech.id) return tech;
             }
         }
 
@@ -648,17 +646,17 @@ public class ItemManager : SerializedScriptableObject
         return null;
     }
 
-    public GameItem GetChestItem(ChestType t)
+    public GameItem GetChestItem(ChestType chestType)
     {
         // PVE chests are looked up by fixed id in the general item list instead of the Chests
         // table.
-        if (t == ChestType.PVE) return GetItem("id_chest_pve");
-        return Chests[t];
+        if (chestType == ChestType.PVE) return GetItem("id_chest_pve");
+        return Chests[chestType];
     }
 
-    public HeroItem GetHeroItem(HeroType t)
+    public HeroItem GetHeroItem(HeroType heroType)
     {
-        return Heroes.Find(x => x.type == t);
+        return Heroes.Find(x => x.type == heroType);
     }
 
     public HeroItem GetHeroItem(string id)
@@ -680,53 +678,53 @@ public class ItemManager : SerializedScriptableObject
 
 public class SelectedTurrets
 {
-    public TurretItem this[TurretType t]
+    public TurretItem this[TurretType turretType]
     {
         get
         {
             // The first read for a type seeds the cache from saved data, which itself falls back
             // to the Common turret of that type.
-            if (!_dic.ContainsKey(t))
+            if (!_selectedIds.ContainsKey(turretType))
             {
-                _dic.Add(t, TurretSelected(t).id);
+                _selectedIds.Add(turretType, TurretSelected(turretType).id);
             }
 
-            return ItemManager.Instance.Turrets[t].Find(x => x.id == _dic[t]);
+            return ItemManager.Instance.Turrets[turretType].Find(x => x.id == _selectedIds[turretType]);
         }
         set
         {
             // Re-selecting the current turret returns early so the event does not fire.
-            if (_dic.ContainsKey(t) && _dic[t] == value.id)
+            if (_selectedIds.ContainsKey(turretType) && _selectedIds[turretType] == value.id)
             {
                 return;
             }
 
-            if (!_dic.ContainsKey(t))
+            if (!_selectedIds.ContainsKey(turretType))
             {
-                _dic.Add(t, value.id);
+                _selectedIds.Add(turretType, value.id);
             }
             else
             {
-                _dic[t] = value.id;
+                _selectedIds[turretType] = value.id;
             }
             // The saved selection is updated alongside the cache so the choice persists.
-            TurretSelected(t).id = value.id;
+            TurretSelected(turretType).id = value.id;
 
-            SelectTurretEvent.Invoke(t);
+            SelectTurretEvent.Invoke(turretType);
         }
     }
 
-    public UTurretSelected TurretSelected(TurretType t)
+    public UTurretSelected TurretSelected(TurretType turretType)
     {
         // Missing saved entries are created with the type's Common turret; this throws if that
         // type has no Common turret.
-        var selected = UserDataManager.Inventory.turret.selectedTurrets.Find(x => x.type == t);
+        var selected = UserDataManager.Inventory.turret.selectedTurrets.Find(x => x.type == turretType);
         if (selected == null)
         {
             selected = new UTurretSelected()
             {
-                type = t,
-                id = ItemManager.Instance.Turrets[t].Find(x => x.rarity == TurretRarity.Common).id,
+                type = turretType,
+                id = ItemManager.Instance.Turrets[turretType].Find(x => x.rarity == TurretRarity.Common).id,
             };
             UserDataManager.Inventory.turret.selectedTurrets.Add(selected);
         }
@@ -739,14 +737,14 @@ public class SelectedTurrets
     /// </summary>
     public static Action<TurretType> SelectTurretEvent = (a) => { };
 
-    private Dictionary<TurretType, string> _dic = new Dictionary<TurretType, string>();
+    private Dictionary<TurretType, string> _selectedIds = new Dictionary<TurretType, string>();
 }
 
 public class ConsumableContainer
 {
     public List<ConsumableItem> items = new List<ConsumableItem>();
 
-    public ConsumableItem this[ConsumableItemType t] => items.Find(x => x.type == t);
+    public ConsumableItem this[ConsumableItemType type] => items.Find(x => x.type == type);
 }
 
 public class PveChestItem : GameItem

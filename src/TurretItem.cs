@@ -239,9 +239,9 @@ public class TurretItem : GameItem
     [TableList(ShowIndexLabels =true, AlwaysExpanded = true)]
     public List<TurretExtraProperty> extraProperties = new List<TurretExtraProperty>();
 
-    public static string GetPropertyName(TurretPropertyType t)
+    public static string GetPropertyName(TurretPropertyType propertyType)
     {
-        switch (t)
+        switch (propertyType)
         {
             case TurretPropertyType.Damage:
                 return "攻击伤害";
@@ -280,19 +280,19 @@ public class TurretItem : GameItem
     }
 
     /// <summary>
-    /// Extra properties never apply in PVE mode; otherwise sums entries of type t unlocked at the
-    /// current level, plus fire support for this turret type.
+    /// Extra properties never apply in PVE mode; otherwise sums entries of propertyType unlocked at
+    /// the current level, plus fire support for this turret type.
     /// </summary>
-    public float GetPropertyAddition(TurretPropertyType t)
+    public float GetPropertyAddition(TurretPropertyType propertyType)
     {
         if (GameManager.mode == GameMode.PVE) return 0;
         float add = 0;
         foreach(TurretExtraProperty p in extraProperties)
         {
-            if (p.type == t && Lv >= p.unlockLv)
+            if (p.type == propertyType && Lv >= p.unlockLv)
                 add += p.value;
         }
-        add += TurretManager.Instance.GetFireSupportProperty(type, t);
+        add += TurretManager.Instance.GetFireSupportProperty(type, propertyType);
         return add;
     }
     #endregion
@@ -333,15 +333,15 @@ public class TurretItem : GameItem
     /// </summary>
     public int GetCombatPower(int lv)
     {
-        var tlv = lv - 1;
-        tlv = Mathf.Clamp(tlv, 0, combatPowers.Count - 1);
-        return combatPowers[tlv].totalPower;
+        var index = lv - 1;
+        index = Mathf.Clamp(index, 0, combatPowers.Count - 1);
+        return combatPowers[index].totalPower;
     }
     public int GetBaseCombatPower(int lv)
     {
-        var tlv = lv - 1;
-        tlv = Mathf.Clamp(tlv, 0, combatPowers.Count - 1);
-        return combatPowers[tlv].basePower;
+        var index = lv - 1;
+        index = Mathf.Clamp(index, 0, combatPowers.Count - 1);
+        return combatPowers[index].basePower;
     }
     #endregion
 
