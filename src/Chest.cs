@@ -22,7 +22,7 @@ public class Chest : MonoBehaviour
     [SpineEvent(dataField: "skeletonAnimation", fallbackToTextField: true)]  
     public string eventName;
 
-    SkeletonGraphic _skeletonAnimation;
+    SkeletonGraphic _skeletonGraphic;
 
     AnimationState _spineAnimationState;
 
@@ -30,9 +30,9 @@ public class Chest : MonoBehaviour
 
     private void Start()
     {
-        _skeletonAnimation = GetComponent<SkeletonGraphic>();
-        _skeletonAnimation.timeScale = 1;
-        _spineAnimationState = _skeletonAnimation.AnimationState;
+        _skeletonGraphic = GetComponent<SkeletonGraphic>();
+        _skeletonGraphic.timeScale = 1;
+        _spineAnimationState = _skeletonGraphic.AnimationState;
         _spineAnimationState.Event += PopCardEvent;
     }
 
