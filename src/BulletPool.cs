@@ -108,26 +108,26 @@ public class BulletPool : SerializedMonoBehaviour
     
     public GameObject GetBulletBuff(BulletBuffType t)
     {
-        GameObject eff = null;
+        GameObject buff = null;
 
-        if (!bulletBuffs.ContainsKey(t) || bulletBuffs[t] == null) return eff;
+        if (!bulletBuffs.ContainsKey(t) || bulletBuffs[t] == null) return buff;
         
         if (!_bulletBuffPools.ContainsKey(t)) _bulletBuffPools.Add(t, new Queue<GameObject>()); 
 
         if (_bulletBuffPools[t].Count == 0)
         {
-            GameObject effect = Instantiate(bulletBuffs[t], PoolRoot.transform);
-            effect.transform.rotation = Quaternion.identity;
-            effect.transform.localScale = Vector3.one;
-            effect.transform.localPosition = Vector3.zero;
-            effect.AddComponent<BulletBuff>().type = t;
+            GameObject buffObject = Instantiate(bulletBuffs[t], PoolRoot.transform);
+            buffObject.transform.rotation = Quaternion.identity;
+            buffObject.transform.localScale = Vector3.one;
+            buffObject.transform.localPosition = Vector3.zero;
+            buffObject.AddComponent<BulletBuff>().type = t;
         
-            _bulletBuffPools[t].Enqueue(effect);
+            _bulletBuffPools[t].Enqueue(buffObject);
         }
 
-        eff = _bulletBuffPools[t].Dequeue();
+        buff = _bulletBuffPools[t].Dequeue();
 
-        return eff;
+        return buff;
     }
 
     public BulletBase GetBullet(BulletType t)
@@ -141,18 +141,18 @@ public class BulletPool : SerializedMonoBehaviour
             
             if (_bulletPools[t].Count == 0)
             {
-                GameObject one = Instantiate(bullets[t], PoolRoot.transform);
-                one.transform.rotation = Quaternion.identity;
-                one.transform.localScale = Vector3.one;
-                one.transform.localPosition = Vector3.zero;
+                GameObject bulletObject = Instantiate(bullets[t], PoolRoot.transform);
+                bulletObject.transform.rotation = Quaternion.identity;
+                bulletObject.transform.localScale = Vector3.one;
+                bulletObject.transform.localPosition = Vector3.zero;
             
-                _bulletPools[t].Enqueue(one);
+                _bulletPools[t].Enqueue(bulletObject);
             }
 
-            GameObject two = _bulletPools[t].Dequeue();
+            GameObject pooled = _bulletPools[t].Dequeue();
             // A pooled object destroyed elsewhere dequeues as null; the recursive call skips it,
             // and ends once a live or new instance is found.
-            bullet = two != null ? two.GetComponent<BulletBase>() : GetBullet(t);
+            bullet = pooled != null ? pooled.GetComponent<BulletBase>() : GetBullet(t);
         }
         
         return bullet;

@@ -23,12 +23,12 @@ public class HitEffect : MonoBehaviour
     }
 
     /// <summary>
-    /// Recycles the effect after t seconds, for effects that never report that their particles
+    /// Recycles the effect after delay seconds, for effects that never report that their particles
     /// stopped.
     /// </summary>
-    public void DelayToRecycle(float t)
+    public void DelayToRecycle(float delay)
     {
-        Invoke(nameof(OnParticleSystemStopped), t);
+        Invoke(nameof(OnParticleSystemStopped), delay);
     }
     
     public void Play(Transform t, bool follow = true)

@@ -13,10 +13,10 @@ public class Lightning : BulletBase
 
         if (target)
         {
-            float dis = Vector3.Distance(transform.position, target.hitPoint.position);
+            float distance = Vector3.Distance(transform.position, target.hitPoint.position);
             Vector3 localScale = transform.localScale;
             // Stretches the bolt along x by distance; 10 units gives scale 0.1 × 10 = 1.
-            localScale.x = 0.1f * dis;
+            localScale.x = 0.1f * distance;
             transform.localScale = localScale;
             
             // Adds a 180° yaw after facing the target.

@@ -16,9 +16,7 @@ public class WaterGun : BulletBase
         
         // One end sits on the enemy, the other on the muzzle; damage is instant and the beam shows
         // for 0.2 s.
-        Vector3 pos1 = target.hitPoint.position;
-        
-        _lineRenderer.SetPosition(0, pos1);
+        _lineRenderer.SetPosition(0, target.hitPoint.position);
         _lineRenderer.SetPosition(1, transform.position);
         
         MakeDamage();
@@ -37,8 +35,6 @@ public class WaterGun : BulletBase
         // After the target is lost the beam freezes until it is recycled.
         if (target == null) return;
         
-        Vector3 pos1 = target.hitPoint.position;
-        
-        _lineRenderer.SetPosition(0, pos1);
+        _lineRenderer.SetPosition(0, target.hitPoint.position);
     }
 }
