@@ -94,11 +94,11 @@ public class Enemy : MonoBehaviour
     /// Must be called before EnemyUpdate or SendStartPoint, since both rely on _controller, _way
     /// and _currentWayPoint set here.
     /// </summary>
-    public void SetEnemyData(LevelEnemy d, Way way, float diff = 1)
+    public void SetEnemyData(LevelEnemy enemyData, Way way, float diff = 1)
     {
         _controller = this.GetComponent<CharacterController>();
         animator.updateMode = AnimatorUpdateMode.AnimatePhysics;
-        Data        = d;
+        Data        = enemyData;
         _dataSpeed  = Data.speed;
         // Tech reduction and difficulty scale the data hp; e.g. hp 100, reduction 0.2, diff 1.5
         // gives 120.
@@ -107,7 +107,7 @@ public class Enemy : MonoBehaviour
         {
             // The PVE blood reduction is taken from the unscaled data hp, after the tech and
             // difficulty scaling.
-            currentHp -= d.hp * PVEModeController.inst.pv.eBlood;
+            currentHp -= enemyData.hp * PVEModeController.inst.pv.eBlood;
             _dataSpeed *= (1 + PVEModeController.inst.pv.eSpeed);
         }
         if (hpBar != null)
@@ -131,8 +131,8 @@ public class Enemy : MonoBehaviour
         // it turned to the camera.
         Vector3 screenPos   = Camera.main.WorldToScreenPoint(hpBar.transform.position);
         screenPos.z         = 0;
-        var p               = Camera.main.ScreenToWorldPoint(screenPos);
-        hpBar.transform.parent.rotation = Quaternion.LookRotation(hpBar.transform.position - p);
+        var nearPoint       = Camera.main.ScreenToWorldPoint(screenPos);
+        hpBar.transform.parent.rotation = Quaternion.LookRotation(hpBar.transform.position - nearPoint);
         hpBar.Value         = currentHp;
     }
 
@@ -145,10 +145,10 @@ public class Enemy : MonoBehaviour
             return;
         }
 
-        var newDistance = _currentWayPoint.position - transform.position;
+        var direction = _currentWayPoint.position - transform.position;
         // Heading ignores height, so flying or sloped paths only steer horizontally.
-        newDistance.y = 0;
-        var q = Quaternion.LookRotation(newDistance, transform.up);
+        direction.y = 0;
+        var q = Quaternion.LookRotation(direction, transform.up);
         if (transform.rotation != q)
         {
             // Turn rate grows with speed: 200 degrees per second per unit of MoveSpeed.
@@ -168,13 +168,13 @@ public class Enemy : MonoBehaviour
             _controller.SimpleMove(transform.forward * MoveSpeed);
         }
 
-        Vector3 v1 = transform.position;
-        v1.y = 0;
-        Vector3 v2 = _currentWayPoint.position;
-        v2.y = 0;
+        Vector3 position = transform.position;
+        position.y = 0;
+        Vector3 wayPointPosition = _currentWayPoint.position;
+        wayPointPosition.y = 0;
         // Arrival uses a 0.2 horizontal radius; too small a value risks circling a waypoint at
         // high speed.
-        if (Vector3.Distance(v1, v2) < 0.2f)
+        if (Vector3.Distance(position, wayPointPosition) < 0.2f)
         {
             if (_way.wayPoints.Length - 1 > _wayPointIndex)
             {
@@ -304,10 +304,10 @@ public class Enemy : MonoBehaviour
             Deactivating();
             // A pooled death effect for the turret's buff type replaces the die animation and
             // destroys the enemy at once.
-            var o = BulletPool.share.GetDeadEffect(turret.buffType);
-            if (o)
+            var deadEffect = BulletPool.share.GetDeadEffect(turret.buffType);
+            if (deadEffect)
             {
-                o.Play(hitPoint.position);
+                deadEffect.Play(hitPoint.position);
                 OnAnimationEventDie();
                 return;
             }

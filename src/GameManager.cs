@@ -97,23 +97,23 @@ public class GameManager : MonoBehaviour
         }
         // Slot turrets are refreshed, then every turret below the builder level is raised to it.
         // Turrets are only raised here, never lowered.
-        var itemLv = ItemManager.Builder.Lv;
+        var builderLv = ItemManager.Builder.Lv;
         foreach (var plate in slotsContainer.plates)
         {
             if (plate.Target)
             {
                 plate.Target.TurretUpdate();
-                if (plate.Target.Lv < itemLv)
+                if (plate.Target.Lv < builderLv)
                 {
-                    plate.Target.Lv = itemLv;
+                    plate.Target.Lv = builderLv;
                 }
             }
         }
         foreach (var plate in platesContainer.plates)
         {
-            if (plate.Target && plate.Target.Lv < itemLv)
+            if (plate.Target && plate.Target.Lv < builderLv)
             {
-                plate.Target.Lv = itemLv;
+                plate.Target.Lv = builderLv;
             }
         }
     }
@@ -124,20 +124,20 @@ public class GameManager : MonoBehaviour
         {
             // The key sits 0.5 above the last waypoint of the first way and is created once, then
             // reused.
-            Vector3 vec = ways[0].wayPoints.Last().position;
-            vec.y += 0.5f;
-            _endKey = Instantiate(Resources.Load("Public_yaoshi", typeof(GameObject)), vec, Quaternion.identity) as GameObject;
+            Vector3 keyPosition = ways[0].wayPoints.Last().position;
+            keyPosition.y += 0.5f;
+            _endKey = Instantiate(Resources.Load("Public_yaoshi", typeof(GameObject)), keyPosition, Quaternion.identity) as GameObject;
         }
         _endKey.SetActive(isActive);
     }
 
-    public Enemy SpawnEnemy(LevelEnemy stagEnemy)
+    public Enemy SpawnEnemy(LevelEnemy stageEnemy)
     {
-        var config = EnemyManager.Instance.GetEnemyData(stagEnemy.enemyId);
+        var config = EnemyManager.Instance.GetEnemyData(stageEnemy.enemyId);
         // An unknown enemy id spawns nothing and returns null, so callers must handle null.
         if (config)
         {
-            var way = ways[stagEnemy.wayIndex];
+            var way = ways[stageEnemy.wayIndex];
             var enemyObj = Instantiate(config.prefab, way.SpawnPoint.position, way      
                 .SpawnPoint.rotation,_enemyRoot.transform);
             var enemy = enemyObj.GetComponent<Enemy>();
@@ -193,8 +193,8 @@ public class GameManager : MonoBehaviour
                 // plates.
                 for (var j = i + 1; j < plates.Count; j++)
                 {
-                    var p = plates[j];
-                    if (!p.IsSlot && plate.Target.Equal(p.Target))
+                    var otherPlate = plates[j];
+                    if (!otherPlate.IsSlot && plate.Target.Equal(otherPlate.Target))
                     {
                         return true;
                     }

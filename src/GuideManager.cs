@@ -39,7 +39,7 @@ public class GuideManager : MonoBehaviour
     {
         GameManager.StartEvent += OnStartEvent;
         StageModeController.BuyTurretEvent += OnBuyTurretEvent;
-        StageModeController.FaidedEvent += OnFailedEvent;
+        StageModeController.FailedEvent += OnFailedEvent;
         Turret.MergeEvent += OnTurretMergeEvent;
         Turret.ChangeLocationEvent += OnTurretChangeLocation;
         Turret.RecycleEvent += OnRecycleTurretEvent;
@@ -50,7 +50,7 @@ public class GuideManager : MonoBehaviour
     {
         GameManager.StartEvent -= OnStartEvent;
         StageModeController.BuyTurretEvent -= OnBuyTurretEvent;
-        StageModeController.FaidedEvent -= OnFailedEvent;
+        StageModeController.FailedEvent -= OnFailedEvent;
         Turret.MergeEvent -= OnTurretMergeEvent;
         Turret.ChangeLocationEvent -= OnTurretChangeLocation;
         Turret.RecycleEvent -= OnRecycleTurretEvent;

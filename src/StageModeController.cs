@@ -29,7 +29,7 @@ public class StageModeController : MonoBehaviour
     private int _buyTurretCounter;
     public static Action BuyTurretEvent = () => { };
     private float _gameTime;
-    public static Action FaidedEvent = () => { };
+    public static Action FailedEvent = () => { };
 
     public List<Enemy> SpawnedEnemies
     {
@@ -185,14 +185,14 @@ public class StageModeController : MonoBehaviour
                 // The count goes up before GetEnemyData, so the index starts at 1, and it still
                 // counts when no enemy data comes back, so RemainingEnemies can fall.
                 _spawned1++;
-                var enemy = _levelData.wave1.GetEnemyData(_spawned1);
-                if (enemy != null)
+                var enemyData = _levelData.wave1.GetEnemyData(_spawned1);
+                if (enemyData != null)
                 {
-                    var e = GameManager.inst.SpawnEnemy(enemy);
-                    if (e)
+                    var enemy = GameManager.inst.SpawnEnemy(enemyData);
+                    if (enemy)
                     {
-                        e.IsBoss = _levelData.isBoss;
-                        e.SetEnemyData(enemy, GameManager.inst.ways[enemy.wayIndex], _levelData.Diff);
+                        enemy.IsBoss = _levelData.isBoss;
+                        enemy.SetEnemyData(enemyData, GameManager.inst.ways[enemyData.wayIndex], _levelData.Diff);
                     }
                 }
             }
@@ -204,14 +204,14 @@ public class StageModeController : MonoBehaviour
             if (_spawned2 < _levelData.wave2.EnemyAmount)
             {
                 _spawned2++;
-                var enemy = _levelData.wave2.GetEnemyData(_spawned2);
-                if (enemy != null)
+                var enemyData = _levelData.wave2.GetEnemyData(_spawned2);
+                if (enemyData != null)
                 {
-                    var e = GameManager.inst.SpawnEnemy(enemy);
-                    if (e)
+                    var enemy = GameManager.inst.SpawnEnemy(enemyData);
+                    if (enemy)
                     {
-                        e.IsBoss = _levelData.isBoss;
-                        e.SetEnemyData(enemy, GameManager.inst.ways[enemy.wayIndex], _levelData.Diff);
+                        enemy.IsBoss = _levelData.isBoss;
+                        enemy.SetEnemyData(enemyData, GameManager.inst.ways[enemyData.wayIndex], _levelData.Diff);
                     }
                 }
             }
@@ -279,10 +279,10 @@ public class StageModeController : MonoBehaviour
         var plate = GetEmptyPlate();
         if (plate == null && !auto)
         {
-            foreach (TurretMergePlate emptyPlate in GameManager.inst.platesContainer.plates)
+            foreach (TurretMergePlate mergePlate in GameManager.inst.platesContainer.plates)
             {
-                if (!emptyPlate.IsLocked)
-                    emptyPlate.MaxWarning();
+                if (!mergePlate.IsLocked)
+                    mergePlate.MaxWarning();
             }
             if (!_isShowUnlockPlate && GameManager.inst.IsCanUnlockPlate())
             {
@@ -300,9 +300,9 @@ public class StageModeController : MonoBehaviour
             var count = auto ? 30 : 10;
             if (_buyTurretCounter >= count)
             {
-                var r = UnityEngine.Random.Range(0f, 1);
-                const float r1 = 0.5f;
-                if (r <= r1)
+                var roll = UnityEngine.Random.Range(0f, 1);
+                const float dialogChance = 0.5f;
+                if (roll <= dialogChance)
                 {
                     _buyTurretCounter = -1;
                     DialogManager.Inst.ShowHigherTurretDialog();
@@ -334,8 +334,8 @@ public class StageModeController : MonoBehaviour
             var lv = ItemManager.Builder.Lv;
             // The TechPropertyType.TurretHigher value is used as a probability: with 0.2, one buy
             // in five starts a level above the builder.
-            var r = UnityEngine.Random.Range(0f, 1);
-            if (r <= turretHigher)
+            var roll = UnityEngine.Random.Range(0f, 1);
+            if (roll <= turretHigher)
                 lv++;
             GameManager.CreateTurretOnPlate(plate,GameManager.inst.GetRandomSelectedTurret(),lv);
             ItemManager.Coins -= StageManager.BuyTurretCosts;
@@ -536,7 +536,7 @@ public class StageModeController : MonoBehaviour
             UIController.share.StageBack();
         }
         if (!GuideManager.inst.GetGuide(GuideType.DamageX2).Finished)
-            FaidedEvent?.Invoke();
+            FailedEvent?.Invoke();
         
         else if (UserDataManager.CurrentStage>GameConfig.Instance.failedDialogUnlockStage)
         {
@@ -603,7 +603,7 @@ public class StageModeController : MonoBehaviour
 
     public void CheckIncome()
     {
-        var offllineTimeSpan = DateTime.Now - TimeManager.OfflineStart;
+        var offlineTimeSpan = DateTime.Now - TimeManager.OfflineStart;
         double doubleOffTime = 0;
         var doubleTimeSpan = TimeManager.Inst.tsDoubleIncome.EndTime- TimeManager.Inst.tsDoubleIncome.StartTime;
         // Counts only a double-income period that began before going offline and ended after it.
@@ -611,20 +611,20 @@ public class StageModeController : MonoBehaviour
             && TimeManager.Inst.tsDoubleIncome.StartTime < TimeManager.OfflineStart
             && TimeManager.Inst.tsDoubleIncome.EndTime>TimeManager.OfflineStart)
         {
-            var st = TimeManager.Inst.tsDoubleIncome.EndTime - TimeManager.OfflineStart;
+            var doubleOffSpan = TimeManager.Inst.tsDoubleIncome.EndTime - TimeManager.OfflineStart;
             // Double time is capped at the offline time.
-            doubleOffTime = st.TotalSeconds > offllineTimeSpan.TotalSeconds
-                ? offllineTimeSpan.TotalSeconds
-                : st.TotalSeconds;
+            doubleOffTime = doubleOffSpan.TotalSeconds > offlineTimeSpan.TotalSeconds
+                ? offlineTimeSpan.TotalSeconds
+                : doubleOffSpan.TotalSeconds;
         }
-        print(string.Format("离线时间:{0}秒，双倍时间:{1}秒",(int)offllineTimeSpan.TotalSeconds,(int)doubleOffTime));
-        double min = offllineTimeSpan.TotalSeconds / 60;
+        print(string.Format("离线时间:{0}秒，双倍时间:{1}秒",(int)offlineTimeSpan.TotalSeconds,(int)doubleOffTime));
+        double min = offlineTimeSpan.TotalSeconds / 60;
         int maxValue = 300;
         // Offline minutes are capped at 300; under 5 minutes, nothing is paid.
         min = min < maxValue ? min : maxValue;
         
-        int tempOffMins = 5;
-        if (min >= tempOffMins)
+        int minOffMins = 5;
+        if (min >= minOffMins)
         {
             // Example: stage 20, 60 minutes plus 30 doubled minutes gives 20*90/10 = 180, raised
             // to at least the level's Earning, then multiplied by 1 plus the tech bonus.
