@@ -25,11 +25,11 @@ public class Map : MonoBehaviour
         // Last Awake wins: a second Map in the scene replaces this reference.
         inst = this;
 
-        GameObject GameManager=new GameObject("GameManager");
+        GameObject gameManager=new GameObject("GameManager");
         
         // StageModeController is created here, so it exists only while a Map is loaded and its own
         // Awake runs during this call.
-        GameManager.AddComponent<StageModeController>();
+        gameManager.AddComponent<StageModeController>();
      
     }
 

@@ -136,21 +136,21 @@ public class Turret : MonoBehaviour
     /// </summary>
     private void OnPveSelectBuff(PVEBuff buff)
     {
-        foreach(var v in buff.propertyValues)
+        foreach(var propertyValue in buff.propertyValues)
         {
-            switch (v.property)
+            switch (propertyValue.property)
             {
                 case PVEBuffProperty.TurretShootSpeed:
-                    Property.AddAddition(TurretPropertyType.ShootSpeed, v.value);
+                    Property.AddAddition(TurretPropertyType.ShootSpeed, propertyValue.value);
                     break;
                 case PVEBuffProperty.TurretDamage:
-                    Property.AddAddition(TurretPropertyType.Damage, v.value);
+                    Property.AddAddition(TurretPropertyType.Damage, propertyValue.value);
                     break;
                 case PVEBuffProperty.TurretDamageForGroundUnit:
-                    Property.AddAddition(TurretPropertyType.DamageForGround, v.value);
+                    Property.AddAddition(TurretPropertyType.DamageForGround, propertyValue.value);
                     break;
                 case PVEBuffProperty.TurretDamageForPlaneUnit:
-                    Property.AddAddition(TurretPropertyType.DamageForFlight, v.value);
+                    Property.AddAddition(TurretPropertyType.DamageForFlight, propertyValue.value);
                     break;
                 default:
                     break;
@@ -162,13 +162,13 @@ public class Turret : MonoBehaviour
     /// <summary>
     /// Hero buffs reach only turrets in slots. A scope of None applies to every turret type.
     /// </summary>
-    private void OnHeroBuffStart(Hero h, HeroSkillBuff buff)
+    private void OnHeroBuffStart(Hero hero, HeroSkillBuff buff)
     {
         if (ParentPlate.IsSlot)
         {
             if (buff.scope == TurretType.None || buff.scope == Type)
             {
-                StartHeroBuff(h, buff);
+                StartHeroBuff(hero, buff);
             }
         }
     }
@@ -258,13 +258,13 @@ public class Turret : MonoBehaviour
 
             if (body && _towards)
             {
-                var v = _towards.position;
-                v.y = body.position.y;
-                v -= body.position; // Vector direction
+                var direction = _towards.position;
+                direction.y = body.position.y;
+                direction -= body.position; // Vector direction
                 // The idle turn back toward the spawn point runs at 200 degrees a second, and
                 // tracking an enemy at 1000.
                 var speed = _towards == GameManager.inst.SpawnPoint ? 200 : 1000;
-                var q = Quaternion.LookRotation(v) * Quaternion.Euler(rotateOffset);
+                var q = Quaternion.LookRotation(direction) * Quaternion.Euler(rotateOffset);
                 body.rotation = Quaternion.RotateTowards(body.rotation, q, Time.deltaTime * speed);
                 // The turret fires only when it is within 1 degree of facing the target. A turret
                 // without a body, or with no direction, fires without aiming.
@@ -461,7 +461,7 @@ public class Turret : MonoBehaviour
     public void SetPlate(TurretPlate plate, bool isExchange = false)
     {
         targetEnemy = null;
-        if (GameManager.mode == GameMode.STAGE && plate.IsSlot && GuideManager.inst.GuideType == 0 &&
+        if (GameManager.mode == GameMode.STAGE && plate.IsSlot && GuideManager.inst.GuideType == GuideType.Merge1 &&
             GuideManager.inst.GuideStep < 8)
         {
             transform.localPosition = Vector3.zero;
@@ -470,7 +470,7 @@ public class Turret : MonoBehaviour
         }
 
         if (ParentPlate == plate || (GameManager.mode == GameMode.STAGE && plate.IsSlot &&
-                                     GuideManager.inst.GuideType == 0 && GuideManager.inst.GuideStep < 8))
+                                     GuideManager.inst.GuideType == GuideType.Merge1 && GuideManager.inst.GuideStep < 8))
         {
             transform.localPosition = Vector3.zero;
             return;
@@ -509,9 +509,9 @@ public class Turret : MonoBehaviour
         targetEnemy = null;
         foreach (var enemy in GameManager.inst.spawnedEnemies)
         {
-            var stupidV = new Vector3(enemy.transform.position.x, transform.position.y, enemy.transform.position.z);
+            var enemyPosition = new Vector3(enemy.transform.position.x, transform.position.y, enemy.transform.position.z);
 
-            if (!enemy.dead && Vector3.Distance(transform.position, stupidV) < DetectRange / 2 &&
+            if (!enemy.dead && Vector3.Distance(transform.position, enemyPosition) < DetectRange / 2 &&
                 enemy.gameObject.activeInHierarchy)
             {
                 targetEnemy = enemy;
@@ -663,17 +663,17 @@ public class Turret : MonoBehaviour
             _buffEffect.transform.localRotation = Quaternion.identity;
         }
 
-        foreach (var v in buff.buffs)
+        foreach (var buffValue in buff.buffs)
         {
-            if (v.type != TurretPropertyType.FinalDamageFactor)
+            if (buffValue.type != TurretPropertyType.FinalDamageFactor)
             {
-                Property.AddAddition(v.type, v.value.GetValue(hero.Lv));
+                Property.AddAddition(buffValue.type, buffValue.value.GetValue(hero.Lv));
             }
             else
             {
                 // The final damage factor is overwritten, not added to, and is set back to 1 when
                 // the last running buff with it ends, so buffs that overlap do not stack it.
-                Property.finalDamageFactor = v.value.GetValue(hero.Lv);
+                Property.finalDamageFactor = buffValue.value.GetValue(hero.Lv);
                 _finalFactorBuffs++;
             }
         }
@@ -698,13 +698,13 @@ public class Turret : MonoBehaviour
             _buffEffect.SetActive(false);
         }
 
-        foreach (var v in buff.buffs)
+        foreach (var buffValue in buff.buffs)
         {
-            if (v.type != TurretPropertyType.FinalDamageFactor)
+            if (buffValue.type != TurretPropertyType.FinalDamageFactor)
             {
                 // The same amounts as were added are taken away, based on the hero level read at
                 // each point.
-                Property.AddAddition(v.type, -v.value.GetValue(hero.Lv));
+                Property.AddAddition(buffValue.type, -buffValue.value.GetValue(hero.Lv));
             }
             else if (--_finalFactorBuffs == 0)
             {

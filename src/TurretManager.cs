@@ -53,15 +53,15 @@ public class TurretManager : ScriptableObject
     /// levels of the unlocked items. Example: thresholds 3 and 6 with a total of 5 give only the
     /// first value.
     /// </summary>
-    public float GetFireSupportProperty(TurretType t, TurretPropertyType p)
+    public float GetFireSupportProperty(TurretType turretType, TurretPropertyType propertyType)
     {
         float value = 0;
-        var star = GetStarCount(t);
-        var typeData = GetTypeData(t);
+        var star = GetStarCount(turretType);
+        var typeData = GetTypeData(turretType);
         // GetTypeData returns null for an unlisted type, and this loop then throws.
-        foreach (var v in typeData.fireSupports)
+        foreach (var support in typeData.fireSupports)
         {
-            if (star >= v.star && p == v.property) value += v.value;
+            if (star >= support.star && propertyType == support.property) value += support.value;
         }
 
         return value;
@@ -69,9 +69,9 @@ public class TurretManager : ScriptableObject
 
     public TurretTypeData GetTypeData(TurretType t)
     {
-        foreach (var v in typeDatas)
+        foreach (var typeData in typeDatas)
         {
-            if (v.type == t) return v;
+            if (typeData.type == t) return typeData;
         }
 
         return null;

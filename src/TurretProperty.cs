@@ -38,11 +38,11 @@ public class TurretProperty
         var data = _turret.TurretData;
         // Reset overwrites every persistent entry with "=" before adding with "+=", so calling it
         // again does not double the bonuses; buff additions are kept.
-        var b = data.GetBaseProperties(_turret.Star); // 炮塔基础属性
+        var baseProperties = data.GetBaseProperties(_turret.Star); // 炮塔基础属性
         // 成长指数
-        this.rate = b[TurretPropertyType.DamageRate].value;
+        this.rate = baseProperties[TurretPropertyType.DamageRate].value;
         // 伤害
-        this.baseDamage = b[TurretPropertyType.Damage].value;
+        this.baseDamage = baseProperties[TurretPropertyType.Damage].value;
         // 永久加成
         this._persistentAddition[TurretPropertyType.Damage] = data.GetPropertyAddition(TurretPropertyType.Damage);
         // 科技加成
@@ -66,25 +66,25 @@ public class TurretProperty
         // 科技加成
         _persistentAddition[TurretPropertyType.CritDamage] += TechManager.inst.GetPropertyValue(TechPropertyType.CritDamage);
         // 攻击范围加成
-        this.damageRange = b[TurretPropertyType.DamageRange].value;
+        this.damageRange = baseProperties[TurretPropertyType.DamageRange].value;
         _persistentAddition[TurretPropertyType.DamageRange] = data.GetPropertyAddition(TurretPropertyType.DamageRange);
         _persistentAddition[TurretPropertyType.DamageRange] += HeroManager.inst.GetFixedPropertyAddition(data.type, TurretPropertyType.DamageRange);
         // 持续伤害
-        this.susDamage = b[TurretPropertyType.SustainedDamage].value;
-        this.susDamageDt = b[TurretPropertyType.SustainedDamageDuration].value;
-        this.susDamageInterval = b[TurretPropertyType.SustainedDamageInterval].value;
+        this.susDamage = baseProperties[TurretPropertyType.SustainedDamage].value;
+        this.susDamageDt = baseProperties[TurretPropertyType.SustainedDamageDuration].value;
+        this.susDamageInterval = baseProperties[TurretPropertyType.SustainedDamageInterval].value;
         // 减速
-        this.slowDownRate = b[TurretPropertyType.SlowDownRate].value / 100f;
-        this.slowDownDt = b[TurretPropertyType.SlowDownDuration].value;
+        this.slowDownRate = baseProperties[TurretPropertyType.SlowDownRate].value / 100f;
+        this.slowDownDt = baseProperties[TurretPropertyType.SlowDownDuration].value;
         _persistentAddition[TurretPropertyType.SlowDownRate] = data.GetPropertyAddition(TurretPropertyType.SlowDownRate);
         _persistentAddition[TurretPropertyType.SlowDownRate] += HeroManager.inst.GetFixedPropertyAddition(data.type, TurretPropertyType.SlowDownRate);
         _persistentAddition[TurretPropertyType.SlowDownDuration] = data.GetPropertyAddition(TurretPropertyType.SlowDownDuration);
         // 攻击速度
-        this.shootSpeed = b[TurretPropertyType.ShootSpeed].value;
+        this.shootSpeed = baseProperties[TurretPropertyType.ShootSpeed].value;
         _persistentAddition[TurretPropertyType.ShootSpeed] = data.GetPropertyAddition(TurretPropertyType.ShootSpeed);
         _persistentAddition[TurretPropertyType.ShootSpeed] += TechManager.inst.GetPropertyValue(TechPropertyType.ShootSpeed);
         // 射击距离
-        this.shootDistance = b[TurretPropertyType.ShootDistance].value;
+        this.shootDistance = baseProperties[TurretPropertyType.ShootDistance].value;
         _persistentAddition[TurretPropertyType.ShootDistance] = data.GetPropertyAddition(TurretPropertyType.ShootDistance);
         _persistentAddition[TurretPropertyType.ShootDistance] += TechManager.inst.GetPropertyValue(TechPropertyType.ShootRange);
     }
@@ -93,7 +93,7 @@ public class TurretProperty
     {
         // Level growth is rate^(Lv-1): with rate 1.2 at level 3 this is 1.44, and level 1 is
         // always 1.
-        double result = Math.Pow(rate, _turret.Lv - 1);
+        double growth = Math.Pow(rate, _turret.Lv - 1);
         float addF = _persistentAddition[TurretPropertyType.DamageForFlight] + _buffAddition[TurretPropertyType.DamageForFlight];
         float addG = _persistentAddition[TurretPropertyType.DamageForGround] + _buffAddition[TurretPropertyType.DamageForGround];
         float addL = _persistentAddition[TurretPropertyType.DamageForHpLower50] + _buffAddition[TurretPropertyType.DamageForHpLower50];
@@ -106,8 +106,8 @@ public class TurretProperty
         // Exactly 50% HP counts as the higher bracket, since the test is strict less-than.
         add += (enemy.currentHp < 0.5 * enemy.hpBar.maxValue) ? addL : addH;
         // With baseDamage 100, add 1.6, crit 1.5 and factor 1 this gives 240 before level growth.
-        double purchase = baseDamage * add * (isCrit ? addC : 1) * finalDamageFactor;
-        return result * purchase;
+        double damage = baseDamage * add * (isCrit ? addC : 1) * finalDamageFactor;
+        return growth * damage;
     }
 
     /// <summary>
@@ -116,7 +116,7 @@ public class TurretProperty
     /// </summary>
     public double GetSusDamage(Enemy enemy, bool isCrit)
     {
-        double result = Math.Pow(rate, _turret.Lv - 1);
+        double growth = Math.Pow(rate, _turret.Lv - 1);
         float addF = _persistentAddition[TurretPropertyType.DamageForFlight] + _buffAddition[TurretPropertyType.DamageForFlight];
         float addG = _persistentAddition[TurretPropertyType.DamageForGround] + _buffAddition[TurretPropertyType.DamageForGround];
         float addL = _persistentAddition[TurretPropertyType.DamageForHpLower50] + _buffAddition[TurretPropertyType.DamageForHpLower50];
@@ -125,8 +125,8 @@ public class TurretProperty
         float add = 1 + _persistentAddition[TurretPropertyType.Damage] + _buffAddition[TurretPropertyType.Damage];
         add += enemy.isFlight ? addF : addG;
         add += (enemy.currentHp < 0.5 * enemy.hpBar.maxValue) ? addL : addH;
-        double purchase = susDamage * add * (isCrit ? addC : 1) * finalDamageFactor;
-        return result * purchase;
+        double damage = susDamage * add * (isCrit ? addC : 1) * finalDamageFactor;
+        return growth * damage;
     }
 
     /// <summary>

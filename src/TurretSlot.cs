@@ -52,17 +52,17 @@ public class TurretSlot : TurretPlate
         {
             GameManager.CreateTurretOnPlate(this, SaveData.type, SaveData.lv);
             // int.MaxValue means no stage unlocks this slot, so such a slot stays locked here.
-            int id = int.MaxValue;
+            int unlockStage = int.MaxValue;
             foreach (var data in StageManager.Instance.stageDatas)
             {
                 if (data.unlockNewSlot && data.unlockSlotIndex == this.id)
                 {
-                    id = data.levelId;
+                    unlockStage = data.levelId;
                     break;
                 }
             }
             // Strictly below BestStage: the unlocking stage itself has to be passed first.
-            if (IsLocked && id < UserDataManager.BestStage)
+            if (IsLocked && unlockStage < UserDataManager.BestStage)
             {
                 IsLocked = false;
             }
@@ -112,27 +112,27 @@ public class TurretSlot : TurretPlate
 
     UTurretSlotData GetSlotData()
     {
-        var find = UserDataManager.GameData.stage.slotDatas.Find(x => x.id == id);
-        if (find == null)
+        var data = UserDataManager.GameData.stage.slotDatas.Find(x => x.id == id);
+        if (data == null)
         {
-            find = new UTurretSlotData();
-            find.id = id;
+            data = new UTurretSlotData();
+            data.id = id;
             // On a fresh save only slot 0 starts unlocked.
-            find.isLocked = id != 0;
-            UserDataManager.GameData.stage.slotDatas.Add(find);
+            data.isLocked = id != 0;
+            UserDataManager.GameData.stage.slotDatas.Add(data);
         }
-        return find;
+        return data;
     }
 
     protected override UTurretPlateData GetSaveData()
     {
-        var find = UserDataManager.GameData.stage.slotSaves.Find(x => x.id == id);
-        if (find == null)
+        var data = UserDataManager.GameData.stage.slotSaves.Find(x => x.id == id);
+        if (data == null)
         {
-            find = new UTurretPlateData();
-            find.id = id;
-            UserDataManager.GameData.stage.slotSaves.Add(find);
+            data = new UTurretPlateData();
+            data.id = id;
+            UserDataManager.GameData.stage.slotSaves.Add(data);
         }
-        return find;
+        return data;
     }
 }
