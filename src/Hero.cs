@@ -90,13 +90,13 @@ public class Hero : MonoBehaviour
 
         for (int i = 0; i < skins.Count; i++)
         {
-            var obj = skins[i].gameObject;
+            var skin = skins[i].gameObject;
             // Only the skin at idx stays active. An out-of-range idx hides every skin and leaves
             // animator unchanged.
-            obj.SetActive(i == idx);
-            if (obj.activeSelf)
+            skin.SetActive(i == idx);
+            if (skin.activeSelf)
             {
-                animator = obj.GetComponent<Animator>();
+                animator = skin.GetComponent<Animator>();
                 // The preview animates in unscaled time so it still plays while the game's time
                 // scale is zero.
                 animator.updateMode = InFight ? AnimatorUpdateMode.Normal : AnimatorUpdateMode.UnscaledTime;

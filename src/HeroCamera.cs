@@ -22,8 +22,8 @@ public class HeroCamera : MonoBehaviour
         var hero = _heroes.Find(x => x.type == t);
         if (!hero)
         {
-            var hero2 = ItemManager.Instance.Heroes.Find(x => x.type == t);
-            var heroObj = Instantiate(hero2.prefab, root);
+            var heroItem = ItemManager.Instance.Heroes.Find(x => x.type == t);
+            var heroObj = Instantiate(heroItem.prefab, root);
             heroObj.transform.localPosition = Vector3.zero;
             heroObj.transform.localScale = Vector3.one;
             heroObj.transform.localRotation = Quaternion.identity;
@@ -34,24 +34,24 @@ public class HeroCamera : MonoBehaviour
             _heroes.Add(heroComponent);
         }
 
-        foreach (var obj in _heroes)
+        foreach (var heroInstance in _heroes)
         {
-            obj.transform.localRotation = Quaternion.identity;
-            obj.gameObject.SetActive(t == obj.type);
-            if (t == obj.type)
+            heroInstance.transform.localRotation = Quaternion.identity;
+            heroInstance.gameObject.SetActive(t == heroInstance.type);
+            if (t == heroInstance.type)
             {
-                _current = obj.gameObject;
+                _current = heroInstance.gameObject;
             }
         }
     }
 
-    public void Rotate(float d)
+    public void Rotate(float delta)
     {
         if (_current)
         {
             // Rotation scales with unscaled time, so dragging still turns the hero while the game
-            // is paused. At d 0.1 and 60 fps it turns about 1.7 degrees per frame.
-            _current.transform.Rotate(0, -d * Time.unscaledDeltaTime * 1000, 0);
+            // is paused. At delta 0.1 and 60 fps it turns about 1.7 degrees per frame.
+            _current.transform.Rotate(0, -delta * Time.unscaledDeltaTime * 1000, 0);
         }
     }
 }

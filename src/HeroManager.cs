@@ -85,7 +85,7 @@ public class HeroManager : MonoBehaviour
     /// </summary>
     public float GetFixedPropertyAddition(TurretType turretType, TurretPropertyType propertyType)
     {
-        float num = 0;
+        float sum = 0;
         foreach (var targetHero in ItemManager.Instance.Heroes)
         {
             if (targetHero.Unlocked)
@@ -106,14 +106,14 @@ public class HeroManager : MonoBehaviour
                         }
                         else if (GameManager.mode == GameMode.PVE)
                         {
-                            num += val;
+                            sum += val;
                         }
                     }
                 }
             }
         }
 
-        return num;
+        return sum;
     }
 
     public bool CanUpgrade()

@@ -46,31 +46,31 @@ public class RenZhe : Hero
     {
         skinParent.SetActive(false);
         HeroSkillClips skillClip = item.activeSkill.clipsList.Find(x => x.type == HeroSkillClipsType.Damage);
-        List<Enemy> l = GetAttackEnemies(skillClip);
-        foreach (Enemy e in l)
+        List<Enemy> enemies = GetAttackEnemies(skillClip);
+        foreach (Enemy enemy in enemies)
         {
             yield return new WaitForSeconds(0.1f);
             // Targets can die during the waits; destroyed enemies compare equal to null and are
             // skipped.
-            if (e != null)
+            if (enemy != null)
             {
                 SoundManager.PlayAudioClip("Hero_skill_renzhe2");
                 GameObject go = Instantiate(attackPrefab);
-                go.transform.localPosition = e.hitPoint.position;
+                go.transform.localPosition = enemy.hitPoint.position;
                 go.transform.localScale = Vector3.one;
                 go.SetActive(true);
-                float originRate = e.SlowDownRate;
-                e.SlowDownRate = 1;
+                float originRate = enemy.SlowDownRate;
+                enemy.SlowDownRate = 1;
                 yield return new WaitForSeconds(0.3f);
                 // A target destroyed during the hold is skipped too.
-                if (e == null)
+                if (enemy == null)
                 {
                     continue;
                 }
                 // The rate saved for this target is put back, so other slows on the enemy survive
                 // the hold.
-                e.SlowDownRate = originRate;
-                AttackEnemy(e, skillClip);
+                enemy.SlowDownRate = originRate;
+                AttackEnemy(enemy, skillClip);
             }
         }
         skinParent.SetActive(true);

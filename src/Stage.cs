@@ -17,20 +17,20 @@ public class UTechPageData
     public int TotalLv()
     {
         int result = 0;
-        foreach (var t in techSlotDatas) result += t.techLv;
+        foreach (var slot in techSlotDatas) result += slot.techLv;
         return result;
     }
 
     /// <summary>
     /// Matches on group and index together; returns null when no slot has that pair.
     /// </summary>
-    public UTechSlotData GetSlotData(TechGroup g, int idx)
+    public UTechSlotData GetSlotData(TechGroup group, int idx)
     {
-        foreach (var t in techSlotDatas)
+        foreach (var slot in techSlotDatas)
         {
-            if (t.group == g && t.index == idx)
+            if (slot.group == group && slot.index == idx)
             {
-                return t;
+                return slot;
             }
         }
 
@@ -116,14 +116,14 @@ public class UStage
     /// </summary>
     public USceneData GetSceneData(string id)
     {
-        var temp = sceneDatas.Find(x => x.id == id);
-        if (temp == null)
+        var sceneData = sceneDatas.Find(x => x.id == id);
+        if (sceneData == null)
         {
-            temp = new USceneData();
-            temp.id = id;
-            sceneDatas.Add(temp);
+            sceneData = new USceneData();
+            sceneData.id = id;
+            sceneDatas.Add(sceneData);
         }
-        return temp;
+        return sceneData;
     }
     
     /// <summary>

@@ -138,15 +138,15 @@ public class LevelData
         get {
             // The record is looked up by levelId. When it is missing, a new one is made and
             // appended.
-            UStageData t = UserDataManager.GameData.stage.stageDatas.Find(x => x.id == levelId);
+            UStageData data = UserDataManager.GameData.stage.stageDatas.Find(x => x.id == levelId);
 
-            if (t == null)
+            if (data == null)
             {
-                t = new UStageData();
-                t.id = levelId;
-                UserDataManager.GameData.stage.stageDatas.Add(t);
+                data = new UStageData();
+                data.id = levelId;
+                UserDataManager.GameData.stage.stageDatas.Add(data);
             }
-            return t;
+            return data;
         }
     }
 
